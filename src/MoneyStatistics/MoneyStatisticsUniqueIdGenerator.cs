@@ -1,0 +1,17 @@
+using System;
+using System.Linq;
+
+namespace privaLia.MoneyStatistics
+{
+    public class MoneyStatisticsUniqueIdGenerator
+    {
+
+        private static readonly string idChars = "abcdefghijklmnopqrstuvwxyz0123456789";
+
+        public static string createUniqueId()
+        {
+            var random = new Random();
+            return new string(Enumerable.Range(0, 10).Select(value => idChars[random.Next(idChars.Length)]).ToArray());
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using privaLia.Global;
+using privaLia.WebServices;
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Windows;
+
+namespace privaLia.Utils
+{
+    public class InternetHelper
+    {
+        private static readonly log4net.ILog log = log4net.LogManager.GetLogger(typeof(App));
+
+        const string ONLINECHECK_URL = "https://www.lannolin.com/api/software/public/onlinecheck";
+
+        /// <returns>Returns if the server is online</returns>
+        public static bool CheckFastForServerConnection()
+        {
+            String response = GeneralWebService.Get(ONLINECHECK_URL, timeoutMillies: 4000, throwOnError: false);
+            return response.Equals("online");
+        }
+
+        /// <returns>Returns if the connection is possible</returns>
+        public static bool CheckForServerConnection(bool showMessage)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"https://www.lannolin.com");
+            request.Timeout = 15000;
+            request.Method = "HEAD";
+
+            try
+            {
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                {
+                    return response.StatusCode == HttpStatusCode.OK;
+                }
+            }
+            catch (WebException)
+            {
+                log.Info(@"Keine Serververbindung zu lannolin.com");
+                if (showMessage)
+                {
+                    Aldanex.ShowNote("noserverconnection");
+                }
+                return false;
+            }
+        }
+
+        public static void CheckForClientUpdate(int timeoutMillies, bool logTime = false)
+        {
+            String serverVersion = FirmwareUpdateWebservice.GetLatestSoftwareVersion(timeoutMillies, logTime);
+            if (serverVersion != null && serverVersion.Length > 0)
+            {
+                double parsedServerversionDouble, thisVersionDouble;
+                IFormatProvider formatProvider = CultureInfo.InvariantCulture;
+                double.TryParse(serverVersion, NumberStyles.Any, formatProvider, out parsedServerversionDouble);
+                double.TryParse("4" + @"." + "8", NumberStyles.Any, formatProvider, out thisVersionDouble);
+
+                if ((thisVersionDouble) < (parsedServerversionDouble))
+                    Aldanex.ShowNote("newversion", serverVersion);
+            }
+        }
+    }
+}
