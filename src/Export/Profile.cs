@@ -1,5 +1,4 @@
 using privaLia.Converter;
-using privaLia.Tournament.Mode.Ranking.Configuration.CriterionConfiguration;
 using log4net;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using privaLia.Export;
 using privaLia.GameDetails;
-using privaLia.Sql;
 using log4net;
 using System;
 using System.Linq;

@@ -825,7 +825,7 @@ namespace privaLia.Global {
             if (loadValues.loadLock)
                 return;
 
-            if (Monitor.TryEnter(timeCheck, 0)) {
+            if (System.Threading.Monitor.TryEnter(timeCheck, 0)) {
                 try {
                     _multiTableSounds = TableCommanderUtils.CheckIfMultitableSounds(this);
                     try {
@@ -880,7 +880,7 @@ namespace privaLia.Global {
                 } catch(Exception ex) {
                     log.Error("Fehler im Main Timer", ex);
                 } finally {
-                    Monitor.Exit(timeCheck);
+                    System.Threading.Monitor.Exit(timeCheck);
                 }
                 if (webupdatingCount >= TIMER_LOOPS) {
                     if (Interlocked.Increment(ref _webUpdateRunningCount) <= MAX_WEBTHREADS) {

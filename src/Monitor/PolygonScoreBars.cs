@@ -1,8 +1,7 @@
 using System.Collections.ObjectModel;
-using Windows.Foundation;
-using Windows.UI;
-using Windows.UI.Xaml.Media;
-using Windows.UI.Xaml.Shapes;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Shapes;
 using privaLia.Global;
 
 namespace privaLia.Monitor

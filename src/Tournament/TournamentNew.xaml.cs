@@ -2,7 +2,6 @@
 using privaLia.Converter;
 using privaLia.Global;
 using privaLia.Settings;
-using privaLia.Styles;
 using privaLia.Utils;
 using Microsoft.Win32;
 using System;

@@ -17,7 +17,7 @@ namespace privaLia.Utils
         /// <returns>Returns if the server is online</returns>
         public static bool CheckFastForServerConnection()
         {
-            String response = GeneralWebService.Get(ONLINECHECK_URL, timeoutMillies: 4000, throwOnError: false);
+            String response = GeneralWebService.Get(ONLINECHECK_URL, timeoutMillies: 4000, useLevel2Security: false);
             return response.Equals("online");
         }
 

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace privaLia
+{
+    public partial class App : Application
+    {
+    }
+}
