@@ -16,14 +16,14 @@ namespace privaLia.Settings.GameStatistics
                     Replace("MODUS", statistics.modus).
                     Replace("SCORE1", AddFrontZeros(statistics.scoreA, 2)).
                     Replace("SCORE2", AddFrontZeros(statistics.scoreB, 2)).
-                    Replace("TEAM1", statistics.playerNameA).
-                    Replace("TEAM2", statistics.playerNameB).
                     Replace("DURATION", AddFrontZeros(statistics.gameTimeInMin, 2)).
                     Replace("YEAR", statistics.gameStart.Year.ToString()).
                     Replace("MONTH", AddFrontZeros(statistics.gameStart.Month, 2)).
                     Replace("DAY", AddFrontZeros(statistics.gameStart.Day, 2)).
                     Replace("HOUR", AddFrontZeros(statistics.gameStart.Hour, 2)).
-                    Replace("MIN", AddFrontZeros(statistics.gameStart.Minute, 2));
+                    Replace("MIN", AddFrontZeros(statistics.gameStart.Minute, 2)).
+                    Replace("TEAM1", statistics.playerNameA).
+                    Replace("TEAM2", statistics.playerNameB);
             }
             return null;
         }
