@@ -5,6 +5,14 @@ namespace privaLia.Monitor
 {
     public class MonitorPackage : Global.BasicNotififyPropertyChanged
     {
+        /// <summary>
+        /// Werte für type: 0 = Zahlen, 1 = Balken, 2 = Zahlen und Balken
+        /// </summary>
+        public static class MONITOR_PACKAGE_TYPE
+        {
+            public const int global = 0;
+        }
+
         private string _name;
         private string _filePath;
         private string _fileName;

@@ -248,7 +248,7 @@ namespace privaLia.Monitor
 
         private void GraphicsSettings_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName != nameof(EditorSettings.monitorGraphicsQuality))
+            if (e.PropertyName != nameof(GlobalSettings.monitorGraphicsQuality))
             {
                 return;
             }
