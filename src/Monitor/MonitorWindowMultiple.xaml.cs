@@ -299,7 +299,7 @@ namespace privaLia.Monitor
             for (int i = 0; i < selectedSoccerTableNo.Count; i++)
             {
                 SoccerTable table = GetTable(i);
-                if (table == null) { return; }
+                if (table == null) { continue; }
 
                 bool scoredAbefore = false;
                 bool scoredBbefore = false;
@@ -703,7 +703,7 @@ namespace privaLia.Monitor
 
             if (!package.showVideo)
             {
-                if (package.backgroundImageMultiple != "")
+                if (package.backgroundImageMultiple != null && package.backgroundImageMultiple != "")
                 {
                     gridBg.Background = getImage(package.folderPath + package.backgroundImageMultiple, package.backgroundStretch);
                 }

@@ -1798,10 +1798,10 @@ namespace privaLia.Monitor
             if (package.playerColorsNotAsBorder)
             {
                 lbScoreBarOuterA.BorderBrush = lbPlayerA.Foreground;
-                lbScoreBarOuterB.BorderBrush = lbPlayerA.Foreground;
+                lbScoreBarOuterB.BorderBrush = lbPlayerB.Foreground;
 
                 lbScoreA.BorderBrush = lbPlayerA.Foreground;
-                lbScoreB.BorderBrush = lbPlayerA.Foreground;
+                lbScoreB.BorderBrush = lbPlayerB.Foreground;
             }
 
             if (isExample)
