@@ -29,6 +29,7 @@ namespace privaLia.Export
             this.propValues = prop.propValues;
         }
 
+        [Newtonsoft.Json.JsonConstructor]
         public Property(string name, List<string> propValues)
         {
             this.name = name;

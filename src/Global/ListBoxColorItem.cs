@@ -1,0 +1,14 @@
+namespace privaLia.Global
+{
+    public class ListBoxColorItem : BasicNotififyPropertyChanged
+    {
+        private string _colorHex;
+
+        public ListBoxColorItem(string colorHex)
+        {
+            _colorHex = colorHex;
+        }
+
+        public string colorHex { get { return _colorHex; } set { _colorHex = value; NotifyPropertyChanged(); } }
+    }
+}
