@@ -1,7 +1,7 @@
 using privaLia.Global;
 using privaLia.LiveMatch;
 
-namespace privaLia.Settings
+namespace privaLia
 {
     /// <summary>
     /// A table as the table lists show it: its id and the web page with its live score
