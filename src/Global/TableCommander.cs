@@ -595,7 +595,7 @@ namespace privaLia.Global {
                 loadValues.loadbarVal = 0;
                 loadValues.loadbarVisible = true;
                 bool ret = usbBoot.LoadFile();
-                usbBoot.Update(ref loadValues);
+                ret &= usbBoot.Update(ref loadValues);
                 usbBoot.Reset();
                 return ret;
             } finally {
