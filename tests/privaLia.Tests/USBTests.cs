@@ -18,25 +18,21 @@ namespace privaLia.Tests
             ":00000001FF",
         };
 
-        private static USBKicker Connect(params SimulatedTable[] tables)
+        private static T Connect<T>(T devList, params SimulatedTable[] tables) where T : USBDevList
         {
             KickerTableList list = new KickerTableList();
             list.Tables.AddRange(tables);
-            USBKicker kicker = new USBKicker();
-            kicker.RefreshList(new USBCon(list));
-            return kicker;
+            devList.RefreshList(new USBCon(list));
+            return devList;
         }
 
         [Fact]
         public void TablesAreFoundWithTheirNumbers()
         {
-            KickerTableList list = new KickerTableList();
-            list.Tables.AddRange(new[] { new SimulatedTable(3), new SimulatedTable(7), new SimulatedTable(5) { BootMode = true } });
-            USBKicker kicker = new USBKicker();
-            USBBoot boot = new USBBoot();
+            SimulatedTable[] tables = { new SimulatedTable(3), new SimulatedTable(7), new SimulatedTable(5) { BootMode = true } };
 
-            kicker.RefreshList(new USBCon(list));
-            boot.RefreshList(new USBCon(list));
+            USBKicker kicker = Connect(new USBKicker(), tables);
+            USBBoot boot = Connect(new USBBoot(), tables);
 
             Assert.Equal(new uint[] { 3, 7 }, kicker.USBHIDList.Select(entry => entry.Number));
             Assert.Equal(new uint[] { 5 }, boot.USBHIDList.Select(entry => entry.Number));
@@ -51,7 +47,7 @@ namespace privaLia.Tests
             table.Goal(false);
             GameValues values = new GameValues(4, false, false);
 
-            values.ReadSettingString(StringByteArrayConverter.ByteArrayToString(Connect(table).GameValGet(4)));
+            values.ReadSettingString(StringByteArrayConverter.ByteArrayToString(Connect(new USBKicker(), table).GameValGet(4)));
 
             Assert.Equal(2, values.playerAGoals);
             Assert.Equal(1, values.playerBGoals);
@@ -60,7 +56,7 @@ namespace privaLia.Tests
         [Fact]
         public void LoginNeedsTheRightPassword()
         {
-            USBKicker kicker = Connect(new SimulatedTable(4));
+            USBKicker kicker = Connect(new USBKicker(), new SimulatedTable(4));
             byte[] guest = StringByteArrayConverter.StringToByteArray("0000");
             byte[] admin = StringByteArrayConverter.StringToByteArray("4711");
 
@@ -75,12 +71,9 @@ namespace privaLia.Tests
         [InlineData(true, false)]
         public void FirmwareUpdateProgramsAndVerifies(bool corruptWrites, bool expected)
         {
-            KickerTableList list = new KickerTableList();
             SimulatedTable table = new SimulatedTable(4) { BootMode = true, CorruptWrites = corruptWrites };
-            list.Tables.Add(table);
-            USBBoot boot = new USBBoot();
+            USBBoot boot = Connect(new USBBoot(), table);
             LoadValues loadValues = new LoadValues();
-            Assert.True(boot.RefreshList(new USBCon(list)));
 
             boot.ProgramString = Firmware;
             Assert.True(boot.LoadFile());
@@ -96,11 +89,8 @@ namespace privaLia.Tests
         [Fact]
         public void FirmwareWithWrongChecksumIsNotLoaded()
         {
-            KickerTableList list = new KickerTableList();
-            list.Tables.Add(new SimulatedTable(4) { BootMode = true });
-            USBBoot boot = new USBBoot();
+            USBBoot boot = Connect(new USBBoot(), new SimulatedTable(4) { BootMode = true });
             LoadValues loadValues = new LoadValues();
-            boot.RefreshList(new USBCon(list));
 
             boot.ProgramString = new List<string> { ":10104000101112131415161718191A1B1C1D1E1F29", ":00000001FF" };
 
