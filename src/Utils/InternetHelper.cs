@@ -12,7 +12,7 @@ namespace privaLia.Utils
     {
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(typeof(App));
 
-        const string ONLINECHECK_URL = "https://www.lannolin.com/api/software/public/onlinecheck";
+        static string ONLINECHECK_URL => GeneralWebService.serverUrl + "/api/software/public/onlinecheck";
 
         /// <returns>Returns if the server is online</returns>
         public static bool CheckFastForServerConnection()
@@ -24,7 +24,7 @@ namespace privaLia.Utils
         /// <returns>Returns if the connection is possible</returns>
         public static bool CheckForServerConnection(bool showMessage)
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"https://www.lannolin.com");
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(GeneralWebService.serverUrl);
             request.Timeout = 15000;
             request.Method = "HEAD";
 

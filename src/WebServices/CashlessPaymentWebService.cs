@@ -8,8 +8,8 @@ namespace privaLia.WebServices
 {
     public class CashlessPaymentWebService
     {
-        private const string GETMONEY_URL = "https://www.lannolin.com/api/cashlesspayment/public/getmoney/";
-        private const string DELETEMONEY_URL = "https://www.lannolin.com/api/cashlesspayment/public/deletemoney/";
+        private static string GETMONEY_URL => GeneralWebService.serverUrl + "/api/cashlesspayment/public/getmoney/";
+        private static string DELETEMONEY_URL => GeneralWebService.serverUrl + "/api/cashlesspayment/public/deletemoney/";
         private readonly static ILog log = LogManager.GetLogger(typeof(App));
 
         static public bool DeleteCashlessPaymentMoney(CashlessPaymentElement cashlessPayment, int timeoutMillies, bool logTime = false)

@@ -8,7 +8,7 @@ namespace privaLia.WebServices
 {
     public class ErrorReportWebService
     {
-        private const string SET_URL = "https://www.lannolin.com/api/fehlerbericht/public/set/";
+        private static string SET_URL => GeneralWebService.serverUrl + "/api/fehlerbericht/public/set/";
         private readonly static ILog log = LogManager.GetLogger(typeof(App));
 
 

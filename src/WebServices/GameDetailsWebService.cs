@@ -7,7 +7,7 @@ namespace privaLia.WebServices
 {
     public class GameDetailsWebService
     {
-        private const string SET_URL = "https://www.lannolin.com/api/gamedetails/public/set/";
+        private static string SET_URL => GeneralWebService.serverUrl + "/api/gamedetails/public/set/";
         private readonly static ILog log = LogManager.GetLogger(typeof(App));
 
         static public bool PostGameDetails(int firmwareId, int timeoutMillies, bool logTime = false)

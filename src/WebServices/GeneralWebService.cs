@@ -12,6 +12,11 @@ namespace privaLia.WebServices
     {
         private readonly static ILog log = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
 
+        /// <summary>
+        ///   Adresse des Herstellerservers, aus der alle Hersteller-URLs gebildet werden; beim Start aus den GlobalSettings gesetzt.
+        /// </summary>
+        public static string serverUrl = "https://www.lannolin.com";
+
         public static bool Post(string url, string jsonContent, int timeoutMillies, bool useLevel2Security, bool logTime = false, int level2KickerId = -1)
         {
             try

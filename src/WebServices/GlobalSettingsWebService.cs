@@ -14,8 +14,8 @@ namespace privaLia.WebServices
     /// </summary>
     public class GlobalSettingsWebService
     {
-        private const string GET_URL = "https://www.lannolin.com/programsettings/get/";
-        private const string CONFIRMATION_URL = "https://www.lannolin.com/programsettings/confirm/";
+        private static string GET_URL => GeneralWebService.serverUrl + "/programsettings/get/";
+        private static string CONFIRMATION_URL => GeneralWebService.serverUrl + "/programsettings/confirm/";
         private readonly static ILog log = LogManager.GetLogger(typeof(GlobalSettingsWebService));
 
         /// <summary>

@@ -13,8 +13,8 @@ namespace privaLia.WebServices
         private Dictionary<int, DateTime> _lastSentTimes = new Dictionary<int, DateTime>();
         private readonly static ILog log = LogManager.GetLogger(typeof(App));
         private const int MINDESTSENDEZEIT_IN_SEK = 20;
-        private const string GET_URL = "https://www.lannolin.com/api/livematch/public/get/";
-        private const string SET_URL = "https://www.lannolin.com/api/livematch/public/set/";
+        private static string GET_URL => GeneralWebService.serverUrl + "/api/livematch/public/get/";
+        private static string SET_URL => GeneralWebService.serverUrl + "/api/livematch/public/set/";
         public void PostLiveMatch(LiveMatchElement match, int timeoutMillies, bool logTime = false)
         {
             if (match == null)

@@ -12,7 +12,7 @@ namespace privaLia.WebServices
         public System.DateTime lastEntry = new System.DateTime(2020, 1, 1);
         public string lastUniqueRequestIdSent = "";
         public int lastGameCountSent = 0;
-        private const string SET_URL = "https://www.lannolin.com/api/moneystatistics/public/set/";
+        private static string SET_URL => GeneralWebService.serverUrl + "/api/moneystatistics/public/set/";
         private readonly static ILog log = LogManager.GetLogger(typeof(App));
 
         public bool PostMoneyStatistics(MoneyStatisticsElement moneyStatistics, int timeoutMillies, bool logTime = false)

@@ -10,8 +10,8 @@ namespace privaLia.WebServices
     public class RemoteControlWebservice
     {
         private readonly static ILog log = LogManager.GetLogger(typeof(App));
-        private const string GET_URL = "https://www.lannolin.com/api/remotecontrol/public/get/";
-        private const string SET_URL = "https://www.lannolin.com/api/remotecontrol/public/set/";
+        private static string GET_URL => GeneralWebService.serverUrl + "/api/remotecontrol/public/get/";
+        private static string SET_URL => GeneralWebService.serverUrl + "/api/remotecontrol/public/set/";
         static public void SetRemoteControl(RemoteControlElement rc, int timeoutMillies, bool logTime = false)
         {
             if (rc == null)

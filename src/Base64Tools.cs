@@ -1,0 +1,23 @@
+using System;
+using System.Text;
+
+namespace privaLia
+{
+    public static class Base64Tools
+    {
+        /// <summary>
+        /// Base64 mit '-' und '_' statt '+' und '/', damit der Text in einer URL stehen kann.
+        /// </summary>
+        public static string EncodeToUrlBase64(string text)
+        {
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(text)).Replace('+', '-').Replace('/', '_');
+        }
+
+        public static string DecodeFromUrlBase64(string urlBase64)
+        {
+            string base64 = urlBase64.Replace('-', '+').Replace('_', '/');
+            base64 = base64.PadRight(base64.Length + (4 - base64.Length % 4) % 4, '=');
+            return Encoding.UTF8.GetString(Convert.FromBase64String(base64));
+        }
+    }
+}
