@@ -3,11 +3,16 @@ using privaLia.Export;
 using privaLia.Global;
 using privaLia.Settings;
 using privaLia.Utils;
+using System.Collections.Generic;
 
 namespace privaLia.AppTournament
 {
     public static class AppTournamentGame
     {
+        // Was StartTournament je Kicker überschreibt (Spielmodus 5, Texte 60/61), damit EndTournament es zurücksetzen kann
+        private static readonly Dictionary<int, (string gameParamsA, string gameParamsB, string text60, string text61, int fakeGameParamNo)> beforeTournamentGame
+            = new Dictionary<int, (string, string, string, string, int)>();
+
         public static void ActivateTournament(
             SoccerTable table,
             TableCommander tblCommander
@@ -82,6 +87,15 @@ namespace privaLia.AppTournament
             TableCommander tblCommander,
             AppTournGetElement element)
         {
+            if (!beforeTournamentGame.ContainsKey(table.kickerNo))
+            {
+                beforeTournamentGame[table.kickerNo] = (table.gameParamsAArray.GetElement(5).BuildSettingString(),
+                    table.gameParamsBArray.GetElement(5).BuildSettingString(),
+                    table.displayTextArray.GetElement(60).clearText,
+                    table.displayTextArray.GetElement(61).clearText,
+                    table.tournamentFakeGameParamNo);
+            }
+
             switch (element.gameId)
             {
                 case 1:
@@ -175,7 +189,25 @@ namespace privaLia.AppTournament
             TableCommander tblCommander
             )
         {
+            if (!beforeTournamentGame.TryGetValue(table.kickerNo, out var before))
+            {
+                return;
+            }
+            beforeTournamentGame.Remove(table.kickerNo);
 
+            table.gameParamsAArray.GetElement(5).ReadSettingString(before.gameParamsA, true);
+            table.gameParamsBArray.GetElement(5).ReadSettingString(before.gameParamsB, true);
+            table.displayTextArray.GetElement(60).clearText = before.text60;
+            table.displayTextArray.GetElement(61).clearText = before.text61;
+            table.tournamentFakeGameParamNo = before.fakeGameParamNo;
+
+            tblCommander.SaveAppTournamentData(table,
+                false,
+                true,
+                true,
+                true,
+                true
+                );
         }
     }
 }
