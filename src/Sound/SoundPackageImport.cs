@@ -21,10 +21,10 @@ namespace privaLia.Sound {
 
             // general arrays of bools
             for (var i = 0; i < soundPackage.backgroundSoundWhileWin.Length; i++) {
-                soundPackage.backgroundSoundWhileWin[i] = importProfile.getPropertyBoolValue("backgroundSoundWhileWin", i);
+                soundPackage.backgroundSoundWhileWin[i] = importProfile.getPropertyBoolValue("backgroundSoundWhileWin", i, false);
             }
             for (var i = 0; i < soundPackage.noBackgroundWhileEffectPlaying.Length; i++) {
-                soundPackage.noBackgroundWhileEffectPlaying[i] = importProfile.getPropertyBoolValue("noBackgroundWhileEffectPlaying", i);
+                soundPackage.noBackgroundWhileEffectPlaying[i] = importProfile.getPropertyBoolValue("noBackgroundWhileEffectPlaying", i, false);
             }
             for (var i = 0; i < soundPackage.backgroundIsMusic.Length; i++) {
                 soundPackage.backgroundIsMusic[i] = importProfile.getPropertyBoolValue("backgroundIsMusic", i, true);
@@ -104,8 +104,13 @@ namespace privaLia.Sound {
             for (var i = 0; i < soundPackage.scoreRandomSounds.GetLength(0); i++) {
                 for (var j = 0; j < soundPackage.scoreRandomSounds.GetLength(0); j++) {
                     var arItem = getArraySoundElement("scoreRandom", ref importProfile, i, j);
-                    soundPackage.scoreRandomSounds[i, j] = arItem;
-                    soundPackage.scoreRandomSounds[j, i] = arItem;
+                    // keep a pair that has files already; the mirrored entry is filled only while it has none
+                    if (soundPackage.scoreRandomSounds[i, j] == null || arItem.containsAnyFiles) {
+                        soundPackage.scoreRandomSounds[i, j] = arItem;
+                    }
+                    if (soundPackage.scoreRandomSounds[j, i] == null || !soundPackage.scoreRandomSounds[j, i].containsAnyFiles) {
+                        soundPackage.scoreRandomSounds[j, i] = arItem;
+                    }
                 }
             }
             // array score goal AB
@@ -154,7 +159,7 @@ namespace privaLia.Sound {
                     int.TryParse(prop.GetPropStringByIndex(1), out volume);
                     path = prop.GetPropStringByIndex(2);
                 } else {
-                    return soundObject;
+                    continue;
                 }
                 if (prop.ValueCount() >= 4) {
                     int.TryParse(prop.GetPropStringByIndex(3), out percent);
