@@ -722,7 +722,7 @@ namespace privaLia.Sound
                 {
                     return PlayEffectSound(currentPackage.drinkEmpty.GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
                 }
-                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextA - 1].GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
+                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextA].GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
 
             }
             else if (soccerTable.gameValues.randomTextB > 0)
@@ -731,7 +731,7 @@ namespace privaLia.Sound
                 {
                     return PlayEffectSound(currentPackage.drinkEmpty.GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
                 }
-                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextB - 1].GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
+                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextB].GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
             }
             return false;
         }
