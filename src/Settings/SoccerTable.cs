@@ -49,6 +49,8 @@ namespace privaLia.Settings
         public bool joinedInTournament { get { return _joinedInTournament; } set { _joinedInTournament = value; NotifyPropertyChanged("joinedInTournament"); } }
         private int _tournamentFakeGameParamNo;
         public int tournamentFakeGameParamNo { get { return _tournamentFakeGameParamNo; } set { _tournamentFakeGameParamNo = value; } }
+        private Sound.SoundPackage _soundPackage;
+        public Sound.SoundPackage soundPackage { get { return _soundPackage; } set { _soundPackage = value; NotifyPropertyChanged("soundPackage"); } }
         private int _safetyLevel;
         public int safetyLevel { get { return _safetyLevel; } set { _safetyLevel = value; NotifyPropertyChanged("safetyLevel"); } }
         private SafetyBools _safetyBools = new SafetyBools();
