@@ -51,6 +51,7 @@ namespace privaLia
             var comboBox = (ComboBox)sender;
             var table = (SoccerTable)comboBox.Tag;
             comboBox.SelectedItem = soundPackages.FirstOrDefault(p => p.filePath == table.soundPackage?.filePath) ?? soundPackages[0];
+            comboBox.SelectionChanged -= cbPackage_SelectionChanged;
             comboBox.SelectionChanged += cbPackage_SelectionChanged;
         }
 
