@@ -137,7 +137,7 @@ namespace privaLia.Export
                 excelApp.Workbooks.Open(path);
 
                 var worksheet = excelApp.ActiveSheet as Worksheet;
-                for (int i = 0; i < gameStatisticsList.Size(); i++)
+                for (int i = 0; i < 7; i++)
                 {
                     worksheet.Columns[i + 1].AutoFit();
                 }
@@ -160,7 +160,7 @@ namespace privaLia.Export
                 excelApp.Workbooks.Open(path);
 
                 var worksheet = excelApp.ActiveSheet as Worksheet;
-                for (int i = 0; i < playerTable.Count; i++)
+                for (int i = 0; i < 11; i++)
                 {
                     worksheet.Columns[i + 1].AutoFit();
                 }

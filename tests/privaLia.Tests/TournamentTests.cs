@@ -1,0 +1,59 @@
+using privaLia.Export;
+using privaLia.Tournament;
+using privaLia.Utils;
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using Xunit;
+
+namespace privaLia.Tests
+{
+    public class TournamentTests : IDisposable
+    {
+        private readonly string folder;
+        private readonly string oldFolder = FolderHelper.TOURNAMENT_FOLDER;
+
+        public TournamentTests()
+        {
+            folder = Path.Combine(Path.GetTempPath(), "tournament-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(folder);
+            FolderHelper.TOURNAMENT_FOLDER = folder;
+        }
+
+        public void Dispose()
+        {
+            FolderHelper.TOURNAMENT_FOLDER = oldFolder;
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void CsvExportWritesRankingRowsAndColumns()
+        {
+            var table = new ObservableCollection<Player>
+            {
+                new Player(1001, "Anna", "AN", "FF0000", 2, 1, 0, 9, 4, 5) { ranking = 1 },
+                new Player(1002, "Ben", "BE", "00FF00", 0, 1, 2, 4, 9, -1) { ranking = 2 },
+            };
+
+            string path = ExcelExport.ExportToCSV("Cup", table);
+
+            string[] lines = File.ReadAllLines(path);
+            Assert.StartsWith(folder + "Cup", path);
+            Assert.Equal(3, lines.Length);
+            Assert.All(lines, l => Assert.Equal(11, l.Split(',').Length));
+            Assert.Equal("1,Anna,AN,3,2,1,0,9,4,5,5", lines[1]);
+            Assert.Equal("2,Ben,BE,3,0,1,2,4,9,-5,-1", lines[2]);
+        }
+
+        [Fact]
+        public void TournamentFilesAreTheTmtFilesOfTheFolder()
+        {
+            File.WriteAllText(folder + "a.tmt", "");
+            File.WriteAllText(folder + "tournamentMemory.tmm", "");
+
+            Assert.Equal(new[] { "a.tmt" }, FileHelper.getTournamentFiles());
+            FolderHelper.TOURNAMENT_FOLDER = folder + "missing" + Path.DirectorySeparatorChar;
+            Assert.Null(FileHelper.getTournamentFiles());
+        }
+    }
+}
