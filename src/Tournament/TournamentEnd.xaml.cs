@@ -35,8 +35,9 @@ namespace privaLia.Tournament
 
             icPlayersTable.DataContext = this;
         }
-        ~TournamentEnd()
+        protected override void OnClosed(System.EventArgs e)
         {
+            base.OnClosed(e);
             tblCommander.tournament = null;
         }
 

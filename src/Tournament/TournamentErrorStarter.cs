@@ -96,7 +96,7 @@ namespace privaLia.Tournament
             TournamentMonitor tournamentMonitor = new TournamentMonitor(tblCommander);
             tournamentMonitor.ShowDialog();
         }
-        private void WriteMemoryOnTable(Settings.SoccerTable tbl, TournamentMemory memory)
+        public void WriteMemoryOnTable(Settings.SoccerTable tbl, TournamentMemory memory)
         {
             tbl.settings2.gameParamNo.write = true;
             tbl.displayTextArray.GetElement(tbl.settings2.playerNameA).clearText = memory.playerNameBeforeTournamentA;

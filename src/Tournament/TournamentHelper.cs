@@ -70,6 +70,12 @@ namespace privaLia.Tournament
 				}
 				if (usedMatches.Count > 100)
 					return resultList;
+				if (!HasUnplayedCombination(teamsLeft, teams, usedMatches))
+				{
+					if (jederGegenJeden)
+						return resultList;
+					usedMatches.Clear();
+				}
 
 				Match potenttialMatch;
 				Team randomTeamA;
@@ -174,6 +180,20 @@ namespace privaLia.Tournament
 					return true;
 			}
 
+			return false;
+		}
+
+		private static bool HasUnplayedCombination(List<Team> teamsLeft, List<Team> teams, List<Match> usedMatches)
+		{
+			var opponents = teamsLeft.Count == 1 && teams.Count % 2 == 1 ? teams : teamsLeft;
+			foreach (var teamA in teamsLeft)
+			{
+				foreach (var teamB in opponents)
+				{
+					if (!teamA.SwitchEquals(teamB) && !IsCombinationAlreadyPlayed(new Match(teamA, teamB), usedMatches))
+						return true;
+				}
+			}
 			return false;
 		}
 

@@ -89,9 +89,9 @@ namespace privaLia.Tournament
                 {
                     this.tblCommander.tournament.Save();
                 }
-                TournamentEnd end = new TournamentEnd(ref tblCommander);
+                TournamentEnd end = this.tblCommander.tournament == null ? null : new TournamentEnd(ref tblCommander);
                 Close();
-                end.ShowDialog();
+                end?.ShowDialog();
 
                 System.Windows.Threading.DispatcherTimer dispatcherTimer = (System.Windows.Threading.DispatcherTimer)sender;
                 dispatcherTimer.Stop();
@@ -100,7 +100,7 @@ namespace privaLia.Tournament
         }
         private void btPostponeMatch_Click(object sender, RoutedEventArgs e)
         {
-            int matchId = Convert.ToInt32(((System.Windows.Controls.Button)sender).Tag);
+            int matchId = tblCommander.tournament.matches.IndexOf(((System.Windows.Controls.Button)sender).DataContext as Match);
             tblCommander.tournament.PostponeMatch(matchId, ref tblCommander);
         }
         private void Window_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)

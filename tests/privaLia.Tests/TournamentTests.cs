@@ -1,8 +1,11 @@
+using privaLia.Converter;
 using privaLia.Export;
 using privaLia.Tournament;
 using privaLia.Utils;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.IO;
 using Xunit;
 
@@ -24,6 +27,49 @@ namespace privaLia.Tests
         {
             FolderHelper.TOURNAMENT_FOLDER = oldFolder;
             Directory.Delete(folder, true);
+        }
+
+        private static List<Player> Players(int count)
+        {
+            return Enumerable.Range(1, count).Select(i => new Player(1000 + i, "Player " + i, "P" + i, new ColorHSV())).ToList();
+        }
+
+        private static void AssertNoPlayerTwice(List<Match> round)
+        {
+            var ids = round.SelectMany(m => m.teamA.players.Concat(m.teamB.players)).Select(p => p.id).ToList();
+            Assert.Equal(ids.Count, ids.Distinct().Count());
+        }
+
+        [Fact]
+        public void RoundRobinOfSixPlayersGivesEveryPairingOnce()
+        {
+            for (int run = 0; run < 30; run++)
+            {
+                List<Team> teams = TournamentHelper.GetRandomTeamList(Players(6));
+                var usedMatches = new List<Match>();
+                var pairings = new List<string>();
+                List<Match> round;
+                while ((round = TournamentHelper.GetRandomMatchRound(teams, usedMatches, true)).Count > 0)
+                {
+                    AssertNoPlayerTwice(round);
+                    pairings.AddRange(round.Select(m => string.Join("-", new[] { m.teamA.players[0].id, m.teamB.players[0].id }.OrderBy(x => x))));
+                }
+                Assert.Equal(15, pairings.Count);
+                Assert.Equal(15, pairings.Distinct().Count());
+            }
+        }
+
+        [Fact]
+        public void ChangingPartnersWithFourPlayersPairsEveryone()
+        {
+            List<Player> players = Players(4);
+            var usedMatches = new List<Match>();
+            for (int round = 0; round < 10; round++)
+            {
+                List<Match> matches = TournamentHelper.GetRandomMatchRound(TournamentHelper.GetRandomTeamList(players, 2), usedMatches, false);
+                Assert.Single(matches);
+                Assert.Equal(4, matches[0].teamA.players.Concat(matches[0].teamB.players).Distinct().Count());
+            }
         }
 
         [Fact]
