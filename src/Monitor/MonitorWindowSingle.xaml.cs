@@ -248,7 +248,7 @@ namespace privaLia.Monitor
 
         private void GraphicsSettings_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName != nameof(EditorSettings.monitorGraphicsQuality))
+            if (e.PropertyName != nameof(GlobalSettings.monitorGraphicsQuality))
             {
                 return;
             }
@@ -1798,10 +1798,10 @@ namespace privaLia.Monitor
             if (package.playerColorsNotAsBorder)
             {
                 lbScoreBarOuterA.BorderBrush = lbPlayerA.Foreground;
-                lbScoreBarOuterB.BorderBrush = lbPlayerA.Foreground;
+                lbScoreBarOuterB.BorderBrush = lbPlayerB.Foreground;
 
                 lbScoreA.BorderBrush = lbPlayerA.Foreground;
-                lbScoreB.BorderBrush = lbPlayerA.Foreground;
+                lbScoreB.BorderBrush = lbPlayerB.Foreground;
             }
 
             if (isExample)
