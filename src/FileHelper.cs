@@ -3,6 +3,7 @@ using privaLia.Monitor;
 using privaLia.Sound;
 using privaLia.Utils;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
@@ -135,6 +136,18 @@ namespace privaLia
                 return "carnival";
             }
             return null;
+        }
+
+        public static List<string> getTournamentFiles()
+        {
+            if (!Directory.Exists(FolderHelper.TOURNAMENT_FOLDER))
+                return null;
+            var files = new List<string>();
+            foreach (string file in Directory.GetFiles(FolderHelper.TOURNAMENT_FOLDER, "*.tmt"))
+            {
+                files.Add(Path.GetFileName(file));
+            }
+            return files;
         }
     }
 }
