@@ -1,3 +1,4 @@
+using privaLia.Export;
 using privaLia.Global;
 using privaLia.Monitor;
 using privaLia.Sound;
@@ -7,7 +8,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using privaLia.Export;
 using System.Text;
 
 namespace privaLia
@@ -57,21 +57,6 @@ namespace privaLia
         public static bool isVideo(string fileName)
         {
             return VIDEO_ENDINGS.Contains(getFileEnding(fileName).ToLower());
-        // Inhalt der Programmeinstellungsdateien (für den Fehlerbericht)
-        public static string getGlobalSettingsAsText()
-            StringBuilder sb = new StringBuilder();
-            if (Directory.Exists(FolderHelper.SOFTWARESETTINGS_FOLDER))
-                foreach (string file in Directory.GetFiles(FolderHelper.SOFTWARESETTINGS_FOLDER))
-                    sb.AppendLine(Path.GetFileName(file) + ":");
-                    sb.AppendLine(TextfileImporter.readAllLinesAsText(file));
-            return sb.ToString();
-        // Alle Dateien im Programmordner mit Größe und Änderungsdatum (für den Fehlerbericht)
-        public static string getAppFilesAsText()
-            StringBuilder sb = new StringBuilder();
-            foreach (string file in Directory.GetFiles(FolderHelper.APP_FOLDER, "*", SearchOption.AllDirectories))
-                FileInfo info = new FileInfo(file);
-                sb.AppendLine(file.Substring(FolderHelper.APP_FOLDER.Length) + ", " + info.Length + " Bytes, " + info.LastWriteTime.ToString(LogHelper.DATEFORMAT));
-            return sb.ToString();
         }
 
         public const string SOUND_PACKAGE_ENDING = "sound";
@@ -148,6 +133,33 @@ namespace privaLia
                 files.Add(Path.GetFileName(file));
             }
             return files;
+        }
+
+        // Inhalt der Programmeinstellungsdateien (für den Fehlerbericht)
+        public static string getGlobalSettingsAsText()
+        {
+            StringBuilder sb = new StringBuilder();
+            if (Directory.Exists(FolderHelper.SOFTWARESETTINGS_FOLDER))
+            {
+                foreach (string file in Directory.GetFiles(FolderHelper.SOFTWARESETTINGS_FOLDER))
+                {
+                    sb.AppendLine(Path.GetFileName(file) + ":");
+                    sb.AppendLine(TextfileImporter.readAllLinesAsText(file));
+                }
+            }
+            return sb.ToString();
+        }
+
+        // Alle Dateien im Programmordner mit Größe und Änderungsdatum (für den Fehlerbericht)
+        public static string getAppFilesAsText()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (string file in Directory.GetFiles(FolderHelper.APP_FOLDER, "*", SearchOption.AllDirectories))
+            {
+                FileInfo info = new FileInfo(file);
+                sb.AppendLine(file.Substring(FolderHelper.APP_FOLDER.Length) + ", " + info.Length + " Bytes, " + info.LastWriteTime.ToString(LogHelper.DATEFORMAT));
+            }
+            return sb.ToString();
         }
     }
 }
