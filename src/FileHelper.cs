@@ -135,19 +135,10 @@ namespace privaLia
             return files;
         }
 
-        // Inhalt der Programmeinstellungsdateien (für den Fehlerbericht)
+        // Inhalt der Programmeinstellungsdatei (für den Fehlerbericht)
         public static string getGlobalSettingsAsText()
         {
-            StringBuilder sb = new StringBuilder();
-            if (Directory.Exists(FolderHelper.SOFTWARESETTINGS_FOLDER))
-            {
-                foreach (string file in Directory.GetFiles(FolderHelper.SOFTWARESETTINGS_FOLDER))
-                {
-                    sb.AppendLine(Path.GetFileName(file) + ":");
-                    sb.AppendLine(TextfileImporter.readAllLinesAsText(file));
-                }
-            }
-            return sb.ToString();
+            return TextfileImporter.readAllLinesAsText(GlobalSettingsImportExport.SettingsFile) ?? "";
         }
 
         // Alle Dateien im Programmordner mit Größe und Änderungsdatum (für den Fehlerbericht)

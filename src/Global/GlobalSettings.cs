@@ -40,6 +40,8 @@ namespace privaLia.Global
         public string canChangeChannels { get { return _canChangeChannels; } set { _canChangeChannels = value; NotifyPropertyChanged(); } }
         private int _webTimeout;
         public int webTimeout { get { return _webTimeout; } set { _webTimeout = value; NotifyPropertyChanged(); } }
+        private string _makerServerUrl;
+        public string makerServerUrl { get { return _makerServerUrl; } set { _makerServerUrl = value; NotifyPropertyChanged(); } }
         private int? _timerInterval;
         public int? timerInterval { get { return _timerInterval; } set { _timerInterval = value; NotifyPropertyChanged(); } }
         private bool _logTime;

@@ -13,7 +13,7 @@ namespace privaLia.WebServices
         private readonly static ILog log = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
 
         /// <summary>
-        ///   Adresse des Herstellerservers, aus der alle Hersteller-URLs gebildet werden; beim Start aus den GlobalSettings gesetzt.
+        ///   Adresse des Herstellerservers, aus der alle Hersteller-URLs gebildet werden; beim Start aus GlobalSettings.makerServerUrl gesetzt.
         /// </summary>
         public static string serverUrl = "https://www.lannolin.com";
 

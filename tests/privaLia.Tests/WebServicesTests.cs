@@ -1,6 +1,9 @@
 using privaLia.CashlessPayment;
+using privaLia.Converter;
 using privaLia.LiveMatch;
 using privaLia.MoneyStatistics;
+using privaLia.RemoteControl;
+using privaLia.Settings;
 using privaLia.Sperrung;
 using privaLia.Utils;
 using privaLia.WebServices;
@@ -31,10 +34,35 @@ namespace privaLia.Tests
             LiveMatchElement match = new LiveMatchElement { firmwareId = 100200300, playernameA = "Anna", playernameB = "Ben", scoreA = 3, scoreB = 5, colorA = "FF0000", colorB = "0000FF" };
             new LiveMatchWebService().PostLiveMatch(match, 2000);
 
-            LiveMatchElement read = new LiveMatchWebService().GetLiveMatch(100200300);
+            SoccerTable webTable = LiveMatchSoccerTableMapper.getSoccerTable(new LiveMatchWebService().GetLiveMatch(100200300), false);
 
-            Assert.Equal(match, read);
             Assert.Equal(PasswordGenerator.generate(), server.ReceivedAt("livematch/set")[0].UrlTail);
+            Assert.Equal(100200300, webTable.kickerNo);
+            Assert.Equal("Anna", webTable.playerNameAString);
+            Assert.Equal("Ben", webTable.playerNameBString);
+            Assert.Equal(3, webTable.gameValues.playerAGoals);
+            Assert.Equal(5, webTable.gameValues.playerBGoals);
+            Assert.Equal(new ColorRGB(255, 0, 0), webTable.settings2.colorFieldA.RGBValue());
+        }
+
+        [Fact]
+        public void RemoteControlFromTheServerIsAppliedToTheTable()
+        {
+            RemoteControlElement held = new RemoteControlElement { id = 1, firmwareId = 100200300, playernameA = "Anna", playernameB = "Ben", colorAr = 255, colorBb = 255, blacklightA = 10, blacklightB = 90, switched = true };
+            server.Put("remotecontrol", 100200300, Newtonsoft.Json.JsonConvert.SerializeObject(held));
+            SoccerTable table = new SoccerTable(100200300, false);
+            table.settings2.playerNameA = 5;
+            table.settings2.playerNameB = 6;
+
+            RemoteControlSoccerTableMapper.writeRemoteValues(table, RemoteControlWebservice.GetRemoteControl(100200300));
+
+            Assert.Equal("Ben", table.playerNameAString);
+            Assert.Equal("Anna", table.playerNameBString);
+            Assert.Equal(new ColorRGB(0, 0, 255), table.settings2.colorFieldA.RGBValue());
+            Assert.Equal(new ColorRGB(255, 0, 0), table.settings2.colorFieldB.RGBValue());
+            Assert.Equal(90, table.settings2.blackLightBrightnessA);
+            Assert.Equal(10, table.settings2.blackLightBrightnessB);
+            Assert.True(table.settings2.setting.switched);
         }
 
         [Fact]
@@ -92,9 +120,18 @@ namespace privaLia.Tests
         }
 
         [Fact]
-        public void LockChangeWithAWrongTokenIsRefused()
+        public void LockIsNeverChanged()
         {
             Assert.False(SperrungPasswordGenerator.isPasswordValid(new SperrElement { firmwareId = 100200300, doChange = true, changeValue = 0, token = "falsch" }));
+
+            SperrElement fromServer = SperrWebService.GetRemoteControl(100200300, out bool levelSecurityFailed);
+            Assert.False(levelSecurityFailed);
+            Assert.False(fromServer.doChange);
+
+            SoccerTable table = new SoccerTable(100200300, false);
+            table.settings0.deathCount = 800;
+            Assert.True(SperrWebService.SetSperrungCurrentValue(table, 2000));
+            Assert.Contains("\"currentValue\":800", server.Held("sperrung", 100200300));
         }
 
         [Fact]
