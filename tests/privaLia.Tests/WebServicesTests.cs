@@ -5,6 +5,7 @@ using privaLia.MoneyStatistics;
 using privaLia.RemoteControl;
 using privaLia.Settings;
 using privaLia.Sperrung;
+using privaLia.UserWebInterface;
 using privaLia.Utils;
 using privaLia.WebServices;
 using System;
@@ -84,6 +85,32 @@ namespace privaLia.Tests
             var received = Assert.Single(server.ReceivedAt("moneystatistics/set"));
             Assert.Equal(MoneyStatisticsPasswordGenerator.generate(statistics), received.UrlTail);
             Assert.Contains("\"gamesTotal\":42", received.Body);
+        }
+
+        [Fact]
+        public void ErrorReportIsSentWithTheTableProfile()
+        {
+            SoccerTable table = new SoccerTable(100200300, false);
+
+            Assert.True(new ErrorReportWebService().SendReport(table, "Anzeige flackert", 2000));
+            Assert.False(new ErrorReportWebService().SendReport(table, "#ERROR#", 2000));
+
+            string report = Assert.Single(server.ReceivedAt("fehlerbericht/set")).Body;
+            Assert.Contains("\"firmwareId\":100200300", report);
+            Assert.Contains("Anzeige flackert", report);
+            Assert.Contains("settings2", report);
+        }
+
+        [Fact]
+        public void UserWebInterfaceExchangesDataWithItsServer()
+        {
+            server.Put("user", 100200300, Newtonsoft.Json.JsonConvert.SerializeObject(new UserGetElement { id = 1, firmwareId = 100200300, playernameA = "Anna" }));
+            UserWebService service = new UserWebService();
+
+            service.PostUserData(new UserPostElement { firmwareId = 100200300, scoreA = 2 }, server.BaseUrl + "/user", 2000);
+
+            Assert.Equal("Anna", service.GetUserData(100200300, server.BaseUrl + "/user").playernameA);
+            Assert.Contains("\"scoreA\":2", server.Held("userout", 100200300));
         }
 
         [Fact]
