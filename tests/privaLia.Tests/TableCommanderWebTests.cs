@@ -1,0 +1,95 @@
+using privaLia.AppTournament;
+using privaLia.CashlessPayment;
+using privaLia.Global;
+using privaLia.Settings;
+using privaLia.WebServices;
+using System;
+using System.Runtime.CompilerServices;
+using WebServer;
+using Xunit;
+
+namespace privaLia.Tests
+{
+    // The web parts that TableCommander drives. Its constructor starts sounds and timers, so the tests take an
+    // object without running it and give it only the settings these parts read.
+    public class TableCommanderWebTests : IDisposable
+    {
+        private readonly MakerWebServer server = new MakerWebServer();
+        private readonly TableCommander tblCommander = (TableCommander)RuntimeHelpers.GetUninitializedObject(typeof(TableCommander));
+
+        public TableCommanderWebTests()
+        {
+            GC.SuppressFinalize(tblCommander);
+            tblCommander.globalSettings = GlobalSettingsDefault.getDefaultSettings();
+            GeneralWebService.serverUrl = server.BaseUrl;
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+        }
+
+        private void PutPayment(string currencyCode)
+        {
+            CashlessPaymentElement payment = new CashlessPaymentElement { id = 7, kickerFirmwareId = 100200300, activated = true, status = "newmoney", transactionnumber = 3, money = 200, currencyCode = currencyCode, erstellt = 1700000000, bearbeitet = 1700000100 };
+            payment.password = CashlessPaymentPasswordGenerator.generate(payment);
+            server.Put("cashlesspayment", 100200300, Newtonsoft.Json.JsonConvert.SerializeObject(payment));
+        }
+
+        private static SoccerTable EuroTable()
+        {
+            SoccerTable table = new SoccerTable(100200300, false);
+            table.settings0.currency = CurrencyTable.EUR;
+            return table;
+        }
+
+        [Fact]
+        public void CashlessPaymentIsCreditedAndThenDeletedOnTheServer()
+        {
+            PutPayment("EUR");
+            SoccerTable table = EuroTable();
+            CashlessPaymentCommander commander = new CashlessPaymentCommander(tblCommander);
+
+            commander.Update(table);
+            Assert.Equal(200, table.settings2.moneyCashless);
+            Assert.NotNull(server.Held("cashlesspayment", 100200300));
+
+            table.gameValues.moneyCurCashless = 200;
+            commander.Update(table);
+            Assert.Null(server.Held("cashlesspayment", 100200300));
+        }
+
+        [Fact]
+        public void CashlessPaymentInAnotherCurrencyIsRefused()
+        {
+            PutPayment("CHF");
+            SoccerTable table = EuroTable();
+
+            new CashlessPaymentCommander(tblCommander).Update(table);
+
+            Assert.Equal(0, table.settings2.moneyCashless);
+            Assert.Empty(server.ReceivedAt("cashlesspayment/deletemoney"));
+        }
+
+        [Fact]
+        public void EndOfAnAppTournamentGameRestoresTheTable()
+        {
+            SoccerTable table = new SoccerTable(100200300, false);
+            table.busy = true;
+            table.displayTextArray.GetElement(60).clearText = "Eigener Text";
+            string gameParamsA = table.gameParamsAArray.GetElement(5).BuildSettingString();
+            string gameParamsB = table.gameParamsBArray.GetElement(5).BuildSettingString();
+
+            AppTournamentGame.StartTournament(table, tblCommander, new AppTournGetElement { id = 1, gameId = 2, gameMaxGoals = 6, gameName = "Cup" });
+            Assert.Equal("Cup", table.displayTextArray.GetElement(60).clearText);
+            Assert.Equal(2, table.tournamentFakeGameParamNo);
+
+            AppTournamentGame.EndTournament(table, tblCommander);
+
+            Assert.Equal("Eigener Text", table.displayTextArray.GetElement(60).clearText);
+            Assert.Equal(gameParamsA, table.gameParamsAArray.GetElement(5).BuildSettingString());
+            Assert.Equal(gameParamsB, table.gameParamsBArray.GetElement(5).BuildSettingString());
+            Assert.Equal(0, table.tournamentFakeGameParamNo);
+        }
+    }
+}
