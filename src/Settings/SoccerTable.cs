@@ -12,7 +12,7 @@ namespace privaLia.Settings
     /// <summary>
     /// One table: a table connected over USB or a table watched on the web, with all its settings and game values
     /// </summary>
-    public class SoccerTable : TableListboxElement
+    public partial class SoccerTable : TableListboxElement
     {
         public enum CONNECTION_STAT { CONNECTED, IMPORTED, BOOT, REMOVED }
 
