@@ -2,6 +2,7 @@ using privaLia.AppTournament;
 using privaLia.Converter;
 using privaLia.Export;
 using privaLia.Global;
+using privaLia.LiveMatch;
 using privaLia.MoneyStatistics;
 using privaLia.RemoteControl;
 using privaLia.UserWebInterface;
@@ -213,6 +214,32 @@ namespace privaLia.Settings
                     subGame.ReadSettingString(subGame.BuildSettingString(), true);
                 }
             }
+        }
+
+        /// <summary>
+        /// Show a web table's live match
+        /// </summary>
+        public void UpdateFromWeb(LiveMatchElement liveMatch)
+        {
+            LiveMatchSoccerTableMapper.updateSoccerTable(this, liveMatch);
+        }
+
+        /// <summary>
+        /// Take the names and colours the remote control sends
+        /// </summary>
+        public void UpdateRemote(RemoteControlElement element)
+        {
+            RemoteControlSoccerTableMapper.writeRemoteValues(this, element);
+            remoteOld = element;
+        }
+
+        /// <summary>
+        /// Take the values the user web interface sends
+        /// </summary>
+        public void UpdateUserGetElement(UserGetElement element)
+        {
+            UserWebInterfaceSoccerTableMapper.writeUserValues(this, element);
+            userGetElementOld = element;
         }
 
         public void ResetMoneyStatistics()

@@ -1,5 +1,6 @@
 using privaLia.Export;
 using privaLia.Global;
+using privaLia.LiveMatch;
 using privaLia.Settings;
 using privaLia.Settings.GameStatistics;
 using System;
@@ -99,6 +100,26 @@ namespace privaLia.Tests
             GameStatisticsElement game = new GameStatisticsElement(1) { playerNameA = "MINERS", playerNameB = "TEAM DAY", scoreA = 6, scoreB = 4 };
 
             Assert.Equal("MINERS vs. TEAM DAY - 06 : 04 (00 min)", game.GetString(HistoryStringTypes.HISTORY_SHORT));
+        }
+
+        [Fact]
+        public void LiveMatchAppliedWithUpdateFromWebShowsScoresNamesAndColours()
+        {
+            SoccerTable table = new SoccerTable(42, false);
+
+            table.UpdateFromWeb(new LiveMatchElement { firmwareId = 42, tableName = "Bar", gameId = 1, gameName = "Standard",
+                playernameA = "Red", playernameB = "Blue", scoreA = 3, scoreB = 5, colorA = "FF0000", colorB = "0000FF",
+                currencyCode = "EUR", switched = true });
+
+            Assert.Equal("Bar", table.kickerNameString);
+            Assert.Equal("Standard", table.gameParamString);
+            Assert.Equal("Blue", table.playerNameAString);
+            Assert.Equal("Red", table.playerNameBString);
+            Assert.Equal(5, table.gameValues.scoreA);
+            Assert.Equal(3, table.gameValues.scoreB);
+            Assert.Equal(255, table.settings2.colorFieldA.RGBValue().B);
+            Assert.Equal(0, table.settings2.colorFieldA.RGBValue().R);
+            Assert.True(table.settings2.setting.switched);
         }
     }
 }
