@@ -1,5 +1,6 @@
 using privaLia.Converter;
 using privaLia.Export;
+using privaLia.Settings;
 using privaLia.Tournament;
 using privaLia.Utils;
 using System;
@@ -70,6 +71,95 @@ namespace privaLia.Tests
                 Assert.Single(matches);
                 Assert.Equal(4, matches[0].teamA.players.Concat(matches[0].teamB.players).Distinct().Count());
             }
+        }
+
+        private static TournamentGame Game(List<Player> players, int matchRounds, int teamSize = 1)
+        {
+            return new TournamentGame("Cup 1", new List<int> { 11, 12 }, players, "game.0", 0, new GameParamsA(), new GameParamsB(),
+                teamSize, matchRounds, 3, 1, 0);
+        }
+
+        [Fact]
+        public void FinishedMatchesGivePointsAndRanking()
+        {
+            TournamentGame game = Game(Players(3), 0);
+            Assert.Equal(3, game.matches.Count);
+
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.False(game.isFinished);
+                Match match = game.AssignNextMatch(11);
+                Assert.Null(game.AssignNextMatch(12)); // with three players nobody is free for a second table
+                match.StartGame();
+                int idA = match.teamA.players[0].id, idB = match.teamB.players[0].id;
+                // player 1 wins 2:1, players 2 and 3 play 1:1
+                if (idA == 1001 || idB == 1001)
+                    game.EndMatch(match, idA == 1001 ? 2 : 1, idA == 1001 ? 1 : 2, 300);
+                else
+                    game.EndMatch(match, 1, 1, 300);
+            }
+
+            Assert.True(game.isFinished);
+            Assert.Empty(game.matchesOnTables);
+            Assert.Equal(new[] { 1001, 6, 1 }, new[] { game.playerTable[0].id, game.playerTable[0].points, game.playerTable[0].ranking });
+            Assert.All(game.playerTable.Skip(1), p => Assert.Equal((1, 2, -1), (p.points, p.ranking, p.goalsDiff)));
+        }
+
+        [Fact]
+        public void PostponedMatchLeavesItsTableAndComesLast()
+        {
+            TournamentGame game = Game(Players(4), 2);
+            Match first = game.AssignNextMatch(11);
+
+            game.PostponeMatch(game.matches.IndexOf(first));
+
+            Assert.Same(first, game.matches.Last());
+            Assert.True(first.isPostponed);
+            Assert.Empty(game.tablesInUse);
+            Assert.NotSame(first, game.AssignNextMatch(11));
+        }
+
+        [Fact]
+        public void SavedTournamentLoadsBackEqual()
+        {
+            var players = Players(4);
+            players[0].colorHEX = "FF0000";
+            TournamentGame game = Game(players, 2, 2);
+            Match played = game.AssignNextMatch(11);
+            played.StartGame();
+            game.EndMatch(played, 5, 3, 120);
+
+            Assert.True(game.Save());
+            Assert.Equal("Cup 1.tmt", game.tournamentMemoryList.tournamentFileName);
+            TournamentGame loaded = TournamentImportExport.ImportTournament(folder + "Cup 1.tmt", true);
+
+            Assert.Equal((game.name, game.gameName, game.teamSize, game.matchRounds, game.winPoints, game.drawPoints, game.losePoints, game.isFinished),
+                (loaded.name, loaded.gameName, loaded.teamSize, loaded.matchRounds, loaded.winPoints, loaded.drawPoints, loaded.losePoints, loaded.isFinished));
+            Assert.Equal(game.tableIds, loaded.tableIds);
+            Assert.Equal(game.gameParamsA.BuildSettingString(), loaded.gameParamsA.BuildSettingString());
+            Assert.Equal(game.players.Select(p => (p.id, p.name, p.shortName, p.colorHEX, p.points, p.goals, p.goalsOpponent)),
+                loaded.players.Select(p => (p.id, p.name, p.shortName, p.colorHEX, p.points, p.goals, p.goalsOpponent)));
+            Assert.Equal(game.matches.Select(m => (m.ToString(), m.isFinished, m.isStarted, m.tableId, m.scoreA, m.scoreB)),
+                loaded.matches.Select(m => (m.ToString(), m.isFinished, m.isStarted, m.tableId, m.scoreA, m.scoreB)));
+        }
+
+        [Fact]
+        public void TournamentMemoryIsWrittenAndReadBack()
+        {
+            var list = new TournamentMemoryList(folder)
+            {
+                memoryList = new List<TournamentMemory> { new TournamentMemory(11, "Team #1", "Gäste", new ColorHSV(0, 255, 255), new ColorHSV(170, 255, 255), 2, "Bitte", "Münze", true, false) },
+                tournamentFileName = "Cup 1.tmt"
+            };
+            list.Save();
+
+            var loaded = new TournamentMemoryList(folder);
+            TournamentMemory memory = loaded.GetTournamentMemoryById(11);
+            Assert.Equal("Cup 1.tmt", loaded.tournamentFileName);
+            Assert.Equal((11, "Team #1", "Gäste", 2, "Bitte", "Münze", true, false),
+                (memory.tableId, memory.playerNameBeforeTournamentA, memory.playerNameBeforeTournamentB, memory.gameBeforeTournament,
+                 memory.standbyTextBeforeTournament1, memory.standbyTextBeforeTournament2, memory.switch1LockBeforeTournament, memory.switch2LockBeforeTournament));
+            Assert.Equal(("FF0000", "0000FF"), (new Player { colorHSV = memory.colorBeforeTournamentA }.colorHEX, new Player { colorHSV = memory.colorBeforeTournamentB }.colorHEX));
         }
 
         [Fact]
