@@ -39,6 +39,26 @@ namespace privaLia.Tests
         }
 
         [Fact]
+        public void Settings1WrittenToTheTableIsReadBack()
+        {
+            USBKicker kicker = Connect(new USBKicker(), new SimulatedTable(4));
+            SoccerTable written = new SoccerTable(4, new GlobalSettings(), SoccerTable.CONNECTION_STAT.IMPORTED);
+            written.settings1.ReadSettingString("AA" + new string('0', 110));
+            written.settings1.goalsMax = 7;
+            written.settings1.moneyPrice = 150;
+            written.settings1.language = 2;
+            SoccerTable read = new SoccerTable(4, new GlobalSettings(), SoccerTable.CONNECTION_STAT.CONNECTED);
+
+            kicker.DataSet(new USBCommand(4, USBCommand.TYPE.TYPE_SETTINGS, 1, written.settings1.BuildSettingByteArray()));
+            read.settings1.ReadSettingString(StringByteArrayConverter.ByteArrayToString(kicker.DataGet(new USBCommand(4, USBCommand.TYPE.TYPE_SETTINGS, 1, null))));
+
+            Assert.Equal(written.settings1.BuildSettingString(), read.settings1.BuildSettingString());
+            Assert.Equal(7, read.settings1.goalsMax);
+            Assert.Equal(150, read.settings1.moneyPrice);
+            Assert.Equal(2, read.settings1.language);
+        }
+
+        [Fact]
         public void GameValuesShowTheScore()
         {
             SimulatedTable table = new SimulatedTable(4);
