@@ -104,6 +104,10 @@ namespace privaLia.Global {
             _updateTimer.Dispose();
         }
 
+        public void StopTimer() {
+            _updateTimer.Stop();
+        }
+
         public ObservableCollection<SoccerTable> tables { get => _tables; set { _tables = value; NotifyPropertyChanged("tables"); } }
 
         public ObservableCollection<SoccerTable> webTables { get => _webTables; set { _webTables = value; NotifyPropertyChanged("webTables"); } }

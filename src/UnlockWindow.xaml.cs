@@ -1,0 +1,31 @@
+using privaLia.Global;
+using privaLia.Settings;
+using System.Windows;
+
+namespace privaLia
+{
+    public partial class UnlockWindow : Window
+    {
+        private TableCommander tblCommander;
+        private SoccerTable table;
+
+        public UnlockWindow(TableCommander tblCommander, SoccerTable table)
+        {
+            InitializeComponent();
+            this.tblCommander = tblCommander;
+            this.table = table;
+            Title = table.kickerNameString + " (" + table.kickerNo + ")";
+            tbText.Text = Aldanex.Get("unlock.text");
+            btUnlock.Content = Aldanex.Get("unlock.button");
+        }
+
+        private void btUnlock_Click(object sender, RoutedEventArgs e)
+        {
+            tblCommander.setAutoDeathCount(table);
+            if (table.settings0.deathCount > 0)
+            {
+                Close();
+            }
+        }
+    }
+}

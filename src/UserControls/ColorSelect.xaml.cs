@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace privaLia.UserControls
+{
+    public partial class ColorSelect : UserControl
+    {
+        public ColorSelect()
+        {
+            InitializeComponent();
+        }
+    }
+}
