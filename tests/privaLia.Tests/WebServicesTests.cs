@@ -1,7 +1,11 @@
 using privaLia.CashlessPayment;
+using privaLia.Converter;
 using privaLia.LiveMatch;
 using privaLia.MoneyStatistics;
+using privaLia.RemoteControl;
+using privaLia.Settings;
 using privaLia.Sperrung;
+using privaLia.UserWebInterface;
 using privaLia.Utils;
 using privaLia.WebServices;
 using System;
@@ -31,10 +35,35 @@ namespace privaLia.Tests
             LiveMatchElement match = new LiveMatchElement { firmwareId = 100200300, playernameA = "Anna", playernameB = "Ben", scoreA = 3, scoreB = 5, colorA = "FF0000", colorB = "0000FF" };
             new LiveMatchWebService().PostLiveMatch(match, 2000);
 
-            LiveMatchElement read = new LiveMatchWebService().GetLiveMatch(100200300);
+            SoccerTable webTable = LiveMatchSoccerTableMapper.getSoccerTable(new LiveMatchWebService().GetLiveMatch(100200300), false);
 
-            Assert.Equal(match, read);
             Assert.Equal(PasswordGenerator.generate(), server.ReceivedAt("livematch/set")[0].UrlTail);
+            Assert.Equal(100200300, webTable.kickerNo);
+            Assert.Equal("Anna", webTable.playerNameAString);
+            Assert.Equal("Ben", webTable.playerNameBString);
+            Assert.Equal(3, webTable.gameValues.playerAGoals);
+            Assert.Equal(5, webTable.gameValues.playerBGoals);
+            Assert.Equal(new ColorRGB(255, 0, 0), webTable.settings2.colorFieldA.RGBValue());
+        }
+
+        [Fact]
+        public void RemoteControlFromTheServerIsAppliedToTheTable()
+        {
+            RemoteControlElement held = new RemoteControlElement { id = 1, firmwareId = 100200300, playernameA = "Anna", playernameB = "Ben", colorAr = 255, colorBb = 255, blacklightA = 10, blacklightB = 90, switched = true };
+            server.Put("remotecontrol", 100200300, Newtonsoft.Json.JsonConvert.SerializeObject(held));
+            SoccerTable table = new SoccerTable(100200300, false);
+            table.settings2.playerNameA = 5;
+            table.settings2.playerNameB = 6;
+
+            RemoteControlSoccerTableMapper.writeRemoteValues(table, RemoteControlWebservice.GetRemoteControl(100200300));
+
+            Assert.Equal("Ben", table.playerNameAString);
+            Assert.Equal("Anna", table.playerNameBString);
+            Assert.Equal(new ColorRGB(0, 0, 255), table.settings2.colorFieldA.RGBValue());
+            Assert.Equal(new ColorRGB(255, 0, 0), table.settings2.colorFieldB.RGBValue());
+            Assert.Equal(90, table.settings2.blackLightBrightnessA);
+            Assert.Equal(10, table.settings2.blackLightBrightnessB);
+            Assert.True(table.settings2.setting.switched);
         }
 
         [Fact]
@@ -56,6 +85,32 @@ namespace privaLia.Tests
             var received = Assert.Single(server.ReceivedAt("moneystatistics/set"));
             Assert.Equal(MoneyStatisticsPasswordGenerator.generate(statistics), received.UrlTail);
             Assert.Contains("\"gamesTotal\":42", received.Body);
+        }
+
+        [Fact]
+        public void ErrorReportIsSentWithTheTableProfile()
+        {
+            SoccerTable table = new SoccerTable(100200300, false);
+
+            Assert.True(new ErrorReportWebService().SendReport(table, "Anzeige flackert", 2000));
+            Assert.False(new ErrorReportWebService().SendReport(table, "#ERROR#", 2000));
+
+            string report = Assert.Single(server.ReceivedAt("fehlerbericht/set")).Body;
+            Assert.Contains("\"firmwareId\":100200300", report);
+            Assert.Contains("Anzeige flackert", report);
+            Assert.Contains("settings2", report);
+        }
+
+        [Fact]
+        public void UserWebInterfaceExchangesDataWithItsServer()
+        {
+            server.Put("user", 100200300, Newtonsoft.Json.JsonConvert.SerializeObject(new UserGetElement { id = 1, firmwareId = 100200300, playernameA = "Anna" }));
+            UserWebService service = new UserWebService();
+
+            service.PostUserData(new UserPostElement { firmwareId = 100200300, scoreA = 2 }, server.BaseUrl + "/user", 2000);
+
+            Assert.Equal("Anna", service.GetUserData(100200300, server.BaseUrl + "/user").playernameA);
+            Assert.Contains("\"scoreA\":2", server.Held("userout", 100200300));
         }
 
         [Fact]
@@ -92,9 +147,18 @@ namespace privaLia.Tests
         }
 
         [Fact]
-        public void LockChangeWithAWrongTokenIsRefused()
+        public void LockIsNeverChanged()
         {
             Assert.False(SperrungPasswordGenerator.isPasswordValid(new SperrElement { firmwareId = 100200300, doChange = true, changeValue = 0, token = "falsch" }));
+
+            SperrElement fromServer = SperrWebService.GetRemoteControl(100200300, out bool levelSecurityFailed);
+            Assert.False(levelSecurityFailed);
+            Assert.False(fromServer.doChange);
+
+            SoccerTable table = new SoccerTable(100200300, false);
+            table.settings0.deathCount = 800;
+            Assert.True(SperrWebService.SetSperrungCurrentValue(table, 2000));
+            Assert.Contains("\"currentValue\":800", server.Held("sperrung", 100200300));
         }
 
         [Fact]
