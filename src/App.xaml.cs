@@ -25,7 +25,7 @@ namespace privaLia
             Thread.CurrentThread.CurrentUICulture = globalSettings.langCulture;
             CultureInfo.DefaultThreadCurrentCulture = globalSettings.langCulture;
             CultureInfo.DefaultThreadCurrentUICulture = globalSettings.langCulture;
-            WebServices.GeneralWebService.ServerUrl = globalSettings.serverUrl;
+            WebServices.GeneralWebService.serverUrl = globalSettings.makerServerUrl;
             FolderHelper.Level2SecurityPasswordStore.Load();
 
             new WelcomeWindow(false, !globalSettings.suppressVersionWarning).Show();

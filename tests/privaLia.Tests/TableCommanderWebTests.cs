@@ -12,6 +12,7 @@ namespace privaLia.Tests
 {
     // The web parts that TableCommander drives. Its constructor starts sounds and timers, so the tests take an
     // object without running it and give it only the settings these parts read.
+    [Collection("maker server")]
     public class TableCommanderWebTests : IDisposable
     {
         private readonly MakerWebServer server = new MakerWebServer();

@@ -15,6 +15,7 @@ using Xunit;
 
 namespace privaLia.Tests
 {
+    [Collection("maker server")]
     public class WebServicesTests : IDisposable
     {
         private readonly MakerWebServer server = new MakerWebServer();
