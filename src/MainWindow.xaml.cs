@@ -325,12 +325,16 @@ namespace privaLia
 
         private void miMonitor_Click(object sender, RoutedEventArgs e)
         {
-            new MonitorWindowSettings(ref tblCommander).Show();
+            MonitorWindowSettings window = new MonitorWindowSettings(ref tblCommander);
+            window.Closed += (s, a) => GlobalSettingsImportExport.Save(tblCommander.globalSettings);
+            window.Show();
         }
 
         private void miSoundSettings_Click(object sender, RoutedEventArgs e)
         {
-            new SoundSettings(ref tblCommander).Show();
+            SoundSettings window = new SoundSettings(ref tblCommander);
+            window.Closed += (s, a) => GlobalSettingsImportExport.Save(tblCommander.globalSettings);
+            window.Show();
         }
 
         private void miSoundFastSwitch_Click(object sender, RoutedEventArgs e)

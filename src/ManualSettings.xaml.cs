@@ -110,6 +110,7 @@ namespace privaLia
                 tblCommander.globalSettings.monitorIdleVideoQrText = tbQr.Text;
             }
             tblCommander.globalSettings.monitorShowQrCode = this.cbShowQrCode.IsChecked;
+            GlobalSettingsImportExport.Save(tblCommander.globalSettings);
             this.Close();
         }
     }

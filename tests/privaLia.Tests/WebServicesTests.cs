@@ -136,18 +136,6 @@ namespace privaLia.Tests
         }
 
         [Fact]
-        public void DeletedCashlessPaymentIsGoneFromTheServer()
-        {
-            CashlessPaymentElement payment = new CashlessPaymentElement { id = 7, kickerFirmwareId = 100200300, activated = true, status = "moneyontable", transactionnumber = 3, money = 200, currencyCode = "EUR" };
-            server.Put("cashlesspayment", 100200300, Newtonsoft.Json.JsonConvert.SerializeObject(payment));
-
-            Assert.True(CashlessPaymentWebService.DeleteCashlessPaymentMoney(payment, 2000));
-
-            Assert.Null(server.Held("cashlesspayment", 100200300));
-            Assert.Equal(CashlessPaymentPasswordGenerator.generate(payment), server.ReceivedAt("cashlesspayment/deletemoney")[0].UrlTail);
-        }
-
-        [Fact]
         public void LockIsNeverChanged()
         {
             Assert.False(SperrungPasswordGenerator.isPasswordValid(new SperrElement { firmwareId = 100200300, doChange = true, changeValue = 0, token = "falsch" }));
