@@ -3,6 +3,7 @@ using Microsoft.Win32;
 using privaLia.AppTournament;
 using privaLia.Export;
 using privaLia.Global;
+using privaLia.IncomeReport;
 using privaLia.Settings;
 using privaLia.Sound;
 using privaLia.Tournament;
@@ -246,6 +247,27 @@ namespace privaLia
             SoccerTable table = GetTableOrNote();
             if (table != null && tblCommander.SendMoneyStatistics(table))
                 Aldanex.ShowNote("financedatasent");
+        }
+
+        private void miIncomeReport_Click(object sender, RoutedEventArgs e)
+        {
+            SoccerTable table = GetTableOrNote();
+            if (table == null)
+                return;
+            IncomeReportElement element = new IncomeReportElement
+            {
+                kickerID = table.kickerNo,
+                firmwareId = table.firmwareProp.id.ToString(),
+                dateTime = DateTime.Now,
+                moneyCash = table.settings0.moneySumCash,
+                moneyCashless = table.settings0.moneySumCashless,
+                moneyCreditCash = table.settings0.moneyCurCash,
+                moneyCreditCashless = table.settings0.moneyCurCashless,
+                gamesTotal = table.settings0.gamesTotal,
+                gamesSinceReset = table.settings0.gamesSum
+            };
+            element.key = IncomeReportKeyGenerator.GenerateKey(element);
+            Aldanex.ShowBox(table.kickerNameString, element.key);
         }
 
         private void miFirmware_Click(object sender, RoutedEventArgs e)
