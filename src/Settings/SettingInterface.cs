@@ -50,7 +50,8 @@ namespace privaLia.Settings
 
         public void WriteToTable(ref SoccerTable table)
         {
-            SoccerTableToProfileMapper.FromProfile(_records, table);
+            if (table.settingInterface != this) // the table's own records are current; only the clipboard brings records
+                SoccerTableToProfileMapper.FromProfile(_records, table);
 
             table.settings2.colorFieldA = basicColor.SetToHSV();
             table.settings2.colorReturnBoxA = basicColor.SetToHSV();

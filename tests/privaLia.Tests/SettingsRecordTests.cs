@@ -94,6 +94,36 @@ namespace privaLia.Tests
             Assert.True(target.settings0.IsEmpty());
         }
 
+        private static SoccerTable ReadTable(int kickerNo, int moneyPrice)
+        {
+            SoccerTable table = new SoccerTable(kickerNo, new GlobalSettings(), SoccerTable.CONNECTION_STAT.IMPORTED);
+            table.settings1.ReadSettingString("AA" + new string('0', 110));
+            table.settings1.moneyPrice = moneyPrice;
+            table.settings1.Reset();
+            table.settings2.ReadSettingString("AA00FFFF10FFFF00FFFF10FFFF0A0A050673050000");
+            table.SetInterface();
+            return table;
+        }
+
+        [Fact]
+        public void SavingTheInterfaceKeepsWhatWasWrittenMeanwhileAndPasteBringsTheCopiedSettings()
+        {
+            SoccerTable table = ReadTable(7, 100);
+            SoccerTable copied = ReadTable(8, 250);
+            table.settings1.moneyPrice = 0; // written to the table after it was read, e.g. by the app tournament
+            table.settings1.Reset();
+
+            table.settingInterface.WriteToTable(ref table);
+            Assert.Equal(0, table.settings1.moneyPrice);
+            Assert.False(table.settings1.IsChanged());
+
+            SettingInterface clipboard = new SettingInterface();
+            clipboard.ReadFromTable(copied);
+            clipboard.WriteToTable(ref table);
+            Assert.Equal(250, table.settings1.moneyPrice);
+            Assert.True(table.settings1.IsChanged());
+        }
+
         [Fact]
         public void GameHistoryKeepsTeamNamesThatContainTemplateWords()
         {
