@@ -128,6 +128,14 @@ namespace privaLia
             SetInterfaceChanged();
         }
 
+        private void moneyTimePanel_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            moneyTimePanel.Children.Clear();
+            SettingInterface settingInterface = e.NewValue as SettingInterface;
+            if (settingInterface != null && settingInterface.moneyTimeContextList.hasPanel)
+                settingInterface.moneyTimeContextList.ShowBoxes();
+        }
+
         private void SetInterfaceChanged()
         {
             SoccerTable table = tblCommander.GetSelectedTable();

@@ -20,6 +20,9 @@ namespace privaLia.UserControls
         {
             mainWindow.Dispatcher.BeginInvoke((Action)(() =>
             {
+                SettingInterface shown = moneyTimePanel.DataContext as SettingInterface; // the selected table's
+                if (shown != null && shown.moneyTimeContextList != this)
+                    return;
                 moneyTimePanel.Children.Clear();
                 foreach (MoneyTimeContext context in this)
                 {
