@@ -32,12 +32,17 @@ namespace privaLia
         public virtual bool RefreshList(USBCon usbCon)
         {
             this.usbCon = usbCon;
-            foreach (USBHIDDevice entry in USBHIDList)
-                entry.Stream.Dispose();
-            USBHIDList.Clear();
             List<HidDevice> devices = ProgType == BootProgType ? usbCon.FindBootDevices() : usbCon.FindKickers();
+            // boards still connected keep their open stream (the table timer is using it)
+            foreach (USBHIDDevice entry in USBHIDList.FindAll(entry => !devices.Exists(device => device.DevicePath == entry.Device.DevicePath)))
+            {
+                entry.Stream.Dispose();
+                USBHIDList.Remove(entry);
+            }
             foreach (HidDevice device in devices)
             {
+                if (USBHIDList.Exists(entry => entry.Device.DevicePath == device.DevicePath))
+                    continue;
                 HidStream stream = usbCon.Open(device);
                 if (stream == null)
                     continue;

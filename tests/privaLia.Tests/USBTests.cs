@@ -39,6 +39,23 @@ namespace privaLia.Tests
         }
 
         [Fact]
+        public void RefreshKeepsTheConnectionOfATableStillConnected()
+        {
+            KickerTableList list = new KickerTableList();
+            list.Tables.AddRange(new[] { new SimulatedTable(3), new SimulatedTable(7) });
+            USBKicker kicker = new USBKicker();
+            USBCon usbCon = new USBCon(list);
+            kicker.RefreshList(usbCon);
+            USBHIDDevice kept = kicker.USBHIDList[1];
+
+            list.Tables.RemoveAt(0);
+            kicker.RefreshList(usbCon);
+
+            Assert.Same(kept, Assert.Single(kicker.USBHIDList));
+            Assert.NotNull(kicker.GameValGet(7));
+        }
+
+        [Fact]
         public void Settings1WrittenToTheTableIsReadBack()
         {
             USBKicker kicker = Connect(new USBKicker(), new SimulatedTable(4));
