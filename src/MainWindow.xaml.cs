@@ -206,6 +206,8 @@ namespace privaLia
                 return;
             }
             tblCommander.Login(level, pbPassword.Password);
+            tblCommander.isDevLoggedIn = TableCommanderUtils.IsDevLoggedIn(tblCommander);
+            tblCommander.isAdminLoggedIn = TableCommanderUtils.IsAdminLoggedIn(tblCommander);
             pbPassword.Clear();
         }
 

@@ -156,7 +156,10 @@ namespace privaLia.Global {
 
         public bool isEmpty {
             get => _isEmpty;
-            set => _isEmpty = value;
+            set {
+                _isEmpty = value;
+                NotifyPropertyChanged("isEmpty");
+            }
         }
 
         public bool hasSelectedTable {
