@@ -121,6 +121,9 @@ namespace privaLia
         private void spSettings_SourceUpdated(object sender, DataTransferEventArgs e)
         {
             SetInterfaceChanged();
+            SettingInterface settingInterface = spSettings.DataContext as SettingInterface;
+            if (e.TargetObject == tbGameParamNo && settingInterface != null)
+                settingInterface.UpdateGameParamNo((byte)settingInterface.gameParamNo); // show the goals of the chosen game mode
         }
 
         private void moneyTimePanel_PreviewMouseUp(object sender, MouseButtonEventArgs e)
