@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace privaLia.Tournament
 {
-    public partial class TournamentGame
+    public partial class TournamentGame : Global.BasicNotififyPropertyChanged
     {
         private readonly object updateLock = new object();
 
@@ -148,6 +148,7 @@ namespace privaLia.Tournament
                 ranked[i].ranking = sameAsBefore ? before.ranking : i + 1;
             }
             playerTable = new ObservableCollection<Player>(ranked);
+            NotifyPropertyChanged("playerTable");
         }
     }
 }

@@ -83,6 +83,8 @@ namespace privaLia.Tournament
             if (isFinished)
                 return;
 
+            // the .tmt keeps the matches on the tables and the results for a resume after a restart
+            bool changed = false;
             lock (updateLock)
             {
                 foreach (SoccerTable table in tables)
@@ -97,16 +99,23 @@ namespace privaLia.Tournament
                             continue;
                         match = AssignNextMatch(table.kickerNo);
                         if (match != null)
+                        {
                             WriteMatchOnTable(tblCommander, table, match);
+                            changed = true;
+                        }
                     }
                     else if (!match.isStarted)
                     {
                         if (table.gameValues.isInGame)
+                        {
                             match.StartGame();
+                            changed = true;
+                        }
                     }
                     else if (table.gameValues.isGameOver)
                     {
                         EndMatch(match, table.gameValues.scoreA, table.gameValues.scoreB, table.gameValues.gameTime);
+                        changed = true;
                     }
                     else
                     {
@@ -115,6 +124,8 @@ namespace privaLia.Tournament
                 }
             }
 
+            if (changed)
+                Save();
             if (isFinished)
                 TournamentDeactivateAll(tblCommander);
         }

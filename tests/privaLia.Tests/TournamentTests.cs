@@ -106,6 +106,20 @@ namespace privaLia.Tests
         }
 
         [Fact]
+        public void EndedMatchAnnouncesTheNewRanking()
+        {
+            TournamentGame game = Game(Players(2), 1);
+            var changed = new List<string>();
+            game.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            Match match = game.AssignNextMatch(11);
+            match.StartGame();
+
+            game.EndMatch(match, 2, 1, 60);
+
+            Assert.Contains("playerTable", changed);
+        }
+
+        [Fact]
         public void PostponedMatchLeavesItsTableAndComesLast()
         {
             TournamentGame game = Game(Players(4), 2);
