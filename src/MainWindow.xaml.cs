@@ -381,7 +381,10 @@ namespace privaLia
 
         private void miTournament_Click(object sender, RoutedEventArgs e)
         {
-            new TournamentStart(ref tblCommander).Show();
+            if (tblCommander.hasTournament)
+                new TournamentMonitor(tblCommander).Show();
+            else
+                new TournamentStart(ref tblCommander).Show();
         }
 
         // ################

@@ -573,7 +573,7 @@ namespace privaLia.Global {
                     checkTimeSpan += TimeSpan.FromHours(24);
 
                 if (Math.Abs(checkTimeSpan.TotalMinutes) >= 10)
-                    Aldanex.ShowNote("wrongtime", checkTable.kickerNo.ToString());
+                    mainWindow.Dispatcher.BeginInvoke((Action)(() => Aldanex.ShowNote("wrongtime", checkTable.kickerNo.ToString())));
             }
         }
 
@@ -983,6 +983,11 @@ namespace privaLia.Global {
                             LiveMatchElement liveMatch = LiveMatchSoccerTableMapper.getLiveMatch(table, globalSettings.monitorInfoText);
                             _liveMatchWebService.PostLiveMatch(liveMatch, globalSettings.webTimeout, false);
                         } 
+
+                        if (table.remoteStreaming && !table.remoteControlInitialized) {
+                            RemoteControlWebservice.SetRemoteControl(RemoteControlSoccerTableMapper.fillRemoteControl(table, globalSettings.GetRemotePasswordByFirmwareId(table.kickerNo)), globalSettings.webTimeout, globalSettings.logTime);
+                            table.remoteControlInitialized = true;
+                        }
 
                         if (ShouldPollRemoteControl(table)) {
                             try {
