@@ -1,5 +1,4 @@
-using System;
-using System.Text;
+using privaLia.Export;
 
 namespace privaLia
 {
@@ -10,14 +9,14 @@ namespace privaLia
         /// </summary>
         public static string EncodeToUrlBase64(string text)
         {
-            return Convert.ToBase64String(Encoding.UTF8.GetBytes(text)).Replace('+', '-').Replace('/', '_');
+            return EncryptionHelper.Base64Encode(text).Replace('+', '-').Replace('/', '_');
         }
 
         public static string DecodeFromUrlBase64(string urlBase64)
         {
             string base64 = urlBase64.Replace('-', '+').Replace('_', '/');
             base64 = base64.PadRight(base64.Length + (4 - base64.Length % 4) % 4, '=');
-            return Encoding.UTF8.GetString(Convert.FromBase64String(base64));
+            return EncryptionHelper.Base64Decode(base64);
         }
     }
 }
