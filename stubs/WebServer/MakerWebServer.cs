@@ -1,7 +1,8 @@
 // Stands in for the maker's web server (the host in GeneralWebService.serverUrl) and for the user and
 // app-tournament web interfaces (their URLs are settings): an HttpListener on 127.0.0.1 on a free port with the
-// endpoints the web services call. It keeps what is posted and serves it back. The lock ("Sperrung") endpoint never
-// grants a change. Firmware lists and files come from a folder of *.hfw files.
+// endpoints the web services call. It keeps what is posted and serves it back. The lock ("Sperrung") endpoint always
+// refuses: it orders a change with a token the program cannot accept, so the program leaves the counter as it is.
+// Firmware lists and files come from a folder of *.hfw files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -182,8 +183,8 @@ namespace WebServer
                 case "apptourn":
                     return Held(endpoint, id);
                 case "sperrung/get":
-                    // The lock is managed by the maker alone: this server never asks for a change.
-                    return "{\"firmwareId\":" + int.Parse(id) + ",\"doChange\":false,\"changeValue\":null}";
+                    // The lock is managed by the maker alone: the change order carries no token the program accepts.
+                    return "{\"firmwareId\":" + int.Parse(id) + ",\"doChange\":true,\"changeValue\":800,\"token\":\"\"}";
                 case "firmware/versions":
                     return JsonSerializer.Serialize(FirmwareVersions());
                 case "firmware/latest":

@@ -72,6 +72,21 @@ namespace privaLia.Tests
             Assert.Empty(server.ReceivedAt("cashlesspayment/deletemoney"));
         }
 
+        [Theory]
+        [InlineData(250)]
+        [InlineData(0)]
+        public void LockRequestLeavesARunDownCounterAsItIs(int deathCount)
+        {
+            SoccerTable table = new SoccerTable(100200300, false);
+            table.settings0.tracking.sendBasicData = true;
+            table.settings0.deathCount = deathCount;
+
+            Assert.False(tblCommander.setAutoDeathCount(table));
+
+            Assert.Equal(deathCount, table.settings0.deathCount);
+            Assert.Empty(server.ReceivedAt("sperrung/set"));
+        }
+
         [Fact]
         public void EndOfAnAppTournamentGameRestoresTheTable()
         {

@@ -138,11 +138,9 @@ namespace privaLia.Tests
         [Fact]
         public void LockIsNeverChanged()
         {
-            Assert.False(SperrungPasswordGenerator.isPasswordValid(new SperrElement { firmwareId = 100200300, doChange = true, changeValue = 0, token = "falsch" }));
-
             SperrElement fromServer = SperrWebService.GetRemoteControl(100200300, out bool levelSecurityFailed);
             Assert.False(levelSecurityFailed);
-            Assert.False(fromServer.doChange);
+            Assert.False(SperrungPasswordGenerator.isPasswordValid(fromServer));
 
             SoccerTable table = new SoccerTable(100200300, false);
             table.settings0.deathCount = 800;
