@@ -181,7 +181,7 @@ namespace privaLia.Export
 
         public static string ExportToCSV(string tournamentName, ObservableCollection<Player> playerTable)
         {
-            string path = FolderHelper.TOURNAMENT_FOLDER + tournamentName + GenerateFileName() + ".csv";
+            string path = FolderHelper.TOURNAMENT_FOLDER + ProfileImportExport.makeValidFilename(tournamentName) + GenerateFileName() + ".csv";
             string value = GetCSV(playerTable);
             File.WriteAllText(path, value, Encoding.UTF8);
             return path;

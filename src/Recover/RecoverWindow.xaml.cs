@@ -22,6 +22,9 @@ namespace privaLia.Recover
 
             this.tblCommander = tblCommander;
             this.table = readtable;
+            tbRecovermessage.Text = Aldanex.Get("recover.message");
+            btAbort.Content = Aldanex.Get("recover.abort");
+            btRecover.Content = Aldanex.Get("recover.restore");
         }
         private void btAbort_Click(object sender, RoutedEventArgs e)
         {
@@ -34,8 +37,8 @@ namespace privaLia.Recover
             {
                 bool result = RecoverHelper.RecoverData(table);
                 if (Math.Max(table.safetySettings.getParamSetting0.level ,
-                    Math.Max(table.safetySettings.getParamSetting0.level, 
-                    table.safetySettings.getParamSetting0.level)) > 9) result = false;
+                    Math.Max(table.safetySettings.getParamSetting1.level, 
+                    table.safetySettings.getParamSetting2.level)) > 9) result = false;
 
                 result &= tblCommander.LoginAndAutoChange(
                     new TableCommander.DelAutoChange(tblCommander.SaveSettings0) + tblCommander.SaveSettings1 + tblCommander.SaveSettings2,

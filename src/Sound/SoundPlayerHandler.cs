@@ -951,7 +951,7 @@ namespace privaLia.Sound
                 filepath = new StringBuilder(folderPath);
                 filepath.Append(musicItem.GetRandomSoundFile(gameParamNo));
 
-                if (_soundHistory.IsPlayable(filepath.ToString(), musicItem.CountSoundFiles(gameParamNo)) && !_bgMusicIsPlaying)
+                if (!_bgMusicIsPlaying && _soundHistory.IsPlayable(filepath.ToString(), musicItem.CountSoundFiles(gameParamNo)))
                 {
                     if(_soundLogging) soundLogger.Debug("BACKGROUNDSOUND " + filepath + " WAS CHOSEN");
                     Uri uri = new Uri(filepath.ToString());

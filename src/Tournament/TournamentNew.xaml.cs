@@ -52,6 +52,7 @@ namespace privaLia.Tournament
             {
                 foreach (Player player in tournament.players)
                 {
+                    player.ClearPoints();
                     AddPlayer(player);
                 }
             }

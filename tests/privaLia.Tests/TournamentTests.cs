@@ -185,10 +185,10 @@ namespace privaLia.Tests
                 new Player(1002, "Ben", "BE", "00FF00", 0, 1, 2, 4, 9, -1) { ranking = 2 },
             };
 
-            string path = ExcelExport.ExportToCSV("Cup", table);
+            string path = ExcelExport.ExportToCSV("Cup 1/2: Finale", table);
 
             string[] lines = File.ReadAllLines(path);
-            Assert.StartsWith(folder + "Cup", path);
+            Assert.StartsWith(folder + "Cup 1_2", path);
             Assert.Equal(3, lines.Length);
             Assert.All(lines, l => Assert.Equal(11, l.Split(',').Length));
             Assert.Equal("1,Anna,AN,3,2,1,0,9,4,5,5", lines[1]);
