@@ -28,6 +28,7 @@ namespace privaLia
         private DispatcherTimer usbTimer = new DispatcherTimer();
         private bool reading = false;
         private bool firstRead = true;
+        private bool tournamentChecked = false;
         private HashSet<int> globalSettingsFetched = new HashSet<int>();
 
         public MainWindow(GlobalSettings globalSettings)
@@ -54,6 +55,14 @@ namespace privaLia
             if (reading || tblCommander.loadValues.loadLock)
                 return;
 
+            // a running tournament is resumed once the connected tables' game values have been read
+            if (!firstRead && !tournamentChecked && tblCommander.tables
+                .Where(t => t.connectionStat == SoccerTable.CONNECTION_STAT.CONNECTED).All(t => !t.gameValues.firstRead))
+            {
+                tournamentChecked = true;
+                new TournamentErrorStarter(tblCommander).CheckForTournamentErrors();
+            }
+
             tblCommander.usbKicker.RefreshList(tblCommander.usbCon);
             tblCommander.usbBoot.RefreshList(tblCommander.usbCon);
             int count = tblCommander.tables.Count;
@@ -79,7 +88,8 @@ namespace privaLia
             if (firstRead)
             {
                 firstRead = false;
-                new TournamentErrorStarter(tblCommander).CheckForTournamentErrors();
+                if (tblCommander.globalSettings.automaticMonitorStart)
+                    StartMonitor(tblCommander.globalSettings.monitorFastStart);
             }
         }
 
@@ -293,6 +303,29 @@ namespace privaLia
             }
         }
 
+        private void miHistoryCsv_Click(object sender, RoutedEventArgs e)
+        {
+            SoccerTable table = GetTableOrNote();
+            if (table == null)
+                return;
+            try
+            {
+                Aldanex.ShowNote("gamehistory.exportsuccess", ExcelExport.ExportToCSV(table.gameValues.gameStatisticsList));
+            }
+            catch (Exception ex)
+            {
+                log.Error("Export der Spielhistorie fehlgeschlagen", ex);
+                Aldanex.ShowNote("gamehistory.exporterror");
+            }
+        }
+
+        private void miHistoryExcel_Click(object sender, RoutedEventArgs e)
+        {
+            SoccerTable table = GetTableOrNote();
+            if (table != null)
+                ExcelExport.ExportToExcel(table.gameValues.gameStatisticsList);
+        }
+
         private void miSignEditor_Click(object sender, RoutedEventArgs e)
         {
             SoccerTable table = GetTableOrNote();
@@ -360,7 +393,21 @@ namespace privaLia
 
         private void miMonitor_Click(object sender, RoutedEventArgs e)
         {
+            StartMonitor(false);
+        }
+
+        /// <summary>
+        /// Opens the monitor settings, or with fastStart starts the monitor straight away with the saved skin and tables
+        /// </summary>
+        private void StartMonitor(bool fastStart)
+        {
             MonitorWindowSettings window = new MonitorWindowSettings(ref tblCommander);
+            if (fastStart)
+            {
+                window.StartWithSavedSelection();
+                window.Close();
+                return;
+            }
             window.Closed += (s, a) => GlobalSettingsImportExport.Save(tblCommander.globalSettings);
             window.Show();
         }
@@ -427,6 +474,31 @@ namespace privaLia
             FolderHelper.Level2SecurityPasswordStore.Save(table.kickerNo, key);
             Aldanex.ShowBox(Aldanex.Get("level2key"), Aldanex.Get(FolderHelper.Level2SecurityPasswordStore.HasLoadedPassword(table.kickerNo)
                 ? "level2key_active" : "level2key_error") + Environment.NewLine + key);
+        }
+
+        private void miAppFolder_Click(object sender, RoutedEventArgs e)
+        {
+            FolderHelper.OpenAppFolder();
+        }
+
+        private void miSoundFolder_Click(object sender, RoutedEventArgs e)
+        {
+            FolderHelper.OpenSoundPackageFolder();
+        }
+
+        private void miHistoryFolder_Click(object sender, RoutedEventArgs e)
+        {
+            FolderHelper.OpenHistoryFolder();
+        }
+
+        private void miLogFolder_Click(object sender, RoutedEventArgs e)
+        {
+            FolderHelper.OpeLogFolder();
+        }
+
+        private void miRecoverFolder_Click(object sender, RoutedEventArgs e)
+        {
+            FolderHelper.OpeRecoverFolder();
         }
 
         private void miAbout_Click(object sender, RoutedEventArgs e)

@@ -19,11 +19,13 @@ namespace privaLia
     {
         private TableCommander tblCommander;
         private ObservableCollection<MonitorPackage> _monitorPackages;
+        private Property savedTableSelection;
 
         public MonitorWindowSettings(ref TableCommander tblCommander)
         {
             this.InitializeComponent();
             this.tblCommander = tblCommander;
+            savedTableSelection = tblCommander.globalSettings.monitorTableSelection;
             DataContext = tblCommander;
 
             lbShowGameModePrompt.Content = Aldanex.Get("monitorsettings_showgamemodeprompt",tblCommander.globalSettings.langCulture);
@@ -175,6 +177,16 @@ namespace privaLia
             }
         }
 
+        /// <summary>
+        /// Starts the monitor as the Start button does, with the skin and table selection saved in the settings
+        /// </summary>
+        public void StartWithSavedSelection()
+        {
+            lbTables_Loaded(null, null);
+            lbOnlineTables_Loaded(null, null);
+            btStart_Click(null, null);
+        }
+
         private void btOnlineTable_Click(object sender, RoutedEventArgs e)
         {
             WebTables WebTablesDialog = new WebTables(ref tblCommander);
@@ -293,7 +305,7 @@ namespace privaLia
         {
             foreach (TableListboxElement item in lbTables.Items)
             {
-                if (this.tblCommander.globalSettings.monitorTableSelection.ContainsValue(Convert.ToString(item.tableId)))
+                if (savedTableSelection.ContainsValue(Convert.ToString(item.tableId)))
                 {
                     lbTables.SelectedItems.Add(item);
                 }
@@ -304,7 +316,7 @@ namespace privaLia
         {
             foreach (TableListboxElement item in lbOnlineTables.Items)
             {
-                if (this.tblCommander.globalSettings.monitorTableSelection.ContainsValue(Convert.ToString(item.tableId)))
+                if (savedTableSelection.ContainsValue(Convert.ToString(item.tableId)))
                 {
                     lbOnlineTables.SelectedItems.Add(item);
                 }

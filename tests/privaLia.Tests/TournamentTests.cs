@@ -1,6 +1,7 @@
 using privaLia.Converter;
 using privaLia.Export;
 using privaLia.Settings;
+using privaLia.Settings.GameStatistics;
 using privaLia.Tournament;
 using privaLia.Utils;
 using System;
@@ -193,6 +194,21 @@ namespace privaLia.Tests
             Assert.All(lines, l => Assert.Equal(11, l.Split(',').Length));
             Assert.Equal("1,Anna,AN,3,2,1,0,9,4,5,5", lines[1]);
             Assert.Equal("2,Ben,BE,3,0,1,2,4,9,-5,-1", lines[2]);
+        }
+
+        [Fact]
+        public void GameHistoryOfATableIsExportedToTheHistoryFolder()
+        {
+            FolderHelper.HISTORY_FOLDER = folder;
+            SoccerTable table = new SoccerTable(42, false);
+            table.gameValues.gameStatisticsList.AddElement(new GameStatisticsElement(42) { playerNameA = "Anna", playerNameB = "Ben", scoreA = 6, scoreB = 4, modus = "Standard", gameTime = TimeSpan.FromMinutes(7) });
+
+            string path = ExcelExport.ExportToCSV(table.gameValues.gameStatisticsList);
+
+            string[] lines = File.ReadAllLines(path);
+            Assert.StartsWith(folder, path);
+            Assert.Equal(2, lines.Length);
+            Assert.EndsWith(",Anna,6,Ben,4,Standard,7", lines[1]);
         }
 
         [Fact]
