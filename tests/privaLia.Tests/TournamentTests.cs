@@ -17,17 +17,20 @@ namespace privaLia.Tests
     {
         private readonly string folder;
         private readonly string oldFolder = FolderHelper.TOURNAMENT_FOLDER;
+        private readonly string oldHistoryFolder = FolderHelper.HISTORY_FOLDER;
 
         public TournamentTests()
         {
             folder = Path.Combine(Path.GetTempPath(), "tournament-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(folder);
             FolderHelper.TOURNAMENT_FOLDER = folder;
+            FolderHelper.HISTORY_FOLDER = folder;
         }
 
         public void Dispose()
         {
             FolderHelper.TOURNAMENT_FOLDER = oldFolder;
+            FolderHelper.HISTORY_FOLDER = oldHistoryFolder;
             Directory.Delete(folder, true);
         }
 
@@ -199,7 +202,6 @@ namespace privaLia.Tests
         [Fact]
         public void GameHistoryOfATableIsExportedToTheHistoryFolder()
         {
-            FolderHelper.HISTORY_FOLDER = folder;
             SoccerTable table = new SoccerTable(42, false);
             table.gameValues.gameStatisticsList.AddElement(new GameStatisticsElement(42) { playerNameA = "Anna", playerNameB = "Ben", scoreA = 6, scoreB = 4, modus = "Standard", gameTime = TimeSpan.FromMinutes(7) });
 
