@@ -187,6 +187,8 @@ namespace privaLia.Tournament
 			this._winCount = 0;
 			this._drawCount = 0;
 			this._loseCount = 0;
+			this._goals = 0;
+			this._goalsOpponent = 0;
 		}
 
 		public override string ToString()

@@ -110,6 +110,21 @@ namespace privaLia.Tests
         }
 
         [Fact]
+        public void PlayersTakenIntoANewTournamentStartLevel()
+        {
+            List<Player> players = Players(2);
+            TournamentGame first = Game(players, 1);
+            Match match = first.AssignNextMatch(11);
+            match.StartGame();
+            first.EndMatch(match, 6, 1, 60);
+
+            players.ForEach(p => p.ClearPoints());
+            TournamentGame second = Game(players, 1);
+
+            Assert.All(second.players, p => Assert.Equal((0, 0, 0, 0), (p.points, p.gamesPlayed, p.goals, p.goalsOpponent)));
+        }
+
+        [Fact]
         public void EndedMatchAnnouncesTheNewRanking()
         {
             TournamentGame game = Game(Players(2), 1);
