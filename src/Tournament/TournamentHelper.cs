@@ -35,7 +35,7 @@ namespace privaLia.Tournament
 				while (playersCopy.Count > 0)
 				{
 					var randomTeam = rnd.RandomNumberBetween(0, teams.Count - 1);
-					if (teams[randomTeam].playerCount == minTeamSize)
+					if (teams[randomTeam].playerCount == teams.Min(x => x.playerCount))
 					{
 						teams[randomTeam].AddPlayer(
 							allPlayers.First(
@@ -68,7 +68,7 @@ namespace privaLia.Tournament
 						return resultList;
 					}
 				}
-				if (usedMatches.Count > 100)
+				if (usedMatches.Count > mplSize)
 					return resultList;
 				if (!HasUnplayedCombination(teamsLeft, teams, usedMatches))
 				{

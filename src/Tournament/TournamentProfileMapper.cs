@@ -81,7 +81,7 @@ namespace privaLia.Tournament {
       	item.isStarted = isStarted;
       item.isPostponed = isPostponed;
       item.tableId = tableId;
-      if (isFinished) {
+      if (isFinished || item.isStarted) {
 				item.gameStart = gameStart;
 				item.UpdateScore (scoreA, scoreB);
 			}

@@ -21,7 +21,7 @@ namespace privaLia.Utils {
             if (hueRad < 0) {
                 hueRad += 256;
             }
-            byte hue = Convert.ToByte(hueRad);
+            byte hue = Convert.ToByte(Math.Round(hueRad) % 256);
             byte brightness = Convert.ToByte(colors.Sum(x => x.S) / colors.Count);
             byte contrast = Convert.ToByte(colors.Sum(x => x.V) / colors.Count);
             return new ColorHSV(hue, brightness, contrast);

@@ -45,12 +45,14 @@ namespace privaLia.Tests
             Assert.Equal(ids.Count, ids.Distinct().Count());
         }
 
-        [Fact]
-        public void RoundRobinOfSixPlayersGivesEveryPairingOnce()
+        [Theory]
+        [InlineData(6)]
+        [InlineData(16)]
+        public void RoundRobinGivesEveryPairingOnce(int count)
         {
             for (int run = 0; run < 30; run++)
             {
-                List<Team> teams = TournamentHelper.GetRandomTeamList(Players(6));
+                List<Team> teams = TournamentHelper.GetRandomTeamList(Players(count));
                 var usedMatches = new List<Match>();
                 var pairings = new List<string>();
                 List<Match> round;
@@ -59,9 +61,24 @@ namespace privaLia.Tests
                     AssertNoPlayerTwice(round);
                     pairings.AddRange(round.Select(m => string.Join("-", new[] { m.teamA.players[0].id, m.teamB.players[0].id }.OrderBy(x => x))));
                 }
-                Assert.Equal(15, pairings.Count);
-                Assert.Equal(15, pairings.Distinct().Count());
+                Assert.Equal(count * (count - 1) / 2, pairings.Count);
+                Assert.Equal(count * (count - 1) / 2, pairings.Distinct().Count());
             }
+        }
+
+        [Fact]
+        public void LeftoverPlayersBeyondTheTeamCountAreAllPlaced()
+        {
+            List<Team> teams = null;
+            Assert.True(System.Threading.Tasks.Task.Run(() => teams = TournamentHelper.GetRandomTeamList(Players(5), 3)).Wait(5000));
+            Assert.Equal(5, Assert.Single(teams).playerCount);
+        }
+
+        [Fact]
+        public void AverageColourOfHuesAroundTheWrapPointIsRed()
+        {
+            var colors = new List<ColorHSV> { new ColorHSV(255, 255, 255), new ColorHSV(0, 255, 255), new ColorHSV(0, 255, 255) };
+            Assert.Equal(0, ColorUtils.GetAverageColor(colors).H);
         }
 
         [Fact]
@@ -161,6 +178,10 @@ namespace privaLia.Tests
             Match played = game.AssignNextMatch(11);
             played.StartGame();
             game.EndMatch(played, 5, 3, 120);
+            Match running = game.AssignNextMatch(11);
+            running.StartGame();
+            running.gameStart = new DateTime(2024, 5, 1, 18, 30, 0);
+            running.UpdateScore(1, 0);
 
             Assert.True(game.Save());
             Assert.Equal("Cup 1.tmt", game.tournamentMemoryList.tournamentFileName);
@@ -174,6 +195,7 @@ namespace privaLia.Tests
                 loaded.players.Select(p => (p.id, p.name, p.shortName, p.colorHEX, p.points, p.goals, p.goalsOpponent)));
             Assert.Equal(game.matches.Select(m => (m.ToString(), m.isFinished, m.isStarted, m.tableId, m.scoreA, m.scoreB)),
                 loaded.matches.Select(m => (m.ToString(), m.isFinished, m.isStarted, m.tableId, m.scoreA, m.scoreB)));
+            Assert.Equal(running.gameStart, loaded.matches[game.matches.IndexOf(running)].gameStart);
         }
 
         [Fact]
