@@ -43,7 +43,7 @@ namespace privaLia.Tournament
                                     {
                                         tournament.matchesOnTables.Add(m);
                                     }
-                                    else
+                                    else if (!m.isFinished && m.tableId == table.kickerNo)
                                     {
                                         m.isStarted = false;
                                     }

@@ -80,7 +80,8 @@ namespace privaLia.Tournament
         // called by TableCommander's timer after it has read the tables' game values
         public void UpdateTournament(TableCommander tblCommander)
         {
-            if (isFinished)
+            // a finished tournament waits until its tables can be given back
+            if (isFinished && !tables.Any(x => x.joinedInTournament))
                 return;
 
             // the .tmt keeps the matches on the tables and the results for a resume after a restart
