@@ -59,7 +59,7 @@ namespace privaLia.Tournament
 
             foreach (SoccerTable table in tblCommander.tables)
             {
-                if (tournament.tableIds.Contains(table.kickerNo))
+                if (tournament != null && tournament.tableIds.Contains(table.kickerNo))
                 {
                     this.lbTables.SelectedItems.Add(table);
                 }
@@ -74,6 +74,7 @@ namespace privaLia.Tournament
             DispatcherTimer dispatcherTimer = new DispatcherTimer();
             dispatcherTimer.Tick += new EventHandler(this.MouseDownCount);
             dispatcherTimer.Interval = TimeSpan.FromMilliseconds(100.0);
+            this.Closed += (s, args) => dispatcherTimer.Stop();
             dispatcherTimer.Start();
             this.tbName.Text = Aldanex.Get("tournament.new", null, null) + " " + DateTime.Now.ToString("yyyy-MM-dd");
         }
@@ -236,8 +237,14 @@ namespace privaLia.Tournament
             int games = this.rbRoundRobin.IsChecked.GetValueOrDefault() ? 0 : Convert.ToInt32(this.sliderGamesCount.Value);
             int index = this.cbGameVariants.SelectedIndex < 0 ? 0 : this.cbGameVariants.SelectedIndex;
             string gameVariant = (string)this.cbGameVariants.SelectedValue;
-            GameParamsA paramA = this.tblCommander.GetTableByFirmwareId(this.mastertableId).gameParamsAArray.GetElement(index);
-            GameParamsB paramB = this.tblCommander.GetTableByFirmwareId(this.mastertableId).gameParamsBArray.GetElement(index);
+            SoccerTable table = this.tblCommander.GetTableByFirmwareId(this.mastertableId);
+            if (table == null)
+            {
+                Aldanex.ShowNote("noMasterSelected");
+                return;
+            }
+            GameParamsA paramA = table.gameParamsAArray.GetElement(index);
+            GameParamsB paramB = table.gameParamsBArray.GetElement(index);
             int numberUsers = this.rbChangingPartners.IsChecked.GetValueOrDefault() ? 2 : 1;
 
             TournamentGame tournamentGame = new TournamentGame(this.tbName.Text, tableIds, players, gameVariant, index, paramA, paramB, numberUsers, games, this.getWonPoints(), this.getDrawPoints(), this.getLostPoints());
@@ -248,7 +255,8 @@ namespace privaLia.Tournament
         private int getWonPoints()
         {
             int result = 1;
-            int.TryParse(this.tbWonPoints.Text, out result);
+            if (int.TryParse(this.tbWonPoints.Text, out int parsed))
+                result = parsed;
             return result;
         }
 
@@ -262,7 +270,8 @@ namespace privaLia.Tournament
         private int getLostPoints()
         {
             int result = -1;
-            int.TryParse(this.tbLostPoints.Text, out result);
+            if (int.TryParse(this.tbLostPoints.Text, out int parsed))
+                result = parsed;
             return result;
         }
 
