@@ -232,12 +232,6 @@ namespace privaLia.Tournament
 			hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(_name);
 			hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(_shortName);
 			hashCode = hashCode * -1521134295 + EqualityComparer<ColorHSV>.Default.GetHashCode(_color);
-			hashCode = hashCode * -1521134295 + _points.GetHashCode();
-			hashCode = hashCode * -1521134295 + _winCount.GetHashCode();
-			hashCode = hashCode * -1521134295 + _loseCount.GetHashCode();
-			hashCode = hashCode * -1521134295 + _drawCount.GetHashCode();
-			hashCode = hashCode * -1521134295 + _goals.GetHashCode();
-			hashCode = hashCode * -1521134295 + _goalsOpponent.GetHashCode();
 			return hashCode;
 		}
 	}

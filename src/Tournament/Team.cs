@@ -148,7 +148,9 @@ namespace privaLia.Tournament
 
 		public Team Clone()
 		{
-			return (Team)this.MemberwiseClone();
+			Team clone = (Team)this.MemberwiseClone();
+			clone._players = new List<Player>(_players);
+			return clone;
 		}
 
 		public Boolean SwitchEquals(Team otherTeam)
