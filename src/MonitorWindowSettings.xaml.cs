@@ -1,6 +1,7 @@
 using privaLia.Export;
 using privaLia.Global;
 using privaLia.Monitor;
+using privaLia.Settings;
 using privaLia.Utils;
 using System;
 using System.Collections.Generic;
@@ -137,7 +138,9 @@ namespace privaLia
             {
                 if (selectedTableIds.Count < 4)
                 {
-                    tblCommander.GetTableByFirmwareId(online_table.tableId).webUpdating = true;
+                    SoccerTable onlineSoccerTable = tblCommander.GetTableByFirmwareId(online_table.tableId);
+                    if (onlineSoccerTable != null)
+                        onlineSoccerTable.webUpdating = true;
                     selectedTableIds.Add(online_table.tableId);
                 }
             }
@@ -285,6 +288,7 @@ namespace privaLia
             this.tblCommander.globalSettings.monitorTableSelection = getTableSelectionProperty();
             SetCbSwitchSidesEnabled();
             SetCbShowGameTimeEnabled();
+            SetCbShowIdlePictureEnabled();
         }
 
         private Property getTableSelectionProperty()
