@@ -723,7 +723,7 @@ namespace privaLia.Monitor
             }
 
             //brightness
-            if (tblCommander.globalSettings.monitorBrightness != 1)
+            if (tblCommander.globalSettings.monitorBrightness != null && tblCommander.globalSettings.monitorBrightness != 1)
             {
                 lbBrightness.Opacity = 1 - (double)(tblCommander.globalSettings.monitorBrightness);
                 lbBrightness.Visibility = Visibility.Visible;

@@ -297,6 +297,12 @@ namespace privaLia.Monitor
             _graphicsWindowClosed = true;
             tblCommander.globalSettings.PropertyChanged -= GraphicsSettings_PropertyChanged;
             StopWinEffectLoop();
+            updateTimer.Stop();
+
+            if (_soccerTable != null)
+            {
+                _soccerTable.gameValues.PropertyChanged -= SoccerTableGameValues_PropertyChanged;
+            }
         }
 
         /// <summary>
@@ -1545,7 +1551,7 @@ namespace privaLia.Monitor
                 lbIdlePicture.Background = getImage(package.folderPath + package.idlePicture, package.backgroundStretch);
             }
 
-            if (tblCommander.globalSettings.monitorBrightness != 1)
+            if (tblCommander.globalSettings.monitorBrightness != null && tblCommander.globalSettings.monitorBrightness != 1)
             {
                 lbBrightness.Opacity = 1 - tblCommander.globalSettings.monitorBrightness.Value;
                 lbBrightness.Visibility = Visibility.Visible;
@@ -2697,6 +2703,10 @@ namespace privaLia.Monitor
                     }
 
                     log.Debug(@"Fehler in MonitorSingle Timer.", i);
+                    if (_soccerTable != null)
+                    {
+                        _soccerTable.gameValues.PropertyChanged -= SoccerTableGameValues_PropertyChanged;
+                    }
                     _soccerTable = null;
                 }
             }
@@ -2819,7 +2829,7 @@ namespace privaLia.Monitor
             String instructionText = tblCommander.globalSettings.monitorIdleVideoInstructions;
             if (tblCommander.globalSettings.monitorIdleAutotext.GetValueOrDefault())
             {
-                SoccerTable selectedTable = tblCommander.GetSelectedTable();
+                SoccerTable selectedTable = _soccerTable;
                 if (tblCommander.globalSettings.paymentType == "none" || (selectedTable != null && selectedTable.gameValues.moneyPrice == 0))
                 {
                     instructionText = Aldanex.Get("manual.free.text", tblCommander.globalSettings.langCulture);
@@ -2868,7 +2878,7 @@ namespace privaLia.Monitor
                 tmpString = tblCommander.globalSettings.monitorIdleVideoQrText;
                 if (tblCommander.globalSettings.monitorIdleAutotext.GetValueOrDefault())
                 {
-                    SoccerTable selectedTable = tblCommander.GetSelectedTable();
+                    SoccerTable selectedTable = _soccerTable;
 
                     if (!tblCommander.globalSettings.hasQrPayment() || (selectedTable != null && selectedTable.gameValues.moneyPrice == 0))
                     {
