@@ -7,7 +7,7 @@ namespace privaLia.Monitor
     {
         public static string getGameVideoPathByGameNo(MonitorPackage package, int gameNo, string language)
         {
-            if (package == null) return "";
+            if (package == null || string.IsNullOrEmpty(package.gamestartVideo)) return "";
             return getGameVideoPathByGameNo(package.folderPath + package.gamestartVideo, gameNo, language);
         }
 

@@ -119,7 +119,7 @@ namespace privaLia.Monitor
 
             foreach (Point p in pointList)
             {
-                points.Add(p);
+                points.Add(new Point(p.X, p.Y + height));
             }
 
             polygon.Points = points;
