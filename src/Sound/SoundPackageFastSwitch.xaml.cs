@@ -47,6 +47,7 @@ namespace privaLia.Sound {
                 }
             } else {
                 this.lbSoundPackageName.Content = "-";
+                this.currentSoundPackageNo = soundPackages != null ? soundPackages.Count : 0;
             }
             StartCloseTimer();
         }

@@ -646,7 +646,7 @@ namespace privaLia.Sound
 
         public SoundPackage getSoundPackageByPath(string soundPackagePath)
         {
-            if (soundPackagePath != null && soundPackagePath != "")
+            if (soundPackagePath != null && soundPackagePath != "" && this._soundPackages != null)
             {
                 foreach (SoundPackage package in this._soundPackages)
                 {
@@ -715,7 +715,7 @@ namespace privaLia.Sound
 
         private bool PlayDrinkSound(ref SoccerTable soccerTable, ref SoundPackage currentPackage, bool isPlayerB)
         {
-            if (soccerTable.gameValues.randomTextA > 0)
+            if (!isPlayerB && soccerTable.gameValues.randomTextA > 0)
             {
 
                 if (currentPackage.drinkEmpty.GetByBoolen(isPlayerB).ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && _soundServices[soccerTable.kickerNo].isDrinkAlreadyEmpty(soccerTable.gameValues.randomTextA))

@@ -27,7 +27,7 @@ namespace privaLia.Utils
             {
                 if (triggerNewRandom)
                     _savedRnd = _rnd.Next(0, 100);
-                return _savedRnd <= percent;
+                return _savedRnd < percent;
             }
         }
 
