@@ -89,8 +89,6 @@ namespace privaLia.AppTournament
         public override int GetHashCode()
         {
             var hashCode = 21491607;
-            hashCode = hashCode * -1521134295 + id.GetHashCode();
-            hashCode = hashCode * -1521134295 + firmwareId.GetHashCode();
             hashCode = hashCode * -1521134295 + tournStatus.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(tableName);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(playernameA);
@@ -119,8 +117,6 @@ namespace privaLia.AppTournament
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(gameName);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(gameManual);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(nextGameText);
-            hashCode = hashCode * -1521134295 + erstellt.GetHashCode();
-            hashCode = hashCode * -1521134295 + bearbeitet.GetHashCode();
             return hashCode;
         }
 

@@ -87,7 +87,6 @@ namespace privaLia.AppTournament
         public override int GetHashCode()
         {
             var hashCode = 570381663;
-            hashCode = hashCode * -1521134295 + id.GetHashCode();
             hashCode = hashCode * -1521134295 + firmwareId.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(tableName);
             hashCode = hashCode * -1521134295 + gameId.GetHashCode();
@@ -97,7 +96,6 @@ namespace privaLia.AppTournament
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(playernameA);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(playernameB);
             hashCode = hashCode * -1521134295 + gameStatus.GetHashCode();
-            hashCode = hashCode * -1521134295 + gameTime.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(gameDescription);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(subgameDescription);
             hashCode = hashCode * -1521134295 + gameMaxGoals.GetHashCode();
@@ -110,8 +108,6 @@ namespace privaLia.AppTournament
             hashCode = hashCode * -1521134295 + randomSymbolA.GetHashCode();
             hashCode = hashCode * -1521134295 + randomSymbolB.GetHashCode();
             hashCode = hashCode * -1521134295 + switched.GetHashCode();
-            hashCode = hashCode * -1521134295 + erstellt.GetHashCode();
-            hashCode = hashCode * -1521134295 + bearbeitet.GetHashCode();
             return hashCode;
         }
 

@@ -69,7 +69,6 @@ namespace privaLia.LiveMatch {
 
         public override int GetHashCode() {
             var hashCode = 570381663;
-            hashCode = hashCode * -1521134295 + id.GetHashCode();
             hashCode = hashCode * -1521134295 + firmwareId.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(tableName);
             hashCode = hashCode * -1521134295 + gameId.GetHashCode();
@@ -79,7 +78,6 @@ namespace privaLia.LiveMatch {
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(playernameA);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(playernameB);
             hashCode = hashCode * -1521134295 + gameStatus.GetHashCode();
-            hashCode = hashCode * -1521134295 + gameTime.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(gameDescription);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(subgameDescription);
             hashCode = hashCode * -1521134295 + gameMaxGoals.GetHashCode();
@@ -97,8 +95,6 @@ namespace privaLia.LiveMatch {
             hashCode = hashCode * -1521134295 + gamePrice.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(currencyCode);
             hashCode = hashCode * -1521134295 + currencyFactor.GetHashCode();
-            hashCode = hashCode * -1521134295 + erstellt.GetHashCode();
-            hashCode = hashCode * -1521134295 + bearbeitet.GetHashCode();
             return hashCode;
         }
 

@@ -49,9 +49,6 @@ namespace privaLia.RemoteControl
         public override int GetHashCode()
         {
             int hashCode = 21491607;
-            hashCode = hashCode * -1521134295 + id.GetHashCode();
-            hashCode = hashCode * -1521134295 + firmwareId.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(tableName);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(playernameA);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(playernameB);
             hashCode = hashCode * -1521134295 + colorAr.GetHashCode();
@@ -69,8 +66,6 @@ namespace privaLia.RemoteControl
             hashCode = hashCode * -1521134295 + blacklightA.GetHashCode();
             hashCode = hashCode * -1521134295 + blacklightB.GetHashCode();
             hashCode = hashCode * -1521134295 + switched.GetHashCode();
-            hashCode = hashCode * -1521134295 + erstellt.GetHashCode();
-            hashCode = hashCode * -1521134295 + bearbeitet.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(password);
             return hashCode;
         }

@@ -56,8 +56,6 @@ namespace privaLia.UserWebInterface
             unchecked
             {
                 int hash = 21491607;
-                hash = hash * -1521134295 + id.GetHashCode();
-                hash = hash * -1521134295 + firmwareId.GetHashCode();
                 hash = hash * -1521134295 + (playernameA != null ? EqualityComparer<string>.Default.GetHashCode(playernameA) : 0);
                 hash = hash * -1521134295 + (playernameB != null ? EqualityComparer<string>.Default.GetHashCode(playernameB) : 0);
                 hash = hash * -1521134295 + colorAr.GetHashCode();
@@ -75,8 +73,6 @@ namespace privaLia.UserWebInterface
                 hash = hash * -1521134295 + blacklightA.GetHashCode();
                 hash = hash * -1521134295 + blacklightB.GetHashCode();
                 hash = hash * -1521134295 + switched.GetHashCode();
-                hash = hash * -1521134295 + erstellt.GetHashCode();
-                hash = hash * -1521134295 + bearbeitet.GetHashCode();
                 return hash;
             }
         }

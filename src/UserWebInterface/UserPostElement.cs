@@ -90,7 +90,6 @@ namespace privaLia.UserWebInterface
             unchecked
             {
                 int hash = 570381663;
-                hash = hash * -1521134295 + id.GetHashCode();
                 hash = hash * -1521134295 + firmwareId.GetHashCode();
                 hash = hash * -1521134295 + EqualityComparer<string>.Default.GetHashCode(tableName);
                 hash = hash * -1521134295 + gameId.GetHashCode();
@@ -100,7 +99,6 @@ namespace privaLia.UserWebInterface
                 hash = hash * -1521134295 + EqualityComparer<string>.Default.GetHashCode(playernameA);
                 hash = hash * -1521134295 + EqualityComparer<string>.Default.GetHashCode(playernameB);
                 hash = hash * -1521134295 + gameStatus.GetHashCode();
-                hash = hash * -1521134295 + gameTime.GetHashCode();
                 hash = hash * -1521134295 + EqualityComparer<string>.Default.GetHashCode(gameDescription);
                 hash = hash * -1521134295 + EqualityComparer<string>.Default.GetHashCode(subgameDescription);
                 hash = hash * -1521134295 + gameMaxGoals.GetHashCode();
@@ -113,8 +111,6 @@ namespace privaLia.UserWebInterface
                 hash = hash * -1521134295 + randomSymbolA.GetHashCode();
                 hash = hash * -1521134295 + randomSymbolB.GetHashCode();
                 hash = hash * -1521134295 + switched.GetHashCode();
-                hash = hash * -1521134295 + erstellt.GetHashCode();
-                hash = hash * -1521134295 + bearbeitet.GetHashCode();
                 return hash;
             }
         }

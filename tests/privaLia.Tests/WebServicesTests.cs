@@ -48,6 +48,16 @@ namespace privaLia.Tests
         }
 
         [Fact]
+        public void LiveMatchesEqualApartFromIdAndTimesAreOneSetEntry()
+        {
+            LiveMatchElement sent = new LiveMatchElement { firmwareId = 100200300, playernameA = "Anna", erstellt = 1700000000 };
+            LiveMatchElement again = new LiveMatchElement { id = 4, firmwareId = 100200300, playernameA = "Anna", gameTime = 12, erstellt = 1700000020, bearbeitet = 1700000020 };
+
+            Assert.Equal(sent, again);
+            Assert.Single(new System.Collections.Generic.HashSet<LiveMatchElement> { sent, again });
+        }
+
+        [Fact]
         public void RemoteControlFromTheServerIsAppliedToTheTable()
         {
             RemoteControlElement held = new RemoteControlElement { id = 1, firmwareId = 100200300, playernameA = "Anna", playernameB = "Ben", colorAr = 255, colorBb = 255, blacklightA = 10, blacklightB = 90, switched = true };
