@@ -15,11 +15,11 @@ namespace privaLia.CashlessPayment
 
         private const int WARTEZEIT_IN_SEK = 4;
 
-        private DateTime lastUpdate;
+        private readonly Dictionary<int, DateTime> lastUpdate = new Dictionary<int, DateTime>();
 
-        private int currentTransactionNumber;
+        private readonly Dictionary<int, int> currentTransactionNumber = new Dictionary<int, int>();
 
-        private int currentCashlessPayment;
+        private readonly Dictionary<int, int> currentCashlessPayment = new Dictionary<int, int>();
 
         private bool errorNoRepeat = false;
 
@@ -47,13 +47,16 @@ namespace privaLia.CashlessPayment
             }
 
             _cashlessPaymentElements.TryGetValue(soccerTable.kickerNo, out CashlessPaymentElement cashlessPaymentElement);
+            lastUpdate.TryGetValue(soccerTable.kickerNo, out DateTime tableLastUpdate);
+            currentTransactionNumber.TryGetValue(soccerTable.kickerNo, out int tableTransactionNumber);
+            currentCashlessPayment.TryGetValue(soccerTable.kickerNo, out int tableCashlessPayment);
 
             if (cashlessPaymentElement == null || "moneydeleted".Equals(cashlessPaymentElement.status) || "moneyontable".Equals(cashlessPaymentElement.status))
             {
-                if (lastUpdate.AddSeconds(WARTEZEIT_IN_SEK) < DateTime.Now || cashlessPaymentElement == null || cashlessPaymentElement.status.Equals("moneyontable"))
+                if (tableLastUpdate.AddSeconds(WARTEZEIT_IN_SEK) < DateTime.Now || cashlessPaymentElement == null || cashlessPaymentElement.status.Equals("moneyontable"))
                 {
                     CashlessPaymentElement cashlessPaymentElementUpdate = CashlessPaymentWebService.GetCashlessPaymentMoney(soccerTable.kickerNo, tblCommander.globalSettings.webTimeout, tblCommander.globalSettings.logTime);
-                    if ((cashlessPaymentElementUpdate != null && cashlessPaymentElementUpdate.transactionnumber > currentTransactionNumber)
+                    if ((cashlessPaymentElementUpdate != null && cashlessPaymentElementUpdate.transactionnumber > tableTransactionNumber)
                         || cashlessPaymentElement == null)
                     {
                         cashlessPaymentElement = cashlessPaymentElementUpdate;
@@ -78,7 +81,7 @@ namespace privaLia.CashlessPayment
 
                         log.Debug("Neues Update von Webseite für Transaktionsnummer: " + cashlessPaymentElement.transactionnumber);
                     }
-                    lastUpdate = DateTime.Now;
+                    lastUpdate[soccerTable.kickerNo] = DateTime.Now;
                 }
             }
 
@@ -100,19 +103,19 @@ namespace privaLia.CashlessPayment
                 return;
             }
 
-            if ("newmoney".Equals(cashlessPaymentElement.status) && cashlessPaymentElement.money > 0 && cashlessPaymentElement.transactionnumber > currentTransactionNumber)
+            if ("newmoney".Equals(cashlessPaymentElement.status) && cashlessPaymentElement.money > 0 && cashlessPaymentElement.transactionnumber > tableTransactionNumber)
             {
-                currentTransactionNumber = cashlessPaymentElement.transactionnumber;
-                currentCashlessPayment = soccerTable.gameValues.moneySumCashless + soccerTable.gameValues.moneyCurCashless;
+                currentTransactionNumber[soccerTable.kickerNo] = cashlessPaymentElement.transactionnumber;
+                currentCashlessPayment[soccerTable.kickerNo] = tableCashlessPayment = soccerTable.gameValues.moneySumCashless + soccerTable.gameValues.moneyCurCashless;
                 cashlessPaymentElement.status = "triggertablewriting";
                 log.Debug("Auf Kicker ID " + cashlessPaymentElement.kickerFirmwareId + " schreiben wird getriggert.");
             }
 
             if ("triggertablewriting".Equals(cashlessPaymentElement.status))
             {
-                if (currentCashlessPayment == soccerTable.gameValues.moneySumCashless + soccerTable.gameValues.moneyCurCashless)
+                if (tableCashlessPayment == soccerTable.gameValues.moneySumCashless + soccerTable.gameValues.moneyCurCashless)
                 {
-                    log.Info("Schreibeversuch auf Kicker ID " + cashlessPaymentElement.kickerFirmwareId + "(Aktuell: " + soccerTable.gameValues.moneySumCashless + ", Vor Schreibversuch:" + currentCashlessPayment + ")...");
+                    log.Info("Schreibeversuch auf Kicker ID " + cashlessPaymentElement.kickerFirmwareId + "(Aktuell: " + soccerTable.gameValues.moneySumCashless + ", Vor Schreibversuch:" + tableCashlessPayment + ")...");
                     //Write on soccer table
                     if (soccerTable.settings2 != null)
                     {
@@ -122,7 +125,7 @@ namespace privaLia.CashlessPayment
                 else
                 {
                     cashlessPaymentElement.status = "moneyontable";
-                    currentCashlessPayment = 0;
+                    currentCashlessPayment[soccerTable.kickerNo] = 0;
                     log.Info("Neues Geld wurde auf Kicker geschrieben. Id: " + soccerTable.kickerNo);
                 }
             }

@@ -30,16 +30,16 @@ namespace privaLia.Tests
             server.Dispose();
         }
 
-        private void PutPayment(string currencyCode)
+        private void PutPayment(string currencyCode, int kickerNo = 100200300, int transactionNumber = 3)
         {
-            CashlessPaymentElement payment = new CashlessPaymentElement { id = 7, kickerFirmwareId = 100200300, activated = true, status = "newmoney", transactionnumber = 3, money = 200, currencyCode = currencyCode, erstellt = 1700000000, bearbeitet = 1700000100 };
+            CashlessPaymentElement payment = new CashlessPaymentElement { id = 7, kickerFirmwareId = kickerNo, activated = true, status = "newmoney", transactionnumber = transactionNumber, money = 200, currencyCode = currencyCode, erstellt = 1700000000, bearbeitet = 1700000100 };
             payment.password = CashlessPaymentPasswordGenerator.generate(payment);
-            server.Put("cashlesspayment", 100200300, Newtonsoft.Json.JsonConvert.SerializeObject(payment));
+            server.Put("cashlesspayment", kickerNo, Newtonsoft.Json.JsonConvert.SerializeObject(payment));
         }
 
-        private static SoccerTable EuroTable()
+        private static SoccerTable EuroTable(int kickerNo = 100200300)
         {
-            SoccerTable table = new SoccerTable(100200300, false);
+            SoccerTable table = new SoccerTable(kickerNo, false);
             table.settings0.currency = CurrencyTable.EUR;
             return table;
         }
@@ -58,6 +58,24 @@ namespace privaLia.Tests
             table.gameValues.moneyCurCashless = 200;
             commander.Update(table);
             Assert.Null(server.Held("cashlesspayment", 100200300));
+        }
+
+        [Fact]
+        public void CashlessPaymentsOfTwoTablesAreKeptApart()
+        {
+            PutPayment("EUR", 100200301, 5);
+            PutPayment("EUR");
+            SoccerTable first = EuroTable(100200301);
+            SoccerTable second = EuroTable();
+            first.gameValues.moneySumCashless = 500;
+            CashlessPaymentCommander commander = new CashlessPaymentCommander(tblCommander);
+
+            commander.Update(first);
+            commander.Update(second);
+            commander.Update(first);
+
+            Assert.Equal(200, second.settings2.moneyCashless);
+            Assert.NotNull(server.Held("cashlesspayment", 100200301));
         }
 
         [Fact]
