@@ -36,7 +36,15 @@ namespace privaLia.IncomeReport
                 return null;
             }
 
-            string[] cardGroups = Regex.Split(EncryptionHelper.Base64Decode(key), @"#(\w*)$");
+            string[] cardGroups;
+            try
+            {
+                cardGroups = Regex.Split(EncryptionHelper.Base64Decode(key), @"#(\w*)$");
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
 
             if (cardGroups.Length < 2) {
                 return null;
@@ -109,16 +117,27 @@ namespace privaLia.IncomeReport
 
             IncomeReportElement element = new IncomeReportElement();
             string[] components = Regex.Split(incomeString, @"[#]");
+            if (components.Length < 9)
+            {
+                return null;
+            }
 
-            element.kickerID = Convert.ToInt32(components[0]);
-            element.firmwareId = components[1];
-            element.dateTime = Convert.ToDateTime(components[2], CultureInfo.CreateSpecificCulture("de-DE"));
-            element.moneyCash = Convert.ToInt32(components[3]);
-            element.moneyCashless = Convert.ToInt32(components[4]);
-            element.moneyCreditCash = Convert.ToInt32(components[5]);
-            element.moneyCreditCashless = Convert.ToInt32(components[6]);
-            element.gamesTotal = Convert.ToInt32(components[7]);
-            element.gamesSinceReset = Convert.ToInt32(components[8]);
+            try
+            {
+                element.kickerID = Convert.ToInt32(components[0]);
+                element.firmwareId = components[1];
+                element.dateTime = Convert.ToDateTime(components[2], CultureInfo.CreateSpecificCulture("de-DE"));
+                element.moneyCash = Convert.ToInt32(components[3]);
+                element.moneyCashless = Convert.ToInt32(components[4]);
+                element.moneyCreditCash = Convert.ToInt32(components[5]);
+                element.moneyCreditCashless = Convert.ToInt32(components[6]);
+                element.gamesTotal = Convert.ToInt32(components[7]);
+                element.gamesSinceReset = Convert.ToInt32(components[8]);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+            {
+                return null;
+            }
             return element;
         }
     }

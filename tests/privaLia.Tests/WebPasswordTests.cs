@@ -92,5 +92,16 @@ namespace privaLia.Tests
             Assert.False(IncomeReportKeyGenerator.ValidateKey(""));
             Assert.Null(IncomeReportKeyGenerator.ReadKey(null));
         }
+
+        [Theory]
+        [InlineData("3#A1B2#17.05.2024 21:45#12050")]
+        [InlineData("3#A1B2#17.05.2024 21:45#viel#300#40#0#9876#55")]
+        public void MistypedIncomeReportKeyIsRejected(string payload)
+        {
+            string key = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(payload + "#0"));
+
+            Assert.False(IncomeReportKeyGenerator.ValidateKey(key));
+            Assert.False(IncomeReportKeyGenerator.ValidateKey(key.Substring(0, key.Length - 1)));
+        }
     }
 }
