@@ -13,7 +13,7 @@ namespace privaLia.AppTournament
 
             if (profile == null)
             {
-                return new AppTournamentSettings();
+                profile = new Profile("appTournamentSettings");
             }
 
             appTournamentSettings.automaticMonitorStart =              profile.getPropertyBoolValue("automaticMonitorStart", true);

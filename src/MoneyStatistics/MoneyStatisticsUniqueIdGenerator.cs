@@ -7,11 +7,14 @@ namespace privaLia.MoneyStatistics
     {
 
         private static readonly string idChars = "abcdefghijklmnopqrstuvwxyz0123456789";
+        private static readonly Random random = new Random();
 
         public static string createUniqueId()
         {
-            var random = new Random();
-            return new string(Enumerable.Range(0, 10).Select(value => idChars[random.Next(idChars.Length)]).ToArray());
+            lock (random)
+            {
+                return new string(Enumerable.Range(0, 10).Select(value => idChars[random.Next(idChars.Length)]).ToArray());
+            }
         }
     }
 }

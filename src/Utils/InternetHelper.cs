@@ -1,7 +1,6 @@
 using privaLia.Global;
 using privaLia.WebServices;
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Windows;
@@ -51,12 +50,11 @@ namespace privaLia.Utils
             String serverVersion = FirmwareUpdateWebservice.GetLatestSoftwareVersion(timeoutMillies, logTime);
             if (serverVersion != null && serverVersion.Length > 0)
             {
-                double parsedServerversionDouble, thisVersionDouble;
-                IFormatProvider formatProvider = CultureInfo.InvariantCulture;
-                double.TryParse(serverVersion, NumberStyles.Any, formatProvider, out parsedServerversionDouble);
-                double.TryParse("4" + @"." + "8", NumberStyles.Any, formatProvider, out thisVersionDouble);
+                Version parsedServerversion, thisVersion;
+                Version.TryParse(serverVersion, out parsedServerversion);
+                Version.TryParse("4" + @"." + "8", out thisVersion);
 
-                if ((thisVersionDouble) < (parsedServerversionDouble))
+                if ((thisVersion) < (parsedServerversion))
                     Aldanex.ShowNote("newversion", serverVersion);
             }
         }

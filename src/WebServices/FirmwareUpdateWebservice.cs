@@ -1,4 +1,5 @@
 using log4net;
+using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,8 +17,16 @@ namespace privaLia.WebServices
 
         static public List<string> GetFirmwareVersions(int timeoutMillies, bool logTime = false)
         {
-            List<string> versions = GeneralWebService.GetJson<List<string>>(VERSIONS_URL, false, logTime);
-            return versions ?? new List<string>();
+            try
+            {
+                List<string> versions = JsonConvert.DeserializeObject<List<string>>(GeneralWebService.Get(VERSIONS_URL, timeoutMillies, false, logTime));
+                return versions ?? new List<string>();
+            }
+            catch (JsonException ex)
+            {
+                log.Debug("Fehler beim Wandeln von Json:", ex);
+                return new List<string>();
+            }
         }
 
         static public List<string> GetLatestFirmwareList()

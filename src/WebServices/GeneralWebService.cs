@@ -136,6 +136,7 @@ namespace privaLia.WebServices
                     }
 
                     StreamReader reader = new StreamReader(stream, System.Text.Encoding.UTF8);
+                    string body = reader.ReadToEnd();
 
                     if (logTime)
                     {
@@ -143,7 +144,7 @@ namespace privaLia.WebServices
                         timeMeasurement.SaveToLog();
                     }
 
-                    return reader.ReadToEnd();
+                    return body;
                 }
             }
             catch (WebException w)
