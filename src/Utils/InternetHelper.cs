@@ -51,7 +51,7 @@ namespace privaLia.Utils
             if (serverVersion != null && serverVersion.Length > 0)
             {
                 Version parsedServerversion, thisVersion;
-                Version.TryParse(serverVersion, out parsedServerversion);
+                Version.TryParse(serverVersion.Contains(".") ? serverVersion : serverVersion + ".0", out parsedServerversion);
                 Version.TryParse("4" + @"." + "8", out thisVersion);
 
                 if ((thisVersion) < (parsedServerversion))
