@@ -39,7 +39,7 @@ namespace privaLia.Converter
 
         public static string ByteToBitString(byte number, int trimToLength = -1)
         {
-            BitArray bitArray = new BitArray(BitConverter.GetBytes(number).ToArray());
+            BitArray bitArray = new BitArray(new[] { number });
             StringBuilder builder = new StringBuilder();
             string str;
 

@@ -164,6 +164,11 @@ namespace privaLia.Converter
                 h = 4 + (r - g) / (maxVal - minVal);
             }
 
+            if (h < 0)
+            {
+                h += 6;
+            }
+
             h = h / 6.0;
 
             if (maxVal == 0)

@@ -60,12 +60,13 @@ namespace privaLia.Converter
             }
 
             StringBuilder strBuilder = new StringBuilder();
+            int count = 0;
 
             // add strings
             foreach (string entry in stringList)
             {
                 // add separator if there are already entries
-                if (strBuilder.Length > 0)
+                if (count++ > 0)
                 {
                     strBuilder.Append(separator);
                 }

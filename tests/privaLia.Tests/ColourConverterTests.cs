@@ -1,4 +1,5 @@
 using privaLia.Converter;
+using System.Collections.Generic;
 using Xunit;
 
 namespace privaLia.Tests
@@ -94,6 +95,21 @@ namespace privaLia.Tests
             Assert.Equal("8103", HexStringConverter.BitStringToHexString("1000000100000011111"));
             Assert.Equal("4B69636B", HexStringConverter.StringToHexString("Kick"));
             Assert.Equal("Kick", HexStringConverter.HexStringToString("4B69636B0"));
+            Assert.Equal("00000101", BitStringConverter.ByteToBitString(5));
+        }
+
+        [Fact]
+        public void RedWithMoreBlueThanGreenHasAHueBelowFullCircle()
+        {
+            Assert.Equal(234, RgbHsvConverter.RGBToHSV(new ColorRGB(255, 0, 128)).H);
+        }
+
+        [Fact]
+        public void ListWithLeadingEmptyEntriesKeepsItsPositions()
+        {
+            string joined = StringConverter.ListToArrayString(new List<string> { "", "", "x" }, "#");
+            Assert.Equal("##x", joined);
+            Assert.Equal(new List<string> { "", "", "x" }, StringConverter.ArrayStringToList(joined, '#'));
         }
     }
 }
