@@ -98,7 +98,7 @@ namespace privaLia.Settings
                 this._previousHexString = pixelString;
 
                 int tmpLength = HexStringConverter.HexStringToByte(pixelString.Substring(2, 2));
-                this._previousHexString = pixelString.Substring(0, tmpLength * 2 + 4);
+                this._previousHexString = pixelString.Substring(0, Math.Min(tmpLength, _width) * 2 + 4);
             }
             else
             {

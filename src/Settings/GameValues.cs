@@ -586,7 +586,7 @@ namespace privaLia.Settings
                 if (!this._playerASeries.Equals(this.playerASeriesOld))
                 {
                     this.playerASeriesChanged = true;
-                    this._isSeriesRevert = false;
+                    this._isSeriesRevert = this._playerASeries < this.playerASeriesOld && this.isInGameOrGameOver;
                 }
                 else
                 {
@@ -609,7 +609,7 @@ namespace privaLia.Settings
                 if (!this._playerBSeries.Equals(this.playerBSeriesOld))
                 {
                     this.playerBSeriesChanged = true;
-                    this._isSeriesRevert = false;
+                    this._isSeriesRevert = this._playerBSeries < this.playerBSeriesOld && this.isInGameOrGameOver;
                 }
                 else
                 {
@@ -628,6 +628,7 @@ namespace privaLia.Settings
             }
             set
             {
+                this.moneyCurCashOld = this._moneyCurCash;
                 this._moneyCurCash = value;
                 this.NotifyPropertyChanged("moneyCurCash");
                 this.NotifyPropertyChanged("moneyCur");
@@ -641,6 +642,7 @@ namespace privaLia.Settings
             }
             set
             {
+                this.moneyCurCashlessOld = this._moneyCurCashless;
                 this._moneyCurCashless = value;
                 this.NotifyPropertyChanged("moneyCurCashless");
                 this.NotifyPropertyChanged("moneyCur");

@@ -1,3 +1,4 @@
+using privaLia.Converter;
 using privaLia.Export;
 using privaLia.Global;
 using privaLia.LiveMatch;
@@ -130,6 +131,36 @@ namespace privaLia.Tests
             GameStatisticsElement game = new GameStatisticsElement(1) { playerNameA = "MINERS", playerNameB = "TEAM DAY", scoreA = 6, scoreB = 4 };
 
             Assert.Equal("MINERS vs. TEAM DAY - 06 : 04 (00 min)", game.GetString(HistoryStringTypes.HISTORY_SHORT));
+        }
+
+        [Fact]
+        public void SymbolDeclaredWiderThanItsDataIsReadAndClearedHistoryIsShownEmpty()
+        {
+            Assert.Equal("AA02417F", new CustomSymbol(0, "AA05417F").BuildSettingString());
+
+            GameStatisticsList list = new GameStatisticsList();
+            list.AddElement(new GameStatisticsElement(1) { playerNameA = "A", playerNameB = "B", scoreA = 6 });
+            list.Clear();
+            Assert.Equal("", list.historyShortString);
+        }
+
+        // series A at char 4, cash credit at 22 (2 bytes little-endian), game status GAME at 50
+        private static string GameValuesRead(int seriesA, int cash)
+        {
+            return "0000" + seriesA.ToString("X2") + new string('0', 16) + HexStringConverter.IntToOrderChangedHexString(cash, 2)
+                + new string('0', 24) + "05" + new string('0', 68);
+        }
+
+        [Fact]
+        public void CreditIsAPaymentOnlyOnceAndALowerSeriesIsARevert()
+        {
+            GameValues values = new GameValues(1, false, false) { scoreSource = GameValues.SCORE_SOURCE.SERIES };
+            values.ReadSettingString(GameValuesRead(2, 100));
+            values.ReadSettingString(GameValuesRead(2, 100));
+            Assert.False(values.isMoneyPaid);
+
+            values.ReadSettingString(GameValuesRead(1, 100));
+            Assert.True(values.isScoreRevert);
         }
 
         [Fact]

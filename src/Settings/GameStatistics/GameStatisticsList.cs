@@ -45,6 +45,7 @@ namespace privaLia.Settings.GameStatistics
         public void Clear()
         {
             statList.Clear();
+            UpdateLists();
         }
 
         public void AddElement(GameStatisticsElement gameStatistics)
@@ -65,6 +66,7 @@ namespace privaLia.Settings.GameStatistics
             {
                 statList.Add(gse);
             }
+            UpdateLists();
         }
 
         public GameStatisticsElement GetElement(int index)
