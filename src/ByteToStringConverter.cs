@@ -46,6 +46,10 @@ namespace privaLia
             string aktString = (string)value;
             Int32 len = System.Convert.ToInt32((aktString.Length / 2.0f));
 
+            if (aktString.Length % 2 != 0)
+            {
+                return System.Windows.DependencyProperty.UnsetValue;
+            }
             bytes = new byte[len];
 
             try
@@ -58,6 +62,7 @@ namespace privaLia
             catch (Exception e)
             {
                 log.Debug("Wandlung in ByteToStringConverter fehlgeschlagen für: " + (string)value, e);
+                return System.Windows.DependencyProperty.UnsetValue;
             }
 
             return bytes;

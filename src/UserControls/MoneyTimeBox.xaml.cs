@@ -28,6 +28,7 @@ namespace privaLia.UserControls
         
         public MoneyTimeBox()
         {
+            SetCurrentValue(ValuesProperty, new MoneyTimeContext()); // own context until a value is bound
             InitializeComponent();
             this.border.DataContext = this;
             hours = new List<string>();

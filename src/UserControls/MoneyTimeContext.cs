@@ -84,7 +84,6 @@ namespace privaLia.UserControls
             hashCode = hashCode * -1521134295 + EqualityComparer<MoneyTimeValue>.Default.GetHashCode(_moneyTimeValue);
             hashCode = hashCode * -1521134295 + _freeGame.GetHashCode();
             hashCode = hashCode * -1521134295 + _block.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<MoneyTimeBox>.Default.GetHashCode(_moneyTimeBox);
             return hashCode;
         }
     }
