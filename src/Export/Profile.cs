@@ -19,6 +19,7 @@ namespace privaLia.Export
 
         public Profile()
         {
+            _properties = new Collection<Property>();
         }
 
         public Profile(string name, Collection<Property> propertiesCollection)
@@ -36,7 +37,7 @@ namespace privaLia.Export
         public Profile(Profile profile)
         {
             _name = profile.name;
-            _properties = profile.properties;
+            _properties = new Collection<Property>(new List<Property>(profile.properties));
         }
 
 
@@ -96,7 +97,7 @@ namespace privaLia.Export
             catch
             {
                 log.Error("Umwandlung von PropertyValue " + getProperty(propertyName) + " in Integer war nicht erfolgreich");
-                return 0;
+                return defaultVal;
             }
 
         }

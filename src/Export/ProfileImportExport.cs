@@ -137,10 +137,10 @@ namespace privaLia.Export
 
         public static string getFilenameWithoutEnding(string filename)
         {
-            string[] split = filename.Split('.');
-            if (split.Length >= 2)
+            int dot = filename.LastIndexOf('.');
+            if (dot >= 0)
             {
-                return split[split.Length - 2];
+                return filename.Substring(0, dot);
             }
             return filename;
         }

@@ -26,7 +26,7 @@ namespace privaLia.Export
         public Property(Property prop)
         {
             this.name = prop.name;
-            this.propValues = prop.propValues;
+            this.propValues = new List<string>(prop.propValues);
         }
 
         [Newtonsoft.Json.JsonConstructor]
@@ -283,7 +283,8 @@ namespace privaLia.Export
         {
             int hashCode = 2069903738;
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(_name);
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<string>>.Default.GetHashCode(_propValues);
+            foreach (string value in _propValues)
+                hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(value);
             return hashCode;
         }
     }

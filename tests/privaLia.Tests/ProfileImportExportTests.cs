@@ -67,10 +67,23 @@ namespace privaLia.Tests
             Profile read = ProfileImportExport.importFromString("moneyPrice#abc\nnoHash\nflag#1\n");
 
             Assert.Equal(2, read.properties.Count);
-            Assert.Equal(0, read.getPropertyIntValue("moneyPrice", 7));
+            Assert.Equal(7, read.getPropertyIntValue("moneyPrice", 7));
             Assert.Equal(7, read.getPropertyIntValue("missing", 7));
             Assert.True(read.getPropertyBoolValue("flag"));
             Assert.True(read.getPropertyBoolValue("missing", true));
+            Assert.Null(ProfileImportExport.importFromString("noHash").getProperty("moneyPrice"));
+        }
+
+        [Fact]
+        public void CopiedPropertyKeepsItsOwnValuesAndEqualOnesHashAlike()
+        {
+            Property original = new Property("goals", new List<int> { 7, 10 });
+            Property copy = new Property(original);
+            copy.SetPropByIndex(5, 0);
+            copy.AddValue(3);
+
+            Assert.Equal(new[] { "7", "10" }, original.propValues);
+            Assert.Contains(new Property("goals", new List<int> { 7, 10 }), new HashSet<Property> { original });
         }
 
         [Fact]
