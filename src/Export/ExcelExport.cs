@@ -49,15 +49,15 @@ namespace privaLia.Export
                 {
                     sb.Append(gameStatisticsElement.gameStart);
                     sb.Append(',');
-                    sb.Append(gameStatisticsElement.playerNameA);
+                    sb.Append(CsvField(gameStatisticsElement.playerNameA));
                     sb.Append(',');
                     sb.Append(gameStatisticsElement.scoreA);
                     sb.Append(',');
-                    sb.Append(gameStatisticsElement.playerNameB);
+                    sb.Append(CsvField(gameStatisticsElement.playerNameB));
                     sb.Append(',');
                     sb.Append(gameStatisticsElement.scoreB);
                     sb.Append(',');
-                    sb.Append(gameStatisticsElement.modus);
+                    sb.Append(CsvField(gameStatisticsElement.modus));
                     sb.Append(',');
                     sb.Append(gameStatisticsElement.gameTimeInMin);
                     sb.AppendLine();
@@ -100,9 +100,9 @@ namespace privaLia.Export
                 {
                     sb.Append(player.ranking);
                     sb.Append(',');
-                    sb.Append(player.name);
+                    sb.Append(CsvField(player.name));
                     sb.Append(',');
-                    sb.Append(player.shortName);
+                    sb.Append(CsvField(player.shortName));
                     sb.Append(',');
                     sb.Append(player.gamesPlayed);
                     sb.Append(',');
@@ -188,6 +188,14 @@ namespace privaLia.Export
         }
 
 
+
+        // a text with a comma, quote or line break goes in quotes, so that it stays one column
+        private static string CsvField(string text)
+        {
+            if (text == null || text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
+                return text;
+            return "\"" + text.Replace("\"", "\"\"") + "\"";
+        }
 
         private static string GenerateFileName()
         {
