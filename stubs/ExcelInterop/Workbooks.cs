@@ -1,6 +1,7 @@
 // Stands in for Excel's Workbooks collection (Microsoft.Office.Interop.Excel.Workbooks).
-// Open reads a comma-separated text file into a worksheet and makes it the application's active sheet.
-using System.IO;
+// Open reads a comma-separated text file (quoted fields as Excel reads them) into a worksheet and makes it the
+// application's active sheet.
+using Microsoft.VisualBasic.FileIO;
 using System.Text;
 
 namespace Microsoft.Office.Interop.Excel
@@ -17,9 +18,12 @@ namespace Microsoft.Office.Interop.Excel
         public void Open(string Filename)
         {
             var sheet = new Worksheet();
-            foreach (string line in File.ReadAllLines(Filename, Encoding.UTF8))
+            using (var parser = new TextFieldParser(Filename, Encoding.UTF8) { Delimiters = new[] { "," }, HasFieldsEnclosedInQuotes = true, TrimWhiteSpace = false })
             {
-                sheet.AddRow(line.Split(','));
+                while (!parser.EndOfData)
+                {
+                    sheet.AddRow(parser.ReadFields());
+                }
             }
             application.ActiveSheet = sheet;
         }
