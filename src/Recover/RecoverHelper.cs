@@ -70,6 +70,7 @@ namespace privaLia.Recover
             }
 
             // check and remove checknumbers
+            isCheckNumberDiff = false;
             foreach (Property prop in profile.properties)
             {
                 checknum = prop.GetPropStringByIndex(prop.ValueCount()-1);

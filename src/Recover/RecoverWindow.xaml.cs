@@ -40,7 +40,7 @@ namespace privaLia.Recover
                     Math.Max(table.safetySettings.getParamSetting1.level, 
                     table.safetySettings.getParamSetting2.level)) > 9) result = false;
 
-                result &= tblCommander.LoginAndAutoChange(
+                result = result && tblCommander.LoginAndAutoChange(
                     new TableCommander.DelAutoChange(tblCommander.SaveSettings0) + tblCommander.SaveSettings1 + tblCommander.SaveSettings2,
                     table);
 
