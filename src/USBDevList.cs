@@ -34,10 +34,13 @@ namespace privaLia
             this.usbCon = usbCon;
             List<HidDevice> devices = ProgType == BootProgType ? usbCon.FindBootDevices() : usbCon.FindKickers();
             // boards still connected keep their open stream (the table timer is using it)
-            foreach (USBHIDDevice entry in USBHIDList.FindAll(entry => !devices.Exists(device => device.DevicePath == entry.Device.DevicePath)))
+            lock (this)
             {
-                entry.Stream.Dispose();
-                USBHIDList.Remove(entry);
+                foreach (USBHIDDevice entry in USBHIDList.FindAll(entry => !devices.Exists(device => device.DevicePath == entry.Device.DevicePath)))
+                {
+                    entry.Stream.Dispose();
+                    USBHIDList.Remove(entry);
+                }
             }
             foreach (HidDevice device in devices)
             {
@@ -57,7 +60,8 @@ namespace privaLia
                     log.Debug("USB - Keine Seriennummer: " + device.DevicePath, ex);
                 }
                 uint.TryParse(serial, out number);
-                USBHIDList.Add(new USBHIDDevice { Number = number, Device = device, Stream = stream });
+                lock (this)
+                    USBHIDList.Add(new USBHIDDevice { Number = number, Device = device, Stream = stream });
             }
             NotifyPropertyChanged("USBHIDList");
             return DevicesFound;

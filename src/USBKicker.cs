@@ -108,30 +108,33 @@ namespace privaLia
         // sends one request to the table with the kicker number id; returns the answer data or null
         private byte[] Request(int id, byte command, byte type, byte number, byte[] data)
         {
-            int index = USBHIDList.FindIndex(entry => entry.Number == (uint)id);
-            if (index < 0)
+            lock (this)
             {
-                log.Error("USB - Tisch nicht gefunden: " + id);
-                return null;
+                int index = USBHIDList.FindIndex(entry => entry.Number == (uint)id);
+                if (index < 0)
+                {
+                    log.Error("USB - Tisch nicht gefunden: " + id);
+                    return null;
+                }
+                if (Length(data) > MaxDataLength)
+                {
+                    log.Error("USB - Datensatz zu lang: " + Length(data));
+                    return null;
+                }
+                USBPacket request = new USBPacket();
+                USBPacket answer = new USBPacket();
+                request.Command = command;
+                request.Bytes[2] = type;
+                request.Bytes[3] = number;
+                request.Bytes[4] = (byte)Length(data);
+                Copy(data, request.Bytes, HeaderLength);
+                if (!SimpleWriteRead(index, request, answer) || answer.Command != command || answer.Bytes[4] > MaxDataLength)
+                {
+                    log.Error("USB - Keine gültige Antwort von Tisch " + id + " auf Kommando " + command);
+                    return null;
+                }
+                return answer.ByteToData(HeaderLength, answer.Bytes[4]);
             }
-            if (Length(data) > MaxDataLength)
-            {
-                log.Error("USB - Datensatz zu lang: " + Length(data));
-                return null;
-            }
-            USBPacket request = new USBPacket();
-            USBPacket answer = new USBPacket();
-            request.Command = command;
-            request.Bytes[2] = type;
-            request.Bytes[3] = number;
-            request.Bytes[4] = (byte)Length(data);
-            Copy(data, request.Bytes, HeaderLength);
-            if (!SimpleWriteRead(index, request, answer) || answer.Command != command || answer.Bytes[4] > MaxDataLength)
-            {
-                log.Error("USB - Keine gültige Antwort von Tisch " + id + " auf Kommando " + command);
-                return null;
-            }
-            return answer.ByteToData(HeaderLength, answer.Bytes[4]);
         }
     }
 }

@@ -4,6 +4,7 @@ using privaLia.Global;
 using privaLia.Settings;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace privaLia.Tests
@@ -53,6 +54,37 @@ namespace privaLia.Tests
 
             Assert.Same(kept, Assert.Single(kicker.USBHIDList));
             Assert.NotNull(kicker.GameValGet(7));
+        }
+
+        [Fact]
+        public void RequestsReachTheirTableWhileAnotherIsUnpluggedAndPluggedIn()
+        {
+            KickerTableList list = new KickerTableList();
+            SimulatedTable other = new SimulatedTable(3);
+            SimulatedTable table = new SimulatedTable(7);
+            table.Goal(true);
+            list.Tables.AddRange(new[] { other, table });
+            USBKicker kicker = new USBKicker();
+            USBCon usbCon = new USBCon(list);
+            kicker.RefreshList(usbCon);
+            int wrong = 0;
+
+            Task requests = Task.Run(() =>
+            {
+                for (int i = 0; i < 300000; i++)
+                    if (kicker.GameValGet(7)?[0] != 1)
+                        wrong++;
+            });
+            while (!requests.IsCompleted)
+            {
+                list.Tables.Remove(other);
+                kicker.RefreshList(usbCon);
+                list.Tables.Add(other);
+                kicker.RefreshList(usbCon);
+            }
+
+            requests.Wait();
+            Assert.Equal(0, wrong);
         }
 
         [Fact]
