@@ -26,7 +26,8 @@ namespace privaLia
 
         public TableCommander tblCommander;
         private DispatcherTimer usbTimer = new DispatcherTimer();
-        private bool reading = false;
+        private int reading = 0; // table jobs started and not yet done; they run one after another
+        private readonly object tableJobLock = new object();
         private bool firstRead = true;
         private bool tournamentChecked = false;
         private HashSet<int> globalSettingsFetched = new HashSet<int>();
@@ -52,7 +53,7 @@ namespace privaLia
 
         private void UsbTimer_Tick(object sender, EventArgs e)
         {
-            if (reading || tblCommander.loadValues.loadLock)
+            if (reading > 0 || tblCommander.loadValues.loadLock)
                 return;
 
             // a running tournament is resumed once the connected tables' game values have been read
@@ -98,20 +99,23 @@ namespace privaLia
         /// </summary>
         private void RunTableJob(Action job, Action done = null)
         {
-            reading = true;
+            reading++;
             Task.Run(() =>
             {
-                try
+                lock (tableJobLock)
                 {
-                    job();
-                }
-                catch (Exception ex)
-                {
-                    log.Error("Fehler bei der Tischverbindung", ex);
+                    try
+                    {
+                        job();
+                    }
+                    catch (Exception ex)
+                    {
+                        log.Error("Fehler bei der Tischverbindung", ex);
+                    }
                 }
             }).ContinueWith(t => Dispatcher.BeginInvoke((Action)(() =>
             {
-                reading = false;
+                reading--;
                 done?.Invoke();
             })));
         }
