@@ -179,7 +179,7 @@ namespace privaLia
                     int numCopyBytes = Convert.ToInt32(devData.Ranges[Index].DataBufferLength);
                     if (newRange.DataBufferLength < numCopyBytes)
                         numCopyBytes = Convert.ToInt32(newRange.DataBufferLength);
-                    Array.Copy(newRange.DataBuffer, 0, devData.Ranges[Index].DataBuffer, 0, numCopyBytes);
+                    Array.Copy(devData.Ranges[Index].DataBuffer, 0, newRange.DataBuffer, 0, numCopyBytes);
                 }
                 hexData.Ranges.Add(newRange);
             }
@@ -207,7 +207,8 @@ namespace privaLia
         {
             loadValues.loadbarValMax = 100;
             loadValues.loadMsg = "Erase Device...";
-            SendSimpleCommand(BootConst.EraseDevice);
+            if (!SendSimpleCommand(BootConst.EraseDevice))
+                return false;
             loadValues.loadMsg = "Program Device...";
             
             foreach (MemoryRange Range in hexData.Ranges)
@@ -288,6 +289,7 @@ namespace privaLia
                         log.Error("USB-Boot - Fehler beim Einlesen der extended BootInfo");
                         return false;
                     }
+                    break;
                 }
                 if (getMemoryRegion.Size > MaximumProgrammableMemorySegmentSize)
                     getMemoryRegion.Size = (uint)MaximumProgrammableMemorySegmentSize;
@@ -361,9 +363,9 @@ namespace privaLia
                     Array.Copy(Data, dataPtr, toWrite, WritePacket.DataLength - newWritePacket.BytesPerPacket, newWritePacket.BytesPerPacket);
                     while ((newWritePacket.BytesPerPacket % bytesPerWord) != 0)
                     {
-                        for (int Index = 0; Index < bytesPerPacket - 1; Index++)
+                        for (int Index = 0; Index < toWrite.Length - 1; Index++)
                             toWrite[Index] = toWrite[Index + 1];
-                        toWrite[newWritePacket.BytesPerPacket] = 0xFF;
+                        toWrite[toWrite.Length - 1] = 0xFF;
                         newWritePacket.BytesPerPacket++;
                     }
                     newWritePacket.Data = toWrite;
@@ -597,8 +599,9 @@ namespace privaLia
                     {                                             //firmware image will cause a signature check failure.  If this happens for some reason, 
                         SendSimpleCommand(BootConst.EraseDevice); //it can always be fixed by reprogramming a different firmware image and erasing 
                                                                   //the part afterwards.
-                        UInt16 hChecksumVal = Convert.ToUInt16(pageHexData[Index] + (pageHexData[Index + 1] >> 8)); //Calculate the expected checksum 
-                        UInt16 dChecksumVal = Convert.ToUInt16(pageDevData[Index] + (pageDevData[Index + 1] >> 8));
+                        uint wordIndex = Index - Index % 2;
+                        UInt16 hChecksumVal = Convert.ToUInt16(pageHexData[wordIndex] + (pageHexData[wordIndex + 1] >> 8)); //Calculate the expected checksum 
+                        UInt16 dChecksumVal = Convert.ToUInt16(pageDevData[wordIndex] + (pageDevData[wordIndex + 1] >> 8));
                         log.Error("USB-Boot - Fehler beim Re-Verify");
                         return false;
                     }
