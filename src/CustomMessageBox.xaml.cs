@@ -17,7 +17,7 @@ namespace privaLia
 
         public void ShowOk()
         {
-            btYes.Content = Aldanex.Get("ok");
+            btYes.Content = Translator.Get("ok");
             btNo.Visibility = Visibility.Collapsed;
             ShowDialog();
         }
@@ -29,8 +29,8 @@ namespace privaLia
 
         public void ShowYesNo()
         {
-            btYes.Content = Aldanex.Get("yes");
-            btNo.Content = Aldanex.Get("no");
+            btYes.Content = Translator.Get("yes");
+            btNo.Content = Translator.Get("no");
             ShowDialog();
         }
 
@@ -38,8 +38,8 @@ namespace privaLia
         {
             tbInput.MaxLength = maxLength;
             tbInput.Visibility = Visibility.Visible;
-            btYes.Content = Aldanex.Get("ok");
-            btNo.Content = Aldanex.Get("cancel");
+            btYes.Content = Translator.Get("ok");
+            btNo.Content = Translator.Get("cancel");
             ShowDialog();
             return returnValue ? tbInput.Text : "ERROR";
         }

@@ -49,8 +49,8 @@ namespace privaLia
         {
             using (WFForms.OpenFileDialog openFileDialog = new WFForms.OpenFileDialog())
             {
-                openFileDialog.Title = Aldanex.Get("header.import.firmware");
-                openFileDialog.Filter = Aldanex.Get("importexport.lannolinfirmware") + " (*.hfw)|*.hfw|" + Aldanex.Get("importexport.allfiles") + " (*.*)|*.*";
+                openFileDialog.Title = Translator.Get("header.import.firmware");
+                openFileDialog.Filter = Translator.Get("importexport.lannolinfirmware") + " (*.hfw)|*.hfw|" + Translator.Get("importexport.allfiles") + " (*.*)|*.*";
 
                 if (openFileDialog.ShowDialog() == WFForms.DialogResult.OK)
                 {
@@ -65,17 +65,17 @@ namespace privaLia
             //check filepath
             if (lbVersions.SelectedItem == null && (bool)rbOnlineUpdateVersion.IsChecked)
             {
-                Aldanex.ShowNote("noversionselected");
+                Translator.ShowNote("noversionselected");
                 return;
             }
 
             if ((tbFilePath.Text == null || !File.Exists(tbFilePath.Text)) && (bool)rbManualUpdate.IsChecked)
             {
-                Aldanex.ShowNote("nofileselected");
+                Translator.ShowNote("nofileselected");
                 return;
             }
 
-            if (Aldanex.ShowConfirmation("confirmfirmware"))
+            if (Translator.ShowConfirmation("confirmfirmware"))
             {
                 if ((bool)rbOnlineUpdate.IsChecked)
                 {

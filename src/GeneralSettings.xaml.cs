@@ -33,72 +33,72 @@ namespace privaLia
 
         private void btQuestionLm_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("automaticlivematch");
+            Global.Translator.ShowInformation("automaticlivematch");
         }
 
         private void btQuestionRc_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("automaticremotecontrol");
+            Global.Translator.ShowInformation("automaticremotecontrol");
         }
 
         private void btQuestionLog_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("loggamehistory");
+            Global.Translator.ShowInformation("loggamehistory");
         }
 
         private void btQuestionMonitor_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("automaticmonitorstart");
+            Global.Translator.ShowInformation("automaticmonitorstart");
         }
 
         private void btCashlessPayment_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("automaticcashlesspayment");
+            Global.Translator.ShowInformation("automaticcashlesspayment");
         }
 
         private void btTimeSync_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("automatictimesync");
+            Global.Translator.ShowInformation("automatictimesync");
         }
 
         private void btVersionWarning_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("suppressversionwarning");
+            Global.Translator.ShowInformation("suppressversionwarning");
         }
 
         private void btTimeWarning_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("suppresstimewarning");
+            Global.Translator.ShowInformation("suppresstimewarning");
         }
 
         private void btUserWebInterface_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("userwebinterface");
+            Global.Translator.ShowInformation("userwebinterface");
         }
 
         private void btMonitorSkinChange_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("monitorskinchange");
+            Global.Translator.ShowInformation("monitorskinchange");
         }
 
         private void btCashBack_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("automaticcashback");
+            Global.Translator.ShowInformation("automaticcashback");
         }
 
         private void btStandardColors_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("automaticstandardcolors");
+            Global.Translator.ShowInformation("automaticstandardcolors");
         }
 
         private void btPaymentType_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("paymenttype");
+            Global.Translator.ShowInformation("paymenttype");
         }
 
         private void btQuestionMonitorFastStart_Click(object sender, RoutedEventArgs e)
         {
-            Global.Aldanex.ShowInformation("monitorfaststart");
+            Global.Translator.ShowInformation("monitorfaststart");
         }
 
         private void cbPaymentTypeSelect_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -124,7 +124,7 @@ namespace privaLia
         {
             SoccerTable table = tblCommander.GetSelectedTable();
             if (table == null)
-                Aldanex.ShowNote("notableconnection");
+                Translator.ShowNote("notableconnection");
             return table;
         }
 
@@ -162,7 +162,7 @@ namespace privaLia
 
         private void miSave_Click(object sender, RoutedEventArgs e)
         {
-            if (GetTableOrNote() != null && Aldanex.ShowConfirmation("confirmsave"))
+            if (GetTableOrNote() != null && Translator.ShowConfirmation("confirmsave"))
                 RunTableJob(() => tblCommander.SaveTable());
         }
 
@@ -179,7 +179,7 @@ namespace privaLia
 
         private void miPaste_Click(object sender, RoutedEventArgs e)
         {
-            if (Aldanex.ShowConfirmation("pastetablesettings"))
+            if (Translator.ShowConfirmation("pastetablesettings"))
                 tblCommander.Paste();
         }
 
@@ -189,7 +189,7 @@ namespace privaLia
             if (table == null)
                 return;
             SaveFileDialog dlg = new SaveFileDialog();
-            dlg.Filter = Aldanex.Get("importexport.settingspackages") + " (*.hhh)|*.hhh";
+            dlg.Filter = Translator.Get("importexport.settingspackages") + " (*.hhh)|*.hhh";
             dlg.FileName = ProfileImportExport.makeValidFilename(table.kickerNameString);
             if (dlg.ShowDialog() == true)
                 RunTableJob(() => tblCommander.ExportToFile(dlg.FileName));
@@ -200,14 +200,14 @@ namespace privaLia
             if (GetTableOrNote() == null)
                 return;
             OpenFileDialog dlg = new OpenFileDialog();
-            dlg.Title = Aldanex.Get("header.settingsimport");
-            dlg.Filter = Aldanex.Get("importexport.settingspackages") + " (*.hhh)|*.hhh|" + Aldanex.Get("importexport.allfiles") + " (*.*)|*.*";
+            dlg.Title = Translator.Get("header.settingsimport");
+            dlg.Filter = Translator.Get("importexport.settingspackages") + " (*.hhh)|*.hhh|" + Translator.Get("importexport.allfiles") + " (*.*)|*.*";
             if (dlg.ShowDialog() != true)
                 return;
             Profile profile = ProfileImportExport.importFile(dlg.FileName);
             if (profile == null)
             {
-                Aldanex.ShowNote("filecorrupt");
+                Translator.ShowNote("filecorrupt");
                 return;
             }
             tblCommander.ImportFromFile(profile);
@@ -219,7 +219,7 @@ namespace privaLia
                 return;
             if (!int.TryParse(tbLevel.Text, out int level))
             {
-                Aldanex.ShowNote("isnotnumeric");
+                Translator.ShowNote("isnotnumeric");
                 return;
             }
             tblCommander.Login(level, pbPassword.Password);
@@ -234,12 +234,12 @@ namespace privaLia
                 return;
             if (!int.TryParse(tbLevel.Text, out int level))
             {
-                Aldanex.ShowNote("isnotnumeric");
+                Translator.ShowNote("isnotnumeric");
                 return;
             }
             if (pbPasswordNew.Password != pbPasswordNew2.Password)
             {
-                Aldanex.ShowNote("passwordsnotequal");
+                Translator.ShowNote("passwordsnotequal");
                 return;
             }
             tblCommander.ChangePW(level, pbPassword.Password, pbPasswordNew.Password);
@@ -262,7 +262,7 @@ namespace privaLia
 
         private void miReset_Click(object sender, RoutedEventArgs e)
         {
-            if (GetTableOrNote() != null && Aldanex.ShowConfirmation("areusure"))
+            if (GetTableOrNote() != null && Translator.ShowConfirmation("areusure"))
             {
                 tblCommander.Reset();
                 spLoad.DataContext = tblCommander.loadValues;
@@ -273,7 +273,7 @@ namespace privaLia
         {
             SoccerTable table = GetTableOrNote();
             if (table != null && tblCommander.SendMoneyStatistics(table))
-                Aldanex.ShowNote("financedatasent");
+                Translator.ShowNote("financedatasent");
         }
 
         private void miIncomeReport_Click(object sender, RoutedEventArgs e)
@@ -294,7 +294,7 @@ namespace privaLia
                 gamesSinceReset = table.settings0.gamesSum
             };
             element.key = IncomeReportKeyGenerator.GenerateKey(element);
-            Aldanex.ShowBox(table.kickerNameString, element.key);
+            Translator.ShowBox(table.kickerNameString, element.key);
         }
 
         private void miFirmware_Click(object sender, RoutedEventArgs e)
@@ -314,12 +314,12 @@ namespace privaLia
                 return;
             try
             {
-                Aldanex.ShowNote("gamehistory.exportsuccess", ExcelExport.ExportToCSV(table.gameValues.gameStatisticsList));
+                Translator.ShowNote("gamehistory.exportsuccess", ExcelExport.ExportToCSV(table.gameValues.gameStatisticsList));
             }
             catch (Exception ex)
             {
                 log.Error("Export der Spielhistorie fehlgeschlagen", ex);
-                Aldanex.ShowNote("gamehistory.exporterror");
+                Translator.ShowNote("gamehistory.exporterror");
             }
         }
 
@@ -338,7 +338,7 @@ namespace privaLia
             for (byte i = 0; i < table.userSymbols.Size(); i++)
             {
                 UserSymbol userSymbol = table.userSymbols.GetElement(i);
-                SignEditor dlg = new SignEditor(Aldanex.Get("header.signeditor") + " " + (i + 1), userSymbol);
+                SignEditor dlg = new SignEditor(Translator.Get("header.signeditor") + " " + (i + 1), userSymbol);
                 if (dlg.ShowDialog() != true)
                     break;
                 if (dlg.GetUserSymbol(userSymbol))
@@ -447,13 +447,13 @@ namespace privaLia
             SoccerTable table = GetTableOrNote();
             if (table == null)
                 return;
-            string report = Aldanex.ShowInput("errorreport.user", 1000);
+            string report = Translator.ShowInput("errorreport.user", 1000);
             if (report.Equals("ERROR"))
                 return;
             if (new ErrorReportWebService().SendReport(table, report, tblCommander.globalSettings.webTimeout, tblCommander.globalSettings.logTime))
-                Aldanex.ShowNote("errorreport.sent");
+                Translator.ShowNote("errorreport.sent");
             else
-                Aldanex.ShowNote("errorreport.notsent");
+                Translator.ShowNote("errorreport.notsent");
         }
 
         private void miDataContribution_Click(object sender, RoutedEventArgs e)
@@ -463,8 +463,8 @@ namespace privaLia
                 return;
             int timeout = tblCommander.globalSettings.webTimeout;
             bool logTime = tblCommander.globalSettings.logTime;
-            Aldanex.ShowNote(GameDetailsWebService.PostGameDetails(table.kickerNo, timeout, logTime) ? "datacontribution.sent" : "datacontribution.limit");
-            Aldanex.ShowNote(GameDetailsWebService.PostSoftwareUsage(table.kickerNo, timeout, logTime) ? "softwareuse.sent" : "softwareuse.notsent");
+            Translator.ShowNote(GameDetailsWebService.PostGameDetails(table.kickerNo, timeout, logTime) ? "datacontribution.sent" : "datacontribution.limit");
+            Translator.ShowNote(GameDetailsWebService.PostSoftwareUsage(table.kickerNo, timeout, logTime) ? "softwareuse.sent" : "softwareuse.notsent");
         }
 
         private void miLevel2Key_Click(object sender, RoutedEventArgs e)
@@ -472,11 +472,11 @@ namespace privaLia
             SoccerTable table = GetTableOrNote();
             if (table == null)
                 return;
-            if (FolderHelper.Level2SecurityPasswordStore.HasPasswordFile(table.kickerNo) && !Aldanex.ShowConfirmation("areusure"))
+            if (FolderHelper.Level2SecurityPasswordStore.HasPasswordFile(table.kickerNo) && !Translator.ShowConfirmation("areusure"))
                 return;
             string key = Level2SecurityKeyGenerator.Generate();
             FolderHelper.Level2SecurityPasswordStore.Save(table.kickerNo, key);
-            Aldanex.ShowBox(Aldanex.Get("level2key"), Aldanex.Get(FolderHelper.Level2SecurityPasswordStore.HasLoadedPassword(table.kickerNo)
+            Translator.ShowBox(Translator.Get("level2key"), Translator.Get(FolderHelper.Level2SecurityPasswordStore.HasLoadedPassword(table.kickerNo)
                 ? "level2key_active" : "level2key_error") + Environment.NewLine + key);
         }
 

@@ -39,23 +39,23 @@ namespace privaLia
         private void btManualCoin_Click(object sender, RoutedEventArgs e)
         {
             string text = tblCommander.globalSettings.paymentType == "coinleft" ? "manual.coinleft.text" : "manual.coin.text";
-            tbInput.Text = Aldanex.Get(text, tblCommander.globalSettings.langCulture).Replace("UMBRUCH", Environment.NewLine);
+            tbInput.Text = Translator.Get(text, tblCommander.globalSettings.langCulture).Replace("UMBRUCH", Environment.NewLine);
         }
         private void btManualCard_Click(object sender, RoutedEventArgs e)
         {
-            tbInput.Text = Aldanex.Get("manual.card.text", tblCommander.globalSettings.langCulture).Replace("UMBRUCH", Environment.NewLine);
+            tbInput.Text = Translator.Get("manual.card.text", tblCommander.globalSettings.langCulture).Replace("UMBRUCH", Environment.NewLine);
         }
         private void btManualFree_Click(object sender, RoutedEventArgs e)
         {
-            tbInput.Text = Aldanex.Get("manual.free.text", tblCommander.globalSettings.langCulture).Replace("UMBRUCH", Environment.NewLine);
+            tbInput.Text = Translator.Get("manual.free.text", tblCommander.globalSettings.langCulture).Replace("UMBRUCH", Environment.NewLine);
         }
         private void btManualQr_Click(object sender, RoutedEventArgs e)
         {
-            tbInput.Text = Aldanex.Get("manual.qrcode.text", tblCommander.globalSettings.langCulture).Replace("UMBRUCH", Environment.NewLine);
+            tbInput.Text = Translator.Get("manual.qrcode.text", tblCommander.globalSettings.langCulture).Replace("UMBRUCH", Environment.NewLine);
         }
         private void btManualToken_Click(object sender, RoutedEventArgs e)
         {
-            tbInput.Text = Aldanex.Get("manual.token.text", tblCommander.globalSettings.langCulture).Replace("UMBRUCH", Environment.NewLine);
+            tbInput.Text = Translator.Get("manual.token.text", tblCommander.globalSettings.langCulture).Replace("UMBRUCH", Environment.NewLine);
         }
 
         private void cbAutoManual_Click(object sender, RoutedEventArgs e)
@@ -90,12 +90,12 @@ namespace privaLia
         {
             if (tbInput.Text == "")
             {
-                Aldanex.ShowNote("manual.wrongmanual");
+                Translator.ShowNote("manual.wrongmanual");
                 return;
             }
             if (!Int32.TryParse(tbFontSize.Text, out Int32 fontSize))
             {
-                Aldanex.ShowNote("manual.wrongfontsize");
+                Translator.ShowNote("manual.wrongfontsize");
                 return;
             }
             tblCommander.globalSettings.monitorIdleFontSize = fontSize;

@@ -29,11 +29,11 @@ namespace privaLia
             savedTableSelection = tblCommander.globalSettings.monitorTableSelection;
             DataContext = tblCommander;
 
-            lbShowGameModePrompt.Content = Aldanex.Get("monitorsettings_showgamemodeprompt",tblCommander.globalSettings.langCulture);
-            lbGraphicsQuality.Content = Aldanex.Get("monitorsettings_graphicsquality",tblCommander.globalSettings.langCulture);
-            rbGraphicsReduced.Content = Aldanex.Get("monitorsettings_graphics_reduced",tblCommander.globalSettings.langCulture);
-            rbGraphicsStandard.Content = Aldanex.Get("monitorsettings_graphics_standard",tblCommander.globalSettings.langCulture);
-            rbGraphicsMaximum.Content = Aldanex.Get("monitorsettings_graphics_maximum",tblCommander.globalSettings.langCulture);
+            lbShowGameModePrompt.Content = Translator.Get("monitorsettings_showgamemodeprompt",tblCommander.globalSettings.langCulture);
+            lbGraphicsQuality.Content = Translator.Get("monitorsettings_graphicsquality",tblCommander.globalSettings.langCulture);
+            rbGraphicsReduced.Content = Translator.Get("monitorsettings_graphics_reduced",tblCommander.globalSettings.langCulture);
+            rbGraphicsStandard.Content = Translator.Get("monitorsettings_graphics_standard",tblCommander.globalSettings.langCulture);
+            rbGraphicsMaximum.Content = Translator.Get("monitorsettings_graphics_maximum",tblCommander.globalSettings.langCulture);
             switch (tblCommander.globalSettings.monitorGraphicsQuality)
             {
                 case "reduced":
@@ -54,7 +54,7 @@ namespace privaLia
             lbOnlineTables.DataContext = tblCommander;
 
             //hyperLink
-            hyperLink.NavigateUri = new Uri(Aldanex.Get("monitorsettings.link"));
+            hyperLink.NavigateUri = new Uri(Translator.Get("monitorsettings.link"));
 
             if (tblCommander.isAdminLoggedIn)
             {
@@ -94,7 +94,7 @@ namespace privaLia
             _monitorPackages = FileHelper.getMonitorPackages();
             if (_monitorPackages == null)
             {
-                Aldanex.ShowNote("foldermissing", "screens");
+                Translator.ShowNote("foldermissing", "screens");
                 _monitorPackages = new ObservableCollection<MonitorPackage>();
             }
 
@@ -151,7 +151,7 @@ namespace privaLia
                 {
                     if (tblCommander.GetTableByFirmwareId(tableId) == null)
                     {
-                        Aldanex.ShowNote("chosentablenotexisting");
+                        Translator.ShowNote("chosentablenotexisting");
                         return;
                     }
                 }
@@ -168,7 +168,7 @@ namespace privaLia
                     monitorSystemSingle.Show();
                 }
                 else
-                    Aldanex.ShowNote("chosentablenotexisting");
+                    Translator.ShowNote("chosentablenotexisting");
             }
             else
             {
@@ -329,7 +329,7 @@ namespace privaLia
 
         private void btSetLogoWidth_Click(object sender, RoutedEventArgs e)
         {
-            string result = Aldanex.ShowInput("idlelogowidth", 3, "", tblCommander.globalSettings.monitorIdleVideoLogoWidth.Value.ToString());
+            string result = Translator.ShowInput("idlelogowidth", 3, "", tblCommander.globalSettings.monitorIdleVideoLogoWidth.Value.ToString());
             int wert;
             bool nummer = int.TryParse(result, out wert);
             if (!result.Equals("ERROR") && nummer)

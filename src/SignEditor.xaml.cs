@@ -145,11 +145,11 @@ namespace privaLia
         private string getPixelTooltip(int col, int row)
         {
             var message = new StringBuilder("Pixel ");
-            message.Append(Aldanex.Get("column"));
+            message.Append(Translator.Get("column"));
             message.Append(' ');
             message.Append(col + 1);
             message.Append(' ');
-            message.Append(Aldanex.Get("row"));
+            message.Append(Translator.Get("row"));
             message.Append(' ');
             message.Append(row + 1);
             return message.ToString();
@@ -482,7 +482,7 @@ namespace privaLia
         }
         private void btDelete_Click(object sender, RoutedEventArgs e)
         {
-            if (Aldanex.ShowConfirmation("signeditor.delete"))
+            if (Translator.ShowConfirmation("signeditor.delete"))
             {
                 Delete();
                 this.signChanged = true;

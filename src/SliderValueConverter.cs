@@ -26,7 +26,7 @@ namespace privaLia
             {
                 return "-";
             }
-            return Aldanex.Get(getTextValue);
+            return Translator.Get(getTextValue);
         }
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {

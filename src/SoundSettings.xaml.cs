@@ -22,21 +22,21 @@ namespace privaLia
             DataContext = tblCommander.globalSettings;
 
             var culture = tblCommander.globalSettings.langCulture;
-            Title = Aldanex.Get("header.sound", culture);
-            cbActivate.Content = Aldanex.Get("sound.activate", culture);
-            cbWelcome.Content = Aldanex.Get("sound.welcome", culture);
-            cbGameChange.Content = Aldanex.Get("sound.gamechange", culture);
-            cbPay.Content = Aldanex.Get("sound.pay", culture);
-            cbExplanations.Content = Aldanex.Get("sound.explanations", culture);
-            cbBackground.Content = Aldanex.Get("sound.background", culture);
-            cbAtmosphere.Content = Aldanex.Get("sound.atmosphere", culture);
-            cbHello.Content = Aldanex.Get("sound.hello", culture);
-            lbHelloMin.Content = Aldanex.Get("sound.min", culture);
-            cbMp3Folder.Content = Aldanex.Get("sound.foldermusic", culture);
-            lbVolume.Content = Aldanex.Get("soundsettings.volume", culture);
-            lbVolumeBackground.Content = Aldanex.Get("soundsettings.background", culture);
-            lbVolumeForeground.Content = Aldanex.Get("soundsettings.foreground", culture);
-            lbTables.Content = Aldanex.Get("sound.assignprofiles", culture);
+            Title = Translator.Get("header.sound", culture);
+            cbActivate.Content = Translator.Get("sound.activate", culture);
+            cbWelcome.Content = Translator.Get("sound.welcome", culture);
+            cbGameChange.Content = Translator.Get("sound.gamechange", culture);
+            cbPay.Content = Translator.Get("sound.pay", culture);
+            cbExplanations.Content = Translator.Get("sound.explanations", culture);
+            cbBackground.Content = Translator.Get("sound.background", culture);
+            cbAtmosphere.Content = Translator.Get("sound.atmosphere", culture);
+            cbHello.Content = Translator.Get("sound.hello", culture);
+            lbHelloMin.Content = Translator.Get("sound.min", culture);
+            cbMp3Folder.Content = Translator.Get("sound.foldermusic", culture);
+            lbVolume.Content = Translator.Get("soundsettings.volume", culture);
+            lbVolumeBackground.Content = Translator.Get("soundsettings.background", culture);
+            lbVolumeForeground.Content = Translator.Get("soundsettings.foreground", culture);
+            lbTables.Content = Translator.Get("sound.assignprofiles", culture);
 
             // "-" plays no sounds at the table
             soundPackages = FileHelper.getSoundPackages() ?? new ObservableCollection<SoundPackage>();

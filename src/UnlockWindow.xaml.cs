@@ -15,8 +15,8 @@ namespace privaLia
             this.tblCommander = tblCommander;
             this.table = table;
             Title = table.kickerNameString + " (" + table.kickerNo + ")";
-            tbText.Text = Aldanex.Get("unlock.text");
-            btUnlock.Content = Aldanex.Get("unlock.button");
+            tbText.Text = Translator.Get("unlock.text");
+            btUnlock.Content = Translator.Get("unlock.button");
         }
 
         private void btUnlock_Click(object sender, RoutedEventArgs e)

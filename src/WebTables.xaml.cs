@@ -42,11 +42,11 @@ namespace privaLia
                         tblCommander.globalSettings.AddTableSettingsElement(new TableSettingElement(onlineMatch.firmwareId, false, null));
                         tbNewId.Text = "";
                     }
-                    else { Aldanex.ShowNote("tableidalreadyexisting"); }
+                    else { Translator.ShowNote("tableidalreadyexisting"); }
                 }
-                else { Aldanex.ShowNote("webtablenotfound", tbNewId.Text); }
+                else { Translator.ShowNote("webtablenotfound", tbNewId.Text); }
             }
-            else { Aldanex.ShowNote("isnotnumeric"); }
+            else { Translator.ShowNote("isnotnumeric"); }
         }
 
         private void btStart_Click(object sender, RoutedEventArgs e)
@@ -56,7 +56,7 @@ namespace privaLia
 
         private void btQuestion_Click(object sender, RoutedEventArgs e)
         {
-            Aldanex.ShowInformation("webtable");
+            Translator.ShowInformation("webtable");
         }
     }
 }

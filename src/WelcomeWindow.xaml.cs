@@ -23,21 +23,21 @@ namespace privaLia
                 this.WindowStyle = WindowStyle.SingleBorderWindow;
                 this.Height += 40;
                 gDetails.Visibility = Visibility.Visible;
-                tbDeveloper.Text = Aldanex.Get("about.developer");
+                tbDeveloper.Text = Translator.Get("about.developer");
                 if (new System.Random().Next(0, 2) == 0)
                 {
                     tbDeveloperValue.Text = @"Jonas Beispiel &  Lukas Muster";
                 }
                 else { tbDeveloperValue.Text = @"Lukas Muster & Jonas Beispiel"; };
 
-                tbLine1.Text = Aldanex.Get("about.line1");
+                tbLine1.Text = Translator.Get("about.line1");
                 if (tbLine1.Text.Equals("")) { tbLine1.Visibility = Visibility.Collapsed; }
-                tbLine1Value.Text = Aldanex.Get("about.line1Value");
+                tbLine1Value.Text = Translator.Get("about.line1Value");
                 if (tbLine1Value.Text.Equals("")) { tbLine1.Visibility = Visibility.Collapsed; }
 
-                tbLine2.Text = Aldanex.Get("about.line2");
+                tbLine2.Text = Translator.Get("about.line2");
                 if (tbLine2.Text.Equals("")) { tbLine2.Visibility = Visibility.Collapsed; }
-                tbLine2Value.Text = Aldanex.Get("about.line2Value");
+                tbLine2Value.Text = Translator.Get("about.line2Value");
                 if (tbLine2Value.Text.Equals("")) { tbLine2.Visibility = Visibility.Collapsed; return; }
             }
             else

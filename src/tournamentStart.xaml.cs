@@ -23,7 +23,7 @@ namespace privaLia
             var importTournaments = FileHelper.getTournamentFiles();
             if (importTournaments == null)
             {
-                Aldanex.ShowNote("foldermissing", "tournaments");
+                Translator.ShowNote("foldermissing", "tournaments");
                 return;
             }
 
@@ -86,7 +86,7 @@ namespace privaLia
             }
             else
             {
-                Aldanex.ShowNote("notAllTablesReady");
+                Translator.ShowNote("notAllTablesReady");
             }
         }
     }

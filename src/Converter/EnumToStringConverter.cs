@@ -11,18 +11,18 @@ namespace privaLia.Converter
         {
             switch ((GameValues.GAME_STATUS)gameStatus)
             {
-                case GameValues.GAME_STATUS.BLOCKED: return Aldanex.Get("gamestatus.blocked", language);
-                case GameValues.GAME_STATUS.STANDBY: return Aldanex.Get("gamestatus.standby", language);
-                case GameValues.GAME_STATUS.PAY: return Aldanex.Get("gamestatus.pay", language);
-                case GameValues.GAME_STATUS.GAMESTART: return Aldanex.Get("gamestatus.gamestart", language);
-                case GameValues.GAME_STATUS.GAME: return Aldanex.Get("gamestatus.game", language);
-                case GameValues.GAME_STATUS.SUBGAME: return Aldanex.Get("gamestatus.subgame", language);
-                case GameValues.GAME_STATUS.FINAL_A: return Aldanex.Get("gamestatus.final", language) + " A";
-                case GameValues.GAME_STATUS.FINAL_B: return Aldanex.Get("gamestatus.final", language) + " B";
-                case GameValues.GAME_STATUS.FINAL: return Aldanex.Get("gamestatus.final", language);
-                case GameValues.GAME_STATUS.WIN_A: return Aldanex.Get("gamestatus.win", language) + " A";
-                case GameValues.GAME_STATUS.WIN_B: return Aldanex.Get("gamestatus.win", language) + " B";
-                case GameValues.GAME_STATUS.DRAW: return Aldanex.Get("gamestatus.draw", language);
+                case GameValues.GAME_STATUS.BLOCKED: return Translator.Get("gamestatus.blocked", language);
+                case GameValues.GAME_STATUS.STANDBY: return Translator.Get("gamestatus.standby", language);
+                case GameValues.GAME_STATUS.PAY: return Translator.Get("gamestatus.pay", language);
+                case GameValues.GAME_STATUS.GAMESTART: return Translator.Get("gamestatus.gamestart", language);
+                case GameValues.GAME_STATUS.GAME: return Translator.Get("gamestatus.game", language);
+                case GameValues.GAME_STATUS.SUBGAME: return Translator.Get("gamestatus.subgame", language);
+                case GameValues.GAME_STATUS.FINAL_A: return Translator.Get("gamestatus.final", language) + " A";
+                case GameValues.GAME_STATUS.FINAL_B: return Translator.Get("gamestatus.final", language) + " B";
+                case GameValues.GAME_STATUS.FINAL: return Translator.Get("gamestatus.final", language);
+                case GameValues.GAME_STATUS.WIN_A: return Translator.Get("gamestatus.win", language) + " A";
+                case GameValues.GAME_STATUS.WIN_B: return Translator.Get("gamestatus.win", language) + " B";
+                case GameValues.GAME_STATUS.DRAW: return Translator.Get("gamestatus.draw", language);
                 default: return " - ";
             }
         }
@@ -62,13 +62,13 @@ namespace privaLia.Converter
         {
             switch (weekdayNo)
             {
-                case 0: return Aldanex.Get("weekdays.mon", language);
-                case 1: return Aldanex.Get("weekdays.tue", language);
-                case 2: return Aldanex.Get("weekdays.wed", language);
-                case 3: return Aldanex.Get("weekdays.thu", language);
-                case 4: return Aldanex.Get("weekdays.fri", language);
-                case 5: return Aldanex.Get("weekdays.sat", language);
-                case 6: return Aldanex.Get("weekdays.sun", language);
+                case 0: return Translator.Get("weekdays.mon", language);
+                case 1: return Translator.Get("weekdays.tue", language);
+                case 2: return Translator.Get("weekdays.wed", language);
+                case 3: return Translator.Get("weekdays.thu", language);
+                case 4: return Translator.Get("weekdays.fri", language);
+                case 5: return Translator.Get("weekdays.sat", language);
+                case 6: return Translator.Get("weekdays.sun", language);
                 default: return "";
             }
         }

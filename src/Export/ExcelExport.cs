@@ -26,19 +26,19 @@ namespace privaLia.Export
             int index = 0;
 
             var sb = new StringBuilder();
-            sb.Append(Aldanex.Get("gamehistory.gamestart"));
+            sb.Append(Translator.Get("gamehistory.gamestart"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("gamehistory.playerA"));
+            sb.Append(Translator.Get("gamehistory.playerA"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("gamehistory.scoreA"));
+            sb.Append(Translator.Get("gamehistory.scoreA"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("gamehistory.playerB"));
+            sb.Append(Translator.Get("gamehistory.playerB"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("gamehistory.scoreB"));
+            sb.Append(Translator.Get("gamehistory.scoreB"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("gamehistory.modus"));
+            sb.Append(Translator.Get("gamehistory.modus"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("gamehistory.gametime"));
+            sb.Append(Translator.Get("gamehistory.gametime"));
             sb.AppendLine();
 
             index = 0;
@@ -71,27 +71,27 @@ namespace privaLia.Export
         private static string GetCSV(ObservableCollection<Player> playerTable)
         {
             var sb = new StringBuilder();
-            sb.Append(Aldanex.Get("tournament.ranking"));
+            sb.Append(Translator.Get("tournament.ranking"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("tournament.players") + "/" + Aldanex.Get("tournament.teams"));
+            sb.Append(Translator.Get("tournament.players") + "/" + Translator.Get("tournament.teams"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("tournament.shortname"));
+            sb.Append(Translator.Get("tournament.shortname"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("tournament.gamesplayed"));
+            sb.Append(Translator.Get("tournament.gamesplayed"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("tournament.points.win"));
+            sb.Append(Translator.Get("tournament.points.win"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("tournament.points.draw"));
+            sb.Append(Translator.Get("tournament.points.draw"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("tournament.points.lose"));
+            sb.Append(Translator.Get("tournament.points.lose"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("tournament.goals"));
+            sb.Append(Translator.Get("tournament.goals"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("tournament.goalsOpponent"));
+            sb.Append(Translator.Get("tournament.goalsOpponent"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("tournament.goalsDiff"));
+            sb.Append(Translator.Get("tournament.goalsDiff"));
             sb.Append(',');
-            sb.Append(Aldanex.Get("tournament.points"));
+            sb.Append(Translator.Get("tournament.points"));
             sb.AppendLine();
 
             foreach (Player player in playerTable)

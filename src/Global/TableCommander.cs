@@ -573,7 +573,7 @@ namespace privaLia.Global {
                     checkTimeSpan += TimeSpan.FromHours(24);
 
                 if (Math.Abs(checkTimeSpan.TotalMinutes) >= 10)
-                    mainWindow.Dispatcher.BeginInvoke((Action)(() => Aldanex.ShowNote("wrongtime", checkTable.kickerNo.ToString())));
+                    mainWindow.Dispatcher.BeginInvoke((Action)(() => Translator.ShowNote("wrongtime", checkTable.kickerNo.ToString())));
             }
         }
 

@@ -360,7 +360,7 @@ namespace privaLia.Monitor
                 {
                     if (soccerTable.gameValues.moneyPrice != 0)
                     {
-                        build.Append(Aldanex.Get("monitor.remaininggames", cultureInfo));
+                        build.Append(Translator.Get("monitor.remaininggames", cultureInfo));
                         build.Append(": ");
                         double gCount = (double)soccerTable.gameValues.moneyCur / (double)soccerTable.gameValues.moneyPrice;
                         build.Append((int)gCount);
@@ -368,14 +368,14 @@ namespace privaLia.Monitor
                 }
                 else
                 {
-                    build.Append(Aldanex.Get("monitor.remainingmoney", cultureInfo));
+                    build.Append(Translator.Get("monitor.remainingmoney", cultureInfo));
                     build.Append(": ");
                     build.Append(CurrencyConverter.IntToCurrencyString(soccerTable.gameValues.moneyCur, soccerTable.settings0.currency));
                     build.Append(" - ");
 
                     if (soccerTable.gameValues.moneyPrice != 65535)
                     {
-                        build.Append(Aldanex.Get("gameprice", cultureInfo));
+                        build.Append(Translator.Get("gameprice", cultureInfo));
                         build.Append(": ");
                         build.Append(CurrencyConverter.IntToCurrencyString(soccerTable.gameValues.moneyPrice, soccerTable.settings0.currency));
                     }
@@ -383,7 +383,7 @@ namespace privaLia.Monitor
 
                 if (soccerTable.gameValues.moneyPrice == 65535)
                 {
-                    build.Append(Aldanex.Get("gamestatus.blocked", cultureInfo));
+                    build.Append(Translator.Get("gamestatus.blocked", cultureInfo));
                 }
 
                 return build.ToString();
@@ -573,13 +573,13 @@ namespace privaLia.Monitor
 
             if (blocked)
             {
-                lbBlockedMessage.Text = Aldanex.Get("monitor.kickerBlocked", tblCommander.globalSettings.langCulture);
+                lbBlockedMessage.Text = Translator.Get("monitor.kickerBlocked", tblCommander.globalSettings.langCulture);
             }
         }
 
         private void ShowGameModePrompt()
         {
-            lbGameModePrompt.Text = Aldanex.Get("monitor.gameModeChangePrompt", tblCommander.globalSettings.langCulture);
+            lbGameModePrompt.Text = Translator.Get("monitor.gameModeChangePrompt", tblCommander.globalSettings.langCulture);
             gameModePromptBorder.Visibility = Visibility.Visible;
 
             gameModePromptTransform.BeginAnimation(System.Windows.Media.TranslateTransform.YProperty, new DoubleAnimation(-12, 12, TimeSpan.FromSeconds(0.8))
@@ -1796,7 +1796,7 @@ namespace privaLia.Monitor
                     tbInstructions.Text = getInstructionsText();
 
                     lbQR.Text = getQrCodeText();
-                    lbInstructions.Content = Aldanex.Get("manual", tblCommander.globalSettings.langCulture);
+                    lbInstructions.Content = Translator.Get("manual", tblCommander.globalSettings.langCulture);
                 }
             }
 
@@ -2749,15 +2749,15 @@ namespace privaLia.Monitor
             switch (_soccerTable.gameValues.gameParamNo)
             {
                 case 0:
-                    return Aldanex.Get("game.0", ci);
+                    return Translator.Get("game.0", ci);
                 case 1:
-                    return Aldanex.Get("game.1", ci);
+                    return Translator.Get("game.1", ci);
                 case 2:
-                    return Aldanex.Get("game.2", ci) + @" - " + Aldanex.Get("monitor.usetablet", ci);
+                    return Translator.Get("game.2", ci) + @" - " + Translator.Get("monitor.usetablet", ci);
                 case 3:
-                    return Aldanex.Get("game.3", ci) + @" - " + Aldanex.Get("monitor.effectwarning", ci);
+                    return Translator.Get("game.3", ci) + @" - " + Translator.Get("monitor.effectwarning", ci);
                 case 4:
-                    return Aldanex.Get("extragames.partydrinkgame", ci);
+                    return Translator.Get("extragames.partydrinkgame", ci);
             }
 
             return "";
@@ -2832,39 +2832,39 @@ namespace privaLia.Monitor
                 SoccerTable selectedTable = _soccerTable;
                 if (tblCommander.globalSettings.paymentType == "none" || (selectedTable != null && selectedTable.gameValues.moneyPrice == 0))
                 {
-                    instructionText = Aldanex.Get("manual.free.text", tblCommander.globalSettings.langCulture);
+                    instructionText = Translator.Get("manual.free.text", tblCommander.globalSettings.langCulture);
                 }
                 else if (tblCommander.globalSettings.paymentType == "card")
                 {
-                    instructionText = Aldanex.Get("manual.card.text", tblCommander.globalSettings.langCulture);
+                    instructionText = Translator.Get("manual.card.text", tblCommander.globalSettings.langCulture);
                 }
                 else if (tblCommander.globalSettings.paymentType == "coinleft")
                 {
-                    instructionText = Aldanex.Get("manual.coinleft.text", tblCommander.globalSettings.langCulture);
+                    instructionText = Translator.Get("manual.coinleft.text", tblCommander.globalSettings.langCulture);
                 }
                 else if (tblCommander.globalSettings.paymentType == "cardonly")
                 {
-                    instructionText = Aldanex.Get("manual.cardonly.text", tblCommander.globalSettings.langCulture);
+                    instructionText = Translator.Get("manual.cardonly.text", tblCommander.globalSettings.langCulture);
                 }
                 else if (tblCommander.globalSettings.paymentType == "coinonly")
                 {
-                    instructionText = Aldanex.Get("manual.coinonly.text", tblCommander.globalSettings.langCulture);
+                    instructionText = Translator.Get("manual.coinonly.text", tblCommander.globalSettings.langCulture);
                 }
                 else if (tblCommander.globalSettings.paymentType == "individual")
                 {
-                    instructionText = Aldanex.Get("manual.individual.text", tblCommander.globalSettings.langCulture);
+                    instructionText = Translator.Get("manual.individual.text", tblCommander.globalSettings.langCulture);
                 }
                 else if (tblCommander.globalSettings.paymentType == "token")
                 {
-                    instructionText = Aldanex.Get("manual.token.text", tblCommander.globalSettings.langCulture);
+                    instructionText = Translator.Get("manual.token.text", tblCommander.globalSettings.langCulture);
                 }
                 else if (tblCommander.globalSettings.paymentType == "qr")
                 {
-                    instructionText = Aldanex.Get("manual.qrcode.text", tblCommander.globalSettings.langCulture);
+                    instructionText = Translator.Get("manual.qrcode.text", tblCommander.globalSettings.langCulture);
                 }
                 else
                 {
-                    instructionText = Aldanex.Get("manual.coin.text", tblCommander.globalSettings.langCulture);
+                    instructionText = Translator.Get("manual.coin.text", tblCommander.globalSettings.langCulture);
                 }
             }
             return instructionText.Replace("UMBRUCH", Environment.NewLine);
@@ -2882,11 +2882,11 @@ namespace privaLia.Monitor
 
                     if (!tblCommander.globalSettings.hasQrPayment() || (selectedTable != null && selectedTable.gameValues.moneyPrice == 0))
                     {
-                        tmpString = Aldanex.Get("manual.qrtextwithoutpayment", tblCommander.globalSettings.langCulture);
+                        tmpString = Translator.Get("manual.qrtextwithoutpayment", tblCommander.globalSettings.langCulture);
                     }
                     else
                     {
-                        tmpString = Aldanex.Get("manual.qrtextwithpayment", tblCommander.globalSettings.langCulture);
+                        tmpString = Translator.Get("manual.qrtextwithpayment", tblCommander.globalSettings.langCulture);
                     }
                 }
             }

@@ -22,9 +22,9 @@ namespace privaLia.Recover
 
             this.tblCommander = tblCommander;
             this.table = readtable;
-            tbRecovermessage.Text = Aldanex.Get("recover.message");
-            btAbort.Content = Aldanex.Get("recover.abort");
-            btRecover.Content = Aldanex.Get("recover.restore");
+            tbRecovermessage.Text = Translator.Get("recover.message");
+            btAbort.Content = Translator.Get("recover.abort");
+            btRecover.Content = Translator.Get("recover.restore");
         }
         private void btAbort_Click(object sender, RoutedEventArgs e)
         {
@@ -33,7 +33,7 @@ namespace privaLia.Recover
 
         private void btRecover_Click(object sender, RoutedEventArgs e)
         {
-            if (Aldanex.ShowConfirmation("areusure"))
+            if (Translator.ShowConfirmation("areusure"))
             {
                 bool result = RecoverHelper.RecoverData(table);
                 if (Math.Max(table.safetySettings.getParamSetting0.level ,
@@ -46,7 +46,7 @@ namespace privaLia.Recover
 
                 if (!result)
                 {
-                    Aldanex.ShowBox("Error", Aldanex.Get("recover.error"));
+                    Translator.ShowBox("Error", Translator.Get("recover.error"));
                 }
 
                 this.Close();

@@ -34,7 +34,7 @@ namespace privaLia.Sound {
 
 
             if (soundPackages == null) {
-                privaLia.Global.Aldanex.ShowNote("foldermissing", "sounds");
+                privaLia.Global.Translator.ShowNote("foldermissing", "sounds");
             }
             if (this.currentPackage != null && soundPackages != null) {
 

@@ -49,7 +49,7 @@ namespace privaLia.Sound
             _soundPackages = soundPackages;
             if (soundPackages == null)
             {
-                Aldanex.ShowNote("foldermissing", "sounds");
+                Translator.ShowNote("foldermissing", "sounds");
             }
             _backgroundPlayer.MediaEnded += new EventHandler(OnBackgroundMusicEnded);
             _effectPlayer.MediaEnded += new EventHandler(OnEffectMusicEnded);

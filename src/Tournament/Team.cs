@@ -133,7 +133,7 @@ namespace privaLia.Tournament
 			sb.Append(") ");
 			sb.Append(this.points);
 			sb.Append(' ');
-			sb.Append(Aldanex.Get("points"));
+			sb.Append(Translator.Get("points"));
 			return sb.ToString();
 		}
 

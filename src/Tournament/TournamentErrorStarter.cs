@@ -24,7 +24,7 @@ namespace privaLia.Tournament
                     }
                     if(!tournament.isFinished && tournament.askToContinueIt)
                     {
-                        if (!Aldanex.ShowConfirmation("tournament.startagain"))
+                        if (!Translator.ShowConfirmation("tournament.startagain"))
                         {
                             tournament.askToContinueIt = false;
                             tournament.Save();
@@ -57,7 +57,7 @@ namespace privaLia.Tournament
                         }
                         else
                         {
-                            Aldanex.ShowNote("notAllTablesReady");
+                            Translator.ShowNote("notAllTablesReady");
                         }
                     }
                 }
@@ -72,7 +72,7 @@ namespace privaLia.Tournament
                 if (list.ContainsMemory(table.kickerNo))
                 {
                     TournamentMemory memory = list.GetTournamentMemoryById(table.kickerNo);
-                    if (Aldanex.ShowConfirmation("tournament.writesavedmemory", table.kickerNameString + " (" + table.kickerNo + ")"))
+                    if (Translator.ShowConfirmation("tournament.writesavedmemory", table.kickerNameString + " (" + table.kickerNo + ")"))
                     {
                         this.WriteMemoryOnTable(table, memory);
                     }

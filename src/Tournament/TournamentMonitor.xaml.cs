@@ -51,7 +51,7 @@ namespace privaLia.Tournament
                 Close();
                 return;
             }
-            if(Aldanex.ShowConfirmation("tournamentEnd"))
+            if(Translator.ShowConfirmation("tournamentEnd"))
             {
                 if (tblCommander.tournament.TournamentDeactivateAll(tblCommander))
                 {
@@ -62,7 +62,7 @@ namespace privaLia.Tournament
                 }
                 else
                 {
-                    Aldanex.ShowNote("notAllTablesReady");
+                    Translator.ShowNote("notAllTablesReady");
                 }
             }
         }

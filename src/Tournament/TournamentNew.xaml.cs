@@ -76,14 +76,14 @@ namespace privaLia.Tournament
             dispatcherTimer.Interval = TimeSpan.FromMilliseconds(100.0);
             this.Closed += (s, args) => dispatcherTimer.Stop();
             dispatcherTimer.Start();
-            this.tbName.Text = Aldanex.Get("tournament.new", null, null) + " " + DateTime.Now.ToString("yyyy-MM-dd");
+            this.tbName.Text = Translator.Get("tournament.new", null, null) + " " + DateTime.Now.ToString("yyyy-MM-dd");
         }
 
         private void FillGameVariants()
         {
             this.gameVariants = new List<string>();
             for (int index = 0; index <= 3; ++index)
-                this.gameVariants.Add(Aldanex.Get("game." + index.ToString(), null, null));
+                this.gameVariants.Add(Translator.Get("game." + index.ToString(), null, null));
             this.cbGameVariants.ItemsSource = (IEnumerable<string>)this.gameVariants;
             this.cbGameVariants.SelectedIndex = 0;
         }
@@ -124,18 +124,18 @@ namespace privaLia.Tournament
         {
             if (this.rbFixedTeams.IsChecked.GetValueOrDefault())
             {
-                this.lbPlayersTeams.Content = (object)Aldanex.Get("tournament.teams", null, null);
+                this.lbPlayersTeams.Content = (object)Translator.Get("tournament.teams", null, null);
                 foreach (Player player in players)
                 {
-                    player.name = player.name.Replace(Aldanex.Get("tournament.newplayer", null, null), Aldanex.Get("tournament.newteam", null, null));
+                    player.name = player.name.Replace(Translator.Get("tournament.newplayer", null, null), Translator.Get("tournament.newteam", null, null));
                 }
             }
             else
             {
-                this.lbPlayersTeams.Content = (object)Aldanex.Get("tournament.players", null, null);
+                this.lbPlayersTeams.Content = (object)Translator.Get("tournament.players", null, null);
                 foreach (Player player in players)
                 {
-                    player.name = player.name.Replace(Aldanex.Get("tournament.newteam", null, null), Aldanex.Get("tournament.newplayer", null, null));
+                    player.name = player.name.Replace(Translator.Get("tournament.newteam", null, null), Translator.Get("tournament.newplayer", null, null));
                 }
             }
             this.RefreshPlayerList();
@@ -152,7 +152,7 @@ namespace privaLia.Tournament
             if (players.Count < 100)
             {
                 num = players.Count + 1;
-                players.Add(new Player(rnd.RandomNumberBetween(1000, 999999999),Aldanex.Get("tournament.newplayer", null, null) + " " + num.ToString(), Aldanex.Get("tournament.newplayer.short", null, null) + num.ToString(), this.CreateRandomColor()));
+                players.Add(new Player(rnd.RandomNumberBetween(1000, 999999999),Translator.Get("tournament.newplayer", null, null) + " " + num.ToString(), Translator.Get("tournament.newplayer.short", null, null) + num.ToString(), this.CreateRandomColor()));
                 this.RefreshPlayerList();
             }
             this.CheckDisableAddPlayerButton();
@@ -218,17 +218,17 @@ namespace privaLia.Tournament
 
         private void btQuestion_Click(object sender, RoutedEventArgs e)
         {
-            Aldanex.ShowInformation("mastertable");
+            Translator.ShowInformation("mastertable");
         }
 
         private void btQuestion2_Click(object sender, RoutedEventArgs e)
         {
-            Aldanex.ShowInformation("teamformation");
+            Translator.ShowInformation("teamformation");
         }
 
         private void btQuestion3_Click(object sender, RoutedEventArgs e)
         {
-            Aldanex.ShowInformation("gamecount");
+            Translator.ShowInformation("gamecount");
         }
 
         private void btSaveTournament_Click(object sender, RoutedEventArgs e)
@@ -240,7 +240,7 @@ namespace privaLia.Tournament
             SoccerTable table = this.tblCommander.GetTableByFirmwareId(this.mastertableId);
             if (table == null)
             {
-                Aldanex.ShowNote("noMasterSelected");
+                Translator.ShowNote("noMasterSelected");
                 return;
             }
             GameParamsA paramA = table.gameParamsAArray.GetElement(index);
@@ -249,7 +249,7 @@ namespace privaLia.Tournament
 
             TournamentGame tournamentGame = new TournamentGame(this.tbName.Text, tableIds, players, gameVariant, index, paramA, paramB, numberUsers, games, this.getWonPoints(), this.getDrawPoints(), this.getLostPoints());
             tournamentGame.Save();
-            Aldanex.ShowNote("tournament.saved");
+            Translator.ShowNote("tournament.saved");
         }
 
         private int getWonPoints()
@@ -279,17 +279,17 @@ namespace privaLia.Tournament
         {
             if (this.tbName.Text == null || this.tbName.Text.Length < 3)
             {
-                Aldanex.ShowNote("nameMissing");
+                Translator.ShowNote("nameMissing");
                 return false;
             }
             if (this.lbTables.SelectedItems.Count < 1)
             {
-                Aldanex.ShowNote("noTablesSelected");
+                Translator.ShowNote("noTablesSelected");
                 return false;
             }
             if (this.mastertableId == 0)
             {
-                Aldanex.ShowNote("noMasterSelected");
+                Translator.ShowNote("noMasterSelected");
                 return false;
             }
             int result1 = 1;
@@ -297,21 +297,21 @@ namespace privaLia.Tournament
             int result3 = -1;
             if (!int.TryParse(this.tbWonPoints.Text, out result1) || !int.TryParse(this.tbDrawPoints.Text, out result2) || !int.TryParse(this.tbLostPoints.Text, out result3))
             {
-                Aldanex.ShowNote("wrongValueInPoints");
+                Translator.ShowNote("wrongValueInPoints");
                 return false;
             }
             for (int index1 = 0; index1 < players.Count; ++index1)
             {
                 if (players[index1].name == null || players[index1].name == "" || players[index1].shortName == null || !(players[index1].shortName != ""))
                 {
-                    Aldanex.ShowNote("minOnePlayerNameMissing");
+                    Translator.ShowNote("minOnePlayerNameMissing");
                     return false;
                 }
                 for (int index2 = 0; index2 < players.Count; ++index2)
                 {
                     if (index2 != index1 && (players[index1].name.Equals(players[index2].name) || players[index1].shortName.Equals(players[index2].shortName) || players[index1].id.Equals(players[index2].id)))
                     {
-                        Aldanex.ShowNote("minOnePlayHasSameName");
+                        Translator.ShowNote("minOnePlayHasSameName");
                         return false;
                     }
                 }
@@ -319,10 +319,10 @@ namespace privaLia.Tournament
             int num = this.rbChangingPartners.IsChecked.GetValueOrDefault() ? 2 : 1;
             if (num > 1 && (players.Count % 2 > 0 || players.Count < 4))
             {
-                Aldanex.ShowNote("wrongPlayersCountForChangingPartners");
+                Translator.ShowNote("wrongPlayersCountForChangingPartners");
                 return false;
             }
-            return !this.rbRoundRobin.IsChecked.GetValueOrDefault() || players.Count <= 4 || Aldanex.ShowConfirmation("tooManyMatchesWarning", TournamentHelper.GetMaxPlayedMatchesListSize(players.Count).ToString());
+            return !this.rbRoundRobin.IsChecked.GetValueOrDefault() || players.Count <= 4 || Translator.ShowConfirmation("tooManyMatchesWarning", TournamentHelper.GetMaxPlayedMatchesListSize(players.Count).ToString());
         }
 
         private List<int> GetTableIds()
@@ -347,14 +347,14 @@ namespace privaLia.Tournament
                 // check if everyone logged in
                 if (!tbl.safetyBools.isUser)
                 {
-                    Aldanex.ShowNote("notAllTablesLoggedIn");
+                    Translator.ShowNote("notAllTablesLoggedIn");
                     return;
                 }
 
                 // check if everybody is ready to start
                 if (tbl.gameValues.isInGameOrGameOver)
                 {
-                    Aldanex.ShowNote("notAllTablesReady");
+                    Translator.ShowNote("notAllTablesReady");
                     return;
                 }
             }
@@ -366,7 +366,7 @@ namespace privaLia.Tournament
             SoccerTable table = this.tblCommander.GetTableByFirmwareId(this.mastertableId);
             if (table == null)
             {
-                Aldanex.ShowNote("nomastertableselected");
+                Translator.ShowNote("nomastertableselected");
                 return;
             }
 
@@ -389,7 +389,7 @@ namespace privaLia.Tournament
             } 
             else
             {
-                Aldanex.ShowNote("notAllTablesReady");
+                Translator.ShowNote("notAllTablesReady");
             }
         }
 
@@ -468,7 +468,7 @@ namespace privaLia.Tournament
         private void btLoadTournament_Click(object sender, RoutedEventArgs e)
         {
             OpenFileDialog dlg = new OpenFileDialog();
-            dlg.Title = Aldanex.Get("header.import.tournament", null, null);
+            dlg.Title = Translator.Get("header.import.tournament", null, null);
             dlg.Filter = "lannolin Turnier (*.tmt)|*.tmt";
             dlg.InitialDirectory = FolderHelper.TOURNAMENT_FOLDER;
 

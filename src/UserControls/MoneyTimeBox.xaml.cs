@@ -85,7 +85,7 @@ namespace privaLia.UserControls
                 String h = (duration.Days * 24 + duration.Hours).ToString();
                 String m = duration.ToString("%m");
                 
-                StringBuilder lalala = new StringBuilder(Aldanex.Get("duration")); lalala.Append(": ").Append(h).Append(' ').Append(Aldanex.Get("hours")).Append(' ').Append(m).Append(' ').Append(Aldanex.Get("minutes"));
+                StringBuilder lalala = new StringBuilder(Translator.Get("duration")); lalala.Append(": ").Append(h).Append(' ').Append(Translator.Get("hours")).Append(' ').Append(m).Append(' ').Append(Translator.Get("minutes"));
                 lbTimeNote.Content = lalala.ToString();
             }
         }

@@ -39,7 +39,7 @@ namespace privaLia.Utils
                 log.Info(@"Keine Serververbindung zu lannolin.com");
                 if (showMessage)
                 {
-                    Aldanex.ShowNote("noserverconnection");
+                    Translator.ShowNote("noserverconnection");
                 }
                 return false;
             }
@@ -55,7 +55,7 @@ namespace privaLia.Utils
                 Version.TryParse("4" + @"." + "8", out thisVersion);
 
                 if ((thisVersion) < (parsedServerversion))
-                    Aldanex.ShowNote("newversion", serverVersion);
+                    Translator.ShowNote("newversion", serverVersion);
             }
         }
     }

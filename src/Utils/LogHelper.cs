@@ -13,7 +13,7 @@ namespace privaLia.Utils
 
         public static string gameHistoryLogString(GameStatisticsElement element)
         {
-            string format = Aldanex.Get("log.gamehistory");
+            string format = Translator.Get("log.gamehistory");
             return GameStatisticsInfoString.createInfoString(element, format);
         }
 

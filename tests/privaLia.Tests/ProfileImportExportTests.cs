@@ -94,13 +94,13 @@ namespace privaLia.Tests
             Assert.False(ProfileImportExport.exportToFile(null, folder, "hhh"));
         }
 
-        // Aldanex reads the texts from the embedded Resources.resx
+        // Translator reads the texts from the embedded Resources.resx
         [Fact]
         public void TranslationReplacesParam()
         {
-            Assert.Equal("The folder C:\\sounds is missing.", Aldanex.Get("message.foldermissing", null, "C:\\sounds"));
-            Assert.Equal("no.such.key", Aldanex.Get("no.such.key"));
-            Assert.Equal("", Aldanex.Get(null));
+            Assert.Equal("The folder C:\\sounds is missing.", Translator.Get("message.foldermissing", null, "C:\\sounds"));
+            Assert.Equal("no.such.key", Translator.Get("no.such.key"));
+            Assert.Equal("", Translator.Get(null));
         }
     }
 }

@@ -11,7 +11,7 @@ namespace privaLia.Global
     ///     e.g. Resources.de.resx, Resources.gr.resx
     ///     if the language is not set the application language will be loaded
     /// </summary>
-    public class Aldanex
+    public class Translator
     {
         /// <summary>
         ///     Translates a given String
