@@ -5,7 +5,7 @@ using System.Windows.Controls;
 
 namespace privaLia
 {
-	    public class Currency : Global.BasicNotififyPropertyChanged
+	    public class Currency : Global.BasicNotifyPropertyChanged
 	    {
 		    private int _id = 0;
 		    private string _name = "";

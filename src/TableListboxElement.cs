@@ -6,7 +6,7 @@ namespace privaLia
     /// <summary>
     /// A table as the table lists show it: its id and the web page with its live score
     /// </summary>
-    public class TableListboxElement : BasicNotififyPropertyChanged
+    public class TableListboxElement : BasicNotifyPropertyChanged
     {
         private int _tableId;
         public int tableId

@@ -14,7 +14,7 @@ namespace privaLia
     /// <summary>
     /// Liste der angeschlossenen Tischplatinen einer Art (ProgType 2 = Bootloader, sonst Anwendung).
     /// </summary>
-    public class USBDevList : Global.BasicNotififyPropertyChanged
+    public class USBDevList : Global.BasicNotifyPropertyChanged
     {
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 

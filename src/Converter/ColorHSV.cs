@@ -5,7 +5,7 @@ namespace privaLia.Converter
     using Global;
     using System.Windows.Media;
 
-    public class ColorHSV : BasicNotififyPropertyChanged
+    public class ColorHSV : BasicNotifyPropertyChanged
     {
         private byte _h = 0;
         private byte _s = 255;

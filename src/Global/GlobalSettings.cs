@@ -12,7 +12,7 @@ namespace privaLia.Global
     /// <summary>
     ///   Programmeinstellungen (Datei in softwaresettings\, siehe GlobalSettingsImportExport).
     /// </summary>
-    public class GlobalSettings : BasicNotififyPropertyChanged
+    public class GlobalSettings : BasicNotifyPropertyChanged
     {
         public GlobalSettings() { }
 

@@ -1,6 +1,6 @@
 namespace privaLia.Global
 {
-    public class ListBoxColorItem : BasicNotififyPropertyChanged
+    public class ListBoxColorItem : BasicNotifyPropertyChanged
     {
         private string _colorHex;
 

@@ -1,6 +1,6 @@
 namespace privaLia.Global
 {
-    public class LoadValues : BasicNotififyPropertyChanged
+    public class LoadValues : BasicNotifyPropertyChanged
     {
         private bool _loadLock;
         public bool loadLock

@@ -26,7 +26,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 namespace privaLia.Global {
-    public class TableCommander : BasicNotififyPropertyChanged
+    public class TableCommander : BasicNotifyPropertyChanged
 
     {
 

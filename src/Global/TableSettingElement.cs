@@ -1,6 +1,6 @@
 namespace privaLia.Global
 {
-    public class TableSettingElement : BasicNotififyPropertyChanged
+    public class TableSettingElement : BasicNotifyPropertyChanged
     {
         private int _tableId;
         private bool _isLocal;

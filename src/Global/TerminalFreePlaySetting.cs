@@ -2,7 +2,7 @@ using System;
 
 namespace privaLia.Global
 {
-    public class TerminalFreePlaySetting : BasicNotififyPropertyChanged
+    public class TerminalFreePlaySetting : BasicNotifyPropertyChanged
     {
         private int _bookedAmount;
         public int bookedAmount

@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 
 namespace privaLia.Monitor
 {
-    public class MonitorPackage : Global.BasicNotififyPropertyChanged
+    public class MonitorPackage : Global.BasicNotifyPropertyChanged
     {
         /// <summary>
         /// Werte für type: 0 = Zahlen, 1 = Balken, 2 = Zahlen und Balken

@@ -6,7 +6,7 @@ using privaLia.Global;
 
 namespace privaLia.Monitor
 {
-    public class PolygonScoreBars : BasicNotififyPropertyChanged
+    public class PolygonScoreBars : BasicNotifyPropertyChanged
     {
         private double _goalHeight;
         private double _currentHeight;

@@ -10,7 +10,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Indivisual icons for the custom display symbols
     /// </summary>
-    public class CustomSymbol : BasicNotififyPropertyChanged, IReplacer, ISetting
+    public class CustomSymbol : BasicNotifyPropertyChanged, IReplacer, ISetting
     {
 
         public const int DISP_HEIGHT = 7;

@@ -8,7 +8,7 @@ namespace privaLia.Settings
     /// Display text of the table (types TEXT and TEXTTEMP): a length byte and the text's bytes, where special chars,
     /// custom symbols and (with useReplacers) live-value replacers are written as placeholders in clearText
     /// </summary>
-    public class DisplayText : BasicNotififyPropertyChanged, ISetting
+    public class DisplayText : BasicNotifyPropertyChanged, ISetting
     {
         private const int HEX_STRING_LEN = 4;//AA 00 + text
 

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 
 namespace privaLia.Settings
 {
-    public class DisplayTextArray : BasicNotififyPropertyChanged, ISettingArray<DisplayText>
+    public class DisplayTextArray : BasicNotifyPropertyChanged, ISettingArray<DisplayText>
     {
         private const int MAX_SIZE = 64;
 

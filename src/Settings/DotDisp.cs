@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Dot display setting of the table (type DISPSETTING): brightness and scroll speed
     /// </summary>
-    public class DotDisp : BasicNotififyPropertyChanged, IReadableSetting
+    public class DotDisp : BasicNotifyPropertyChanged, IReadableSetting
     {
         private const int HEX_STRING_LEN = 6;//AA 00 00
 

@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Event of the table (type EVENT): switch status to show, its duration in 1/10 s and the two replacer texts to show
     /// </summary>
-    public class Event : BasicNotififyPropertyChanged, IReadableSetting
+    public class Event : BasicNotifyPropertyChanged, IReadableSetting
     {
         private const int HEX_STRING_LEN = 12;//AA 00 0000 00 00
 

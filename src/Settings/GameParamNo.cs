@@ -8,7 +8,7 @@ namespace privaLia.Settings
     /// Game mode byte of Settings2 (bits 0-3: number of the game mode, bit 7: the table shall switch to it);
     /// the other bits are kept as read
     /// </summary>
-    public class GameParamNo : BasicNotififyPropertyChanged
+    public class GameParamNo : BasicNotifyPropertyChanged
     {
         private byte _value;
 

@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Setting byte of GameParamsA (bit 0: hidden, 1: reset with goal); the other bits are kept as read
     /// </summary>
-    public class GameParamSetting : BasicNotififyPropertyChanged
+    public class GameParamSetting : BasicNotifyPropertyChanged
     {
         private byte _value;
 

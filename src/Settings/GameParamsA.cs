@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Game mode of the table (type GAMEPARAM_A): its texts, goals, time, sub games and switch states
     /// </summary>
-    public class GameParamsA : BasicNotififyPropertyChanged, IReadableSetting
+    public class GameParamsA : BasicNotifyPropertyChanged, IReadableSetting
     {
         private const int HEX_STRING_LEN = 42;//AA 00 00 00 00 00 00 00 00 00 00 0000 00000000 00 00 00 00
 

@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Texts of a game mode (type GAMEPARAM_B): the replacer texts shown at the game start
     /// </summary>
-    public class GameParamsB : BasicNotififyPropertyChanged, IReadableSetting
+    public class GameParamsB : BasicNotifyPropertyChanged, IReadableSetting
     {
         private const int HEX_STRING_LEN = 6;//AA 00 00
 

@@ -11,7 +11,7 @@ using System.Text;
 
 namespace privaLia.Settings
 {
-    public class GameValues : BasicNotififyPropertyChanged
+    public class GameValues : BasicNotifyPropertyChanged
     {
         // Logger.
         private static readonly ILog historyLogger = LogManager.GetLogger("gamehistory");

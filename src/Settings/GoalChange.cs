@@ -6,7 +6,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Goal change byte of SubGameParams: by how much a goal changes a score
     /// </summary>
-    public class GoalChange : BasicNotififyPropertyChanged
+    public class GoalChange : BasicNotifyPropertyChanged
     {
         private byte _value;
 

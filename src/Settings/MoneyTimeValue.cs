@@ -8,7 +8,7 @@ namespace privaLia.Settings
     /// Money time rule of the table (type MONEYTIME): a price for a time window on some weekdays;
     /// priceInCent 0 is a free game, 65535 blocks the table
     /// </summary>
-    public class MoneyTimeValue : BasicNotififyPropertyChanged, IReadableSetting
+    public class MoneyTimeValue : BasicNotifyPropertyChanged, IReadableSetting
     {
         private const int HEX_STRING_LEN = 18;//AA 00 00 00 00 00 00 0000
 

@@ -5,7 +5,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Who is logged in at a table, from its safety level (guest: 0 or 255, user: 1-4, admin: 5-8, developer: 9)
     /// </summary>
-    public class SafetyBools : BasicNotififyPropertyChanged
+    public class SafetyBools : BasicNotifyPropertyChanged
     {
         private bool _isDeveloper;
         public bool isDeveloper { get { return _isDeveloper; } set { _isDeveloper = value; NotifyPropertyChanged("isDeveloper"); } }

@@ -6,7 +6,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Access level byte of SafetySettings
     /// </summary>
-    public class SafetyLevel : BasicNotififyPropertyChanged
+    public class SafetyLevel : BasicNotifyPropertyChanged
     {
         private byte _value;
 

@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Access levels of the table (type SAFETY_ALL): the level needed to read and to write each settings block
     /// </summary>
-    public class SafetySettings : BasicNotififyPropertyChanged, ISetting
+    public class SafetySettings : BasicNotifyPropertyChanged, ISetting
     {
         private const int HEX_STRING_LEN = 14;//AA 00 00 00 00 00 00
 

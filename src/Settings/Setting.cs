@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Setting byte of Settings2 (bit 0/1: switch 1/2 locked, 2: sides switched, 3: transfer money); the other bits are kept as read
     /// </summary>
-    public class Setting : BasicNotififyPropertyChanged
+    public class Setting : BasicNotifyPropertyChanged
     {
         private byte _value;
 

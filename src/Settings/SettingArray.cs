@@ -15,7 +15,7 @@ namespace privaLia.Settings
     /// <summary>
     /// The numbered records of one type, as the table holds them (like SwitchStatusArray)
     /// </summary>
-    public class SettingArray<T> : BasicNotififyPropertyChanged, ISettingArray<T> where T : class, IReadableSetting, new()
+    public class SettingArray<T> : BasicNotifyPropertyChanged, ISettingArray<T> where T : class, IReadableSetting, new()
     {
         protected T[] _elements;
 

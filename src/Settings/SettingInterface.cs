@@ -9,7 +9,7 @@ namespace privaLia.Settings
     /// A table's settings as the main window edits them (and as the clipboard holds them): the records as read
     /// from the table, and the colours, goals, player names and money times the window edits
     /// </summary>
-    public class SettingInterface : BasicNotififyPropertyChanged
+    public class SettingInterface : BasicNotifyPropertyChanged
     {
         private const int PRICE_FREE = 0;
         private const int PRICE_BLOCK = 65535;

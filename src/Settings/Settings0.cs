@@ -8,7 +8,7 @@ namespace privaLia.Settings
     /**
      *  Settings for Kicker
      */
-    public class Settings0 : BasicNotififyPropertyChanged, ISetting
+    public class Settings0 : BasicNotifyPropertyChanged, ISetting
     {
         private const int HEX_STRING_LEN = 112;
 

@@ -7,7 +7,7 @@ using System.Text;
 
 namespace privaLia.Settings
 {
-    public class Settings1 : BasicNotififyPropertyChanged,ISetting
+    public class Settings1 : BasicNotifyPropertyChanged,ISetting
     {
         public byte kickerName
         {

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace privaLia.Settings
 {
-    public class Settings2 : BasicNotififyPropertyChanged, ISetting
+    public class Settings2 : BasicNotifyPropertyChanged, ISetting
     {
         private const int HEX_STRING_LEN = 42;//AA 000000 000000 000000 000000 00 00 00 00 73 FF 0000
 

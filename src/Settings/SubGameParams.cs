@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Sub game of the table (type SUBGAMEPARAM): its texts and how a goal of A or B changes the scores of A and B
     /// </summary>
-    public class SubGameParams : BasicNotififyPropertyChanged, IReadableSetting
+    public class SubGameParams : BasicNotifyPropertyChanged, IReadableSetting
     {
         private const int HEX_STRING_LEN = 14;//AA 00 00 00 00 00 00
 

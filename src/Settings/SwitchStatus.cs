@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Switch status of the table (type SWITCH): the outputs switched on (one bit each) and for how long in 1/10 s
     /// </summary>
-    public class SwitchStatus : BasicNotififyPropertyChanged, IReadableSetting
+    public class SwitchStatus : BasicNotifyPropertyChanged, IReadableSetting
     {
         private const int HEX_STRING_LEN = 8;//AA 00 0000
 

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace privaLia.Settings
 {
-    public class SwitchStatusArray : BasicNotififyPropertyChanged, ISettingArray<SwitchStatus>
+    public class SwitchStatusArray : BasicNotifyPropertyChanged, ISettingArray<SwitchStatus>
     {
         private const int MAX_SIZE = 16;
 

@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Clock control byte of Settings1 (bit 0: battery enabled, 1: oscillator start, 2: square wave output, 3: new time set); the other bits are kept as read
     /// </summary>
-    public class TimeSetting : BasicNotififyPropertyChanged
+    public class TimeSetting : BasicNotifyPropertyChanged
     {
         private byte _value;
 

@@ -7,7 +7,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Tracking byte of Settings0/1 (bit 0: send basic data to the server); the other bits are kept as read
     /// </summary>
-    public class Tracking : BasicNotififyPropertyChanged
+    public class Tracking : BasicNotifyPropertyChanged
     {
         private byte _value;
 

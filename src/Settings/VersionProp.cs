@@ -5,7 +5,7 @@ namespace privaLia.Settings
     /// <summary>
     /// Program version of the table's controller or of one of its displays (10 bytes: type 2B, id 4B, version 4B, little endian)
     /// </summary>
-    public class VersionProp : Global.BasicNotififyPropertyChanged
+    public class VersionProp : Global.BasicNotifyPropertyChanged
     {
         private UInt16 _type;
         public UInt16 type { get { return _type; } set { _type = value; NotifyPropertyChanged("type"); NotifyPropertyChanged("propString"); } }

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace privaLia.Tournament
 {
-	public class Match : BasicNotififyPropertyChanged
+	public class Match : BasicNotifyPropertyChanged
 	{
 		#region properties
 

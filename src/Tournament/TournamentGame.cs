@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace privaLia.Tournament
 {
-    public partial class TournamentGame : Global.BasicNotififyPropertyChanged
+    public partial class TournamentGame : Global.BasicNotifyPropertyChanged
     {
         private readonly object updateLock = new object();
 

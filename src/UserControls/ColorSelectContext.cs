@@ -6,7 +6,7 @@ namespace privaLia.UserControls
     /// <summary>
     /// The colour a ColorSelect control edits, as hue, saturation and brightness (0-255 each)
     /// </summary>
-    public class ColorSelectContext : BasicNotififyPropertyChanged
+    public class ColorSelectContext : BasicNotifyPropertyChanged
     {
         private byte _H;
         public byte H { get { return _H; } set { _H = value; NotifyPropertyChanged("H"); } }

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace privaLia.Settings.GameStatistics
 {
-    public class GameStatisticsList : BasicNotififyPropertyChanged
+    public class GameStatisticsList : BasicNotifyPropertyChanged
     {
         public string historyShortString
         {

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace privaLia.Global
 {
-    public class BasicNotififyPropertyChanged : INotifyPropertyChanged
+    public class BasicNotifyPropertyChanged : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
