@@ -16,8 +16,8 @@ namespace privaLia.Tournament
 			if (allPlayers == null || allPlayers.Count == 0)
 				return teams;
 			var playersCopy = CloneList(allPlayers);
-			int lenght = playersCopy.Count / minTeamSize;
-			for (int i = 0; i < lenght; i++)
+			int teamCount = playersCopy.Count / minTeamSize;
+			for (int i = 0; i < teamCount; i++)
 			{
 				Team team = new Team();
 				for (int j = 0; j < minTeamSize; j++)
@@ -55,10 +55,10 @@ namespace privaLia.Tournament
 			if (teams == null || teams.Count < 2)
 				return resultList;
 			var teamsLeft = CloneList(teams);
-			int mplSize = GetMaxPlayedMatchesListSize(teams.Count);
+			int maxMatchCount = GetMaxPlayedMatchesListSize(teams.Count);
 			while (teamsLeft.Count > 0)
 			{
-				if (usedMatches.Count >= mplSize)
+				if (usedMatches.Count >= maxMatchCount)
 				{
 					if (!jederGegenJeden)
 					{
@@ -68,7 +68,7 @@ namespace privaLia.Tournament
 						return resultList;
 					}
 				}
-				if (usedMatches.Count > mplSize)
+				if (usedMatches.Count > maxMatchCount)
 					return resultList;
 				if (!HasUnplayedCombination(teamsLeft, teams, usedMatches))
 				{
@@ -77,7 +77,7 @@ namespace privaLia.Tournament
 					usedMatches.Clear();
 				}
 
-				Match potenttialMatch;
+				Match potentialMatch;
 				Team randomTeamA;
 				Team randomTeamB;
 
@@ -100,11 +100,11 @@ namespace privaLia.Tournament
 						} while (randomTeamA.SwitchEquals(randomTeamB));
 					}
 
-					potenttialMatch = new Match(randomTeamA, randomTeamB);
-				} while (IsCombinationAlreadyPlayed(potenttialMatch, usedMatches));
+					potentialMatch = new Match(randomTeamA, randomTeamB);
+				} while (IsCombinationAlreadyPlayed(potentialMatch, usedMatches));
 
-				usedMatches.Add(potenttialMatch);
-				resultList.Add(potenttialMatch);
+				usedMatches.Add(potentialMatch);
+				resultList.Add(potentialMatch);
 				teamsLeft.Remove(randomTeamA);
 				teamsLeft.Remove(randomTeamB);
 			}
@@ -227,17 +227,16 @@ namespace privaLia.Tournament
 
 		public static int GetMaxPlayedMatchesListSize(int teamsCount)
 		{
-			return Convert.ToInt32(nUeberK((double)teamsCount, (double)2));
+			return Convert.ToInt32(nUeberK(teamsCount, 2));
 		}
 
 		private static double nUeberK(double n, double k)
 		{
 
-			double x = factorial(n);
+			double fn = factorial(n);
 			double fk = factorial(k);
-			double fxx = factorial(n - k);
-			double result = x / (fk * fxx);
-			return result;
+			double fnk = factorial(n - k);
+			return fn / (fk * fnk);
 		}
 		private static double factorial(double number)
 		{
