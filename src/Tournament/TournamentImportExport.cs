@@ -13,14 +13,10 @@ namespace privaLia.Tournament
 
         public static TournamentGame ImportTournament(string filename, bool importStartedMatchesStatus = false)
         {
-            TournamentGame tournament;
-
-            tournament = TournamentProfileMapper.ProfileToTournament(
+            return TournamentProfileMapper.ProfileToTournament(
                     Export.ProfileImportExport.importFile(filename),
                     importStartedMatchesStatus
                 );
-
-            return tournament;
         }
     }
 }

@@ -78,7 +78,7 @@ namespace privaLia.Tournament
                         table.displayTextArray.GetElement(table.settings2.playerNameB).clearText,
                         table.settings2.colorFieldA,
                         table.settings2.colorFieldB,
-                        (int)table.gameValues.gameParamNo,
+                        table.gameValues.gameParamNo,
                         table.displayReplacerTextArray.GetElement(table.settings1.textTemp1Standby).clearText,
                         table.displayReplacerTextArray.GetElement(table.settings1.textTemp2Standby).clearText,
                         table.settings2.setting.switch1Lock,

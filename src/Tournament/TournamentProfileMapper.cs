@@ -54,7 +54,7 @@ namespace privaLia.Tournament {
       var gameTimeInSec = prop.GetPropIntByIndex (5);
       var scoreA = prop.GetPropIntByIndex (6);
       var scoreB = prop.GetPropIntByIndex (7);
-      var team1 = prop.GetPropIntByIndex (8);
+      var teamAPlayerCount = prop.GetPropIntByIndex (8);
       var teamA_Player1 = prop.GetPropIntByIndex (9);
       var teamA_Player2 = prop.GetPropIntByIndex (10);
       var teamB_Player1 = prop.GetPropIntByIndex (11);
@@ -162,13 +162,11 @@ namespace privaLia.Tournament {
 				matches.Add (PropertyToMatch (prop, players, importStartedMatchesStatus));
 			}
 
-      var tournament = new TournamentGame (name, tableIds, players, gameName, gameParamNo, gameParamsA, gameParamsB, teamSize, matchRounds, winPoints, drawPoints, losePoints) {
+      return new TournamentGame (name, tableIds, players, gameName, gameParamNo, gameParamsA, gameParamsB, teamSize, matchRounds, winPoints, drawPoints, losePoints) {
 				matches = new ObservableCollection<Match> (matches),
 				isFinished = isFinished,
 				askToContinueIt = askToContinueIt
 			};
-
-      return tournament;
     }
 
     public static Profile TournamentToProfile (TournamentGame tournament) {
