@@ -27,7 +27,7 @@ namespace privaLia.Tournament
         public ColorSelectContext colorContext
         {
             get { return _colorContext; }
-            set { _colorContext = value; ; }
+            set { _colorContext = value; }
         }
 
         public ColorHSV resultColor

@@ -61,10 +61,10 @@ namespace privaLia.Tournament
 
         private void btNewTournament_Click(object sender, RoutedEventArgs e)
         {
-            TournamentNew TournamentNew = new TournamentNew(ref tblCommander ,  tblCommander.tournament);
+            TournamentNew tournamentNew = new TournamentNew(ref tblCommander ,  tblCommander.tournament);
             tblCommander.tournament = null;
             Close();
-            TournamentNew.ShowDialog();
+            tournamentNew.ShowDialog();
         }
 
     }

@@ -84,13 +84,13 @@ namespace privaLia.Tournament
             this.gameVariants = new List<string>();
             for (int index = 0; index <= 3; ++index)
                 this.gameVariants.Add(Translator.Get("game." + index.ToString(), null, null));
-            this.cbGameVariants.ItemsSource = (IEnumerable<string>)this.gameVariants;
+            this.cbGameVariants.ItemsSource = this.gameVariants;
             this.cbGameVariants.SelectedIndex = 0;
         }
 
         private void rbChangingPartners_Click(object sender, RoutedEventArgs e)
         {
-            this.rbMatchRounds.IsChecked = new bool?(true);
+            this.rbMatchRounds.IsChecked = true;
             this.SetPlayerTeamsLabel();
         }
 
@@ -124,7 +124,7 @@ namespace privaLia.Tournament
         {
             if (this.rbFixedTeams.IsChecked.GetValueOrDefault())
             {
-                this.lbPlayersTeams.Content = (object)Translator.Get("tournament.teams", null, null);
+                this.lbPlayersTeams.Content = Translator.Get("tournament.teams", null, null);
                 foreach (Player player in players)
                 {
                     player.name = player.name.Replace(Translator.Get("tournament.newplayer", null, null), Translator.Get("tournament.newteam", null, null));
@@ -132,7 +132,7 @@ namespace privaLia.Tournament
             }
             else
             {
-                this.lbPlayersTeams.Content = (object)Translator.Get("tournament.players", null, null);
+                this.lbPlayersTeams.Content = Translator.Get("tournament.players", null, null);
                 foreach (Player player in players)
                 {
                     player.name = player.name.Replace(Translator.Get("tournament.newteam", null, null), Translator.Get("tournament.newplayer", null, null));
@@ -149,7 +149,7 @@ namespace privaLia.Tournament
         private void AddPlayer()
         {
             int num = 1;
-            if (players.Count < 100)
+            if (players.Count < MAX_PLAYERS)
             {
                 num = players.Count + 1;
                 players.Add(new Player(rnd.RandomNumberBetween(1000, 999999999),Translator.Get("tournament.newplayer", null, null) + " " + num.ToString(), Translator.Get("tournament.newplayer.short", null, null) + num.ToString(), this.CreateRandomColor()));
@@ -160,7 +160,7 @@ namespace privaLia.Tournament
 
         private void AddPlayer(Player player)
         {
-            if (players.Count < 100)
+            if (players.Count < MAX_PLAYERS)
             {         
                 players.Add(player);
                 this.RefreshPlayerList();
@@ -170,18 +170,18 @@ namespace privaLia.Tournament
 
         private void RefreshPlayerList()
         {
-            this.icPlayers.ItemsSource = (IEnumerable<Player>)null;
-            this.icPlayers.ItemsSource = (IEnumerable<Player>)players;
+            this.icPlayers.ItemsSource = null;
+            this.icPlayers.ItemsSource = players;
         }
 
         private void btDelete_Click(object sender, RoutedEventArgs e)
         {
             if (players.Count > 2)
             {
-                int int32 = (int)(sender as Button).Tag;
+                int playerId = (int)(sender as Button).Tag;
                 foreach (Player player in players)
                 {
-                    if (player.id == int32)
+                    if (player.id == playerId)
                     {
                         players.Remove(player);
                         break;
@@ -195,9 +195,9 @@ namespace privaLia.Tournament
         private ColorHSV CreateRandomColor()
         {
             return new ColorHSV(
-                Convert.ToByte(this.rnd.RandomNumberBetween(0, (int)byte.MaxValue)), 
-                (byte)byte.MaxValue, 
-                (byte)byte.MaxValue
+                Convert.ToByte(this.rnd.RandomNumberBetween(0, byte.MaxValue)), 
+                byte.MaxValue, 
+                byte.MaxValue
                 );
         }
 
@@ -213,7 +213,7 @@ namespace privaLia.Tournament
 
         private void CheckDisableAddPlayerButton()
         {
-            this.btAddPlayer.IsEnabled = (players.Count < 100);
+            this.btAddPlayer.IsEnabled = (players.Count < MAX_PLAYERS);
         }
 
         private void btQuestion_Click(object sender, RoutedEventArgs e)
@@ -316,8 +316,8 @@ namespace privaLia.Tournament
                     }
                 }
             }
-            int num = this.rbChangingPartners.IsChecked.GetValueOrDefault() ? 2 : 1;
-            if (num > 1 && (players.Count % 2 > 0 || players.Count < 4))
+            int teamSize = this.rbChangingPartners.IsChecked.GetValueOrDefault() ? 2 : 1;
+            if (teamSize > 1 && (players.Count % 2 > 0 || players.Count < 4))
             {
                 Translator.ShowNote("wrongPlayersCountForChangingPartners");
                 return false;
@@ -431,8 +431,7 @@ namespace privaLia.Tournament
                 }
             }
             ColorPicker colorPicker = new ColorPicker(players[index].colorHSV);
-            bool? nullable = colorPicker.ShowDialog();
-            if (nullable == false)
+            if (colorPicker.ShowDialog() == false)
                 players[index].colorHSV = colorPicker.resultColor;
             this.RefreshPlayerList();
         }
