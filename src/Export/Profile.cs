@@ -166,12 +166,7 @@ namespace privaLia.Export
 
         public Property getProperty(string propertyName)
         {
-            Property tmp = properties.FirstOrDefault(s => s.name.Equals(propertyName));
-            if (tmp == null)
-            {
-                return null;
-            }
-            return tmp;
+            return properties.FirstOrDefault(s => s.name.Equals(propertyName));
         }
 
         public List<Property> getPropertyList(string propertyName)

@@ -82,7 +82,7 @@ namespace privaLia.Export
             this.name = name;
             if (propValue != null)
             {
-                this.AddValue(Convert.ToInt32(propValue.Value).ToString());
+                this.AddValue(propValue.Value.ToString());
             }
         }
 
@@ -96,7 +96,7 @@ namespace privaLia.Export
         {
             this.name = name;
             if (propValue != null)
-                this.AddValue(Convert.ToDouble(propValue.Value).ToString());
+                this.AddValue(propValue.Value.ToString());
         }
 
         public string name
@@ -264,12 +264,11 @@ namespace privaLia.Export
 
             if (val != null && _name == val._name)
                 if (_propValues.Count == val._propValues.Count)
-                   if (this.ValueCount() == (val).ValueCount())
+                   if (this.ValueCount() == val.ValueCount())
                     {
-                        Property prop = (Property)obj;
                         for (int i = 0; i < this.ValueCount(); i++)
                         {
-                            if (!prop.GetPropStringByIndex(i).Equals(GetPropStringByIndex(i)))
+                            if (!val.GetPropStringByIndex(i).Equals(GetPropStringByIndex(i)))
                                 return false;
                         }
 
