@@ -107,7 +107,7 @@ namespace privaLia
             writeConfig = false;
             eraseDuringWrite = true;
             hexOpen = false;
-            ProgType = 2;
+            ProgType = BootProgType;
             ProgID = uint.MaxValue;
             ProgVersion = uint.MaxValue;
         }
@@ -215,7 +215,7 @@ namespace privaLia
             {
                 if ((writeFlash) && (Range.Type == (byte)DeviceData.MemTypes.ProgramMemory))
                 {
-                    if (!ProgramDevice(Range.Start, (byte)dev.BytesPerPacket, (byte)dev.BytesPerAddressFLASH, (byte)dev.BytesPerWordFLASH, (byte)dev.Family, Range.End, Range.DataBuffer, ref loadValues))
+                    if (!ProgramDevice(Range.Start, dev.BytesPerPacket, (byte)dev.BytesPerAddressFLASH, (byte)dev.BytesPerWordFLASH, (byte)dev.Family, Range.End, Range.DataBuffer, ref loadValues))
                     {
                         log.Error("USB-Boot - Fehler beim Programmieren des Programmspeichers");
                         return false;
@@ -223,7 +223,7 @@ namespace privaLia
                 }
                 else if ((writeEeprom) && (Range.Type == (byte)DeviceData.MemTypes.EepromMemory))
                 {
-                    if (!ProgramDevice(Range.Start, (byte)dev.BytesPerPacket, (byte)dev.BytesPerAddressEEPROM, (byte)dev.BytesPerWordEEPROM, (byte)dev.Family, Range.End, Range.DataBuffer, ref loadValues))
+                    if (!ProgramDevice(Range.Start, dev.BytesPerPacket, (byte)dev.BytesPerAddressEEPROM, (byte)dev.BytesPerWordEEPROM, (byte)dev.Family, Range.End, Range.DataBuffer, ref loadValues))
                     {
                         log.Error("USB-Boot - Fehler beim Programmieren des EEPROM");
                         return false;
@@ -231,7 +231,7 @@ namespace privaLia
                 }
                 else if ((writeConfig) && (Range.Type == (byte)DeviceData.MemTypes.ConfigMemory))
                 {
-                    if (!ProgramDevice(Range.Start, (byte)dev.BytesPerPacket, (byte)dev.BytesPerAddressConfig, (byte)dev.BytesPerWordConfig, (byte)dev.Family, Range.End, Range.DataBuffer, ref loadValues))
+                    if (!ProgramDevice(Range.Start, dev.BytesPerPacket, (byte)dev.BytesPerAddressConfig, (byte)dev.BytesPerWordConfig, (byte)dev.Family, Range.End, Range.DataBuffer, ref loadValues))
                     {
                         log.Error("USB-Boot - Fehler beim Programmieren des Config-Speichers");
                         return false;
@@ -438,7 +438,7 @@ namespace privaLia
             {
                 if ((writeFlash) && (Range.Type == (byte)DeviceData.MemTypes.ProgramMemory))
                 {
-                    if (!GetData(Range.Start, (byte)dev.BytesPerPacket, (byte)dev.BytesPerAddressFLASH, (byte)dev.BytesPerWordFLASH, Range.End, ref Range.DataBuffer, ref loadValues))
+                    if (!GetData(Range.Start, dev.BytesPerPacket, (byte)dev.BytesPerAddressFLASH, (byte)dev.BytesPerWordFLASH, Range.End, ref Range.DataBuffer, ref loadValues))
                     {
                         log.Error("USB-Boot - Fehler beim Einlesen des Programmspeichers für BlankCheck");
                         return false;
@@ -453,7 +453,7 @@ namespace privaLia
                 }
                 else if ((writeEeprom) && (Range.Type == (byte)DeviceData.MemTypes.EepromMemory))
                 {
-                    if (!GetData(Range.Start, (byte)dev.BytesPerPacket, (byte)dev.BytesPerAddressEEPROM, (byte)dev.BytesPerWordEEPROM, Range.End, ref Range.DataBuffer, ref loadValues))
+                    if (!GetData(Range.Start, dev.BytesPerPacket, (byte)dev.BytesPerAddressEEPROM, (byte)dev.BytesPerWordEEPROM, Range.End, ref Range.DataBuffer, ref loadValues))
                     {
                         log.Error("USB-Boot - Fehler beim Einlesen des EEPROM für BlankCheck");
                         return false;
@@ -481,7 +481,7 @@ namespace privaLia
             {
                 if ((writeFlash) && (Range.Type == (byte)DeviceData.MemTypes.ProgramMemory))
                 {
-                    if (!GetData(Range.Start, (byte)dev.BytesPerPacket, (byte)dev.BytesPerAddressFLASH, (byte)dev.BytesPerWordFLASH, Range.End, ref Range.DataBuffer, ref loadValues))
+                    if (!GetData(Range.Start, dev.BytesPerPacket, (byte)dev.BytesPerAddressFLASH, (byte)dev.BytesPerWordFLASH, Range.End, ref Range.DataBuffer, ref loadValues))
                     {
                         log.Error("USB-Boot - Fehler beim Einlesen des Programmspeichers für Verify");
                         return false;
@@ -505,7 +505,7 @@ namespace privaLia
                 }
                 if ((writeEeprom) && (Range.Type == (byte)DeviceData.MemTypes.EepromMemory))
                 {
-                    if (!GetData(Range.Start, (byte)dev.BytesPerPacket, (byte)dev.BytesPerAddressEEPROM, (byte)dev.BytesPerWordEEPROM, Range.End, ref Range.DataBuffer, ref loadValues))
+                    if (!GetData(Range.Start, dev.BytesPerPacket, (byte)dev.BytesPerAddressEEPROM, (byte)dev.BytesPerWordEEPROM, Range.End, ref Range.DataBuffer, ref loadValues))
                     {
                         log.Error("USB-Boot - Fehler beim Einlesen des EEPROM für Verify");
                         return false;
@@ -529,7 +529,7 @@ namespace privaLia
                 }
                 if ((writeConfig) && (Range.Type == (byte)DeviceData.MemTypes.ConfigMemory))
                 {
-                    if (!GetData(Range.Start, (byte)dev.BytesPerPacket, (byte)dev.BytesPerAddressConfig, (byte)dev.BytesPerWordConfig, Range.End, ref Range.DataBuffer, ref loadValues))
+                    if (!GetData(Range.Start, dev.BytesPerPacket, (byte)dev.BytesPerAddressConfig, (byte)dev.BytesPerWordConfig, Range.End, ref Range.DataBuffer, ref loadValues))
                     {
                         log.Error("USB-Boot - Fehler beim Einlesen des Config-Speichers für Verify");
                         return false;
@@ -565,7 +565,7 @@ namespace privaLia
             if (dev.Family == Device.Families.PIC18)
             {
                 startAddress = Convert.ToUInt32(extendedQueryInfo.SignatureAddress - extendedQueryInfo.SignatureAddress % extendedQueryInfo.erasePageSize);
-                if (!GetData(startAddress, (byte)dev.BytesPerPacket, (byte)dev.BytesPerAddressFLASH, (byte)dev.BytesPerWordFLASH, startAddress + extendedQueryInfo.erasePageSize, ref pageDevData, ref loadValues))
+                if (!GetData(startAddress, dev.BytesPerPacket, (byte)dev.BytesPerAddressFLASH, (byte)dev.BytesPerWordFLASH, startAddress + extendedQueryInfo.erasePageSize, ref pageDevData, ref loadValues))
                 {
                     log.Error("USB-Boot - Einlesen der ersten Erase-Page");
                     return false;
