@@ -660,7 +660,7 @@ namespace privaLia.Settings
         {
             get
             {
-                if (this.gameStatusOld <= 4 || this.gameStatusOld >= 10)
+                if (this.gameStatusOld <= (byte)GAME_STATUS.GAMESTART || this.gameStatusOld >= (byte)GAME_STATUS.WIN_A)
                 {
                     if (this.isInGame)
                     {
@@ -979,7 +979,7 @@ namespace privaLia.Settings
         {
             get
             {
-                if (this.gameStatus >= 5)
+                if (this.gameStatus >= (byte)GAME_STATUS.GAME)
                     return true;
                 return false;
             }
@@ -1268,7 +1268,7 @@ namespace privaLia.Settings
         {
             get
             {
-                if (this.gameStatus >= 5)
+                if (this.gameStatus >= (byte)GAME_STATUS.GAME)
                     return this.Sec2TimeString(this.gameTime);
                 return "";
             }
@@ -1406,10 +1406,10 @@ namespace privaLia.Settings
                 this.playerAMatches = Converter.HexStringConverter.HexStringToByte(settingString.Substring(8, 2));
                 this.playerBMatches = Converter.HexStringConverter.HexStringToByte(settingString.Substring(10, 2));
                 this.drawMatches = Converter.HexStringConverter.HexStringToByte(settingString.Substring(12, 2));
-                this.gameTime = (int)Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(14, 8));
-                this.moneyCurCash = (int)Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(22, 4));
-                this.moneyCurCashless = (int)Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(26, 4));
-                this.moneyPrice = (int)Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(30, 4));
+                this.gameTime = Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(14, 8));
+                this.moneyCurCash = Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(22, 4));
+                this.moneyCurCashless = Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(26, 4));
+                this.moneyPrice = Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(30, 4));
                 this.goal1Volt = Converter.HexStringConverter.HexStringToByte(settingString.Substring(34, 2));
                 this.goal2Volt = Converter.HexStringConverter.HexStringToByte(settingString.Substring(36, 2));
                 this.goal1Wait = Converter.HexStringConverter.HexStringToByte(settingString.Substring(38, 2));
@@ -1422,10 +1422,10 @@ namespace privaLia.Settings
                 this.specStatus = Converter.HexStringConverter.HexStringToByte(settingString.Substring(52, 2));
                 this.gameParamNo = Converter.HexStringConverter.HexStringToByte(settingString.Substring(54, 2));
                 this.subgameParamNo = Converter.HexStringConverter.HexStringToByte(settingString.Substring(56, 2));
-                this.moneySumCash = (int)Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(58, 8));
-                this.moneySumCashless = (int)Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(66, 8));
-                this.gamesSum = (int)Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(74, 4));
-                this.gamesTotal = (int)Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(78, 8));
+                this.moneySumCash = Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(58, 8));
+                this.moneySumCashless = Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(66, 8));
+                this.gamesSum = Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(74, 4));
+                this.gamesTotal = Converter.HexStringConverter.OrderChangedHexStringToInt(settingString.Substring(78, 8));
                 this.errorCode = Converter.HexStringConverter.HexStringToByte(settingString.Substring(86, 2));
                 this.colorFieldA = Converter.HexStringConverter.HexStringToColorHSV(settingString.Substring(88, 6));
                 this.colorFieldB = Converter.HexStringConverter.HexStringToColorHSV(settingString.Substring(94, 6));
