@@ -70,11 +70,11 @@ namespace privaLia.Converter
         {
             if (hexString != null && hexString.Length == 6)
             {
-                byte test = (byte)HexConverter.HexToDecimal(hexString.Substring(0, 2));
-                byte test1 = (byte)HexConverter.HexToDecimal(hexString.Substring(2, 2));
-                byte test2 = (byte)HexConverter.HexToDecimal(hexString.Substring(4, 2));
+                byte h = (byte)HexConverter.HexToDecimal(hexString.Substring(0, 2));
+                byte s = (byte)HexConverter.HexToDecimal(hexString.Substring(2, 2));
+                byte v = (byte)HexConverter.HexToDecimal(hexString.Substring(4, 2));
 
-                return new ColorHSV(test, test1, test2);
+                return new ColorHSV(h, s, v);
             }
             else
             {

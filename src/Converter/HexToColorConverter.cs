@@ -40,9 +40,9 @@ namespace privaLia.Converter
         {
             StringBuilder builder = new StringBuilder();
 
-            builder.Append(HexConverter.DecimalToHex((int)(color.R)));
-            builder.Append(HexConverter.DecimalToHex((int)(color.G)));
-            builder.Append(HexConverter.DecimalToHex((int)(color.B)));
+            builder.Append(HexConverter.DecimalToHex(color.R));
+            builder.Append(HexConverter.DecimalToHex(color.G));
+            builder.Append(HexConverter.DecimalToHex(color.B));
 
             return builder.ToString();
         }
@@ -54,9 +54,9 @@ namespace privaLia.Converter
 
             StringBuilder builder = new StringBuilder();
 
-            builder.Append(HexConverter.DecimalToHex((int)(color.R)));
-            builder.Append(HexConverter.DecimalToHex((int)(color.G)));
-            builder.Append(HexConverter.DecimalToHex((int)(color.B)));
+            builder.Append(HexConverter.DecimalToHex(color.R));
+            builder.Append(HexConverter.DecimalToHex(color.G));
+            builder.Append(HexConverter.DecimalToHex(color.B));
 
             return builder.ToString();
         }

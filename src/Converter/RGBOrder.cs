@@ -29,9 +29,9 @@ namespace privaLia.Converter
             return HexStringConverter.IntToOrderChangedHexString((low.order) + (high.order) * 16, 1);
         }
 
-        public static RGBOrder ByteToRGBOrder(byte byteVal, bool high)
+        public static RGBOrder ByteToRGBOrder(byte byteVal, bool low)
         {
-            if (high)
+            if (low)
             {
                 return new RGBOrder(byteVal % 16);
             }

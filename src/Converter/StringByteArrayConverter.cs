@@ -28,7 +28,7 @@ namespace privaLia.Converter
         {
             byte[] retVal;
             String tmpStr = str;
-            int retLen = (int)Math.Truncate((double)(tmpStr.Length / 2));
+            int retLen = tmpStr.Length / 2;
             retVal = new byte[retLen];
             try
             {
