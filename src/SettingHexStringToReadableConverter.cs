@@ -46,52 +46,38 @@ namespace privaLia
             switch (command)
             {
                 case 0:
-                    Event eventTest = new Event(hex, false);
-                    return eventTest.ToString();
+                    return new Event(hex, false).ToString();
                 case 1:
-                    DisplayText textTest = new DisplayText(hex, true, true, false);
-                    return textTest.ToString();
+                    return new DisplayText(hex, true, true, false).ToString();
                 case 2:
                     switch (subCommand)
                     {
                         case SETTINGS_SUBSETCOMMAND0:
-                            Settings0 test0 = new Settings0(hex, false);
-                            return test0.ToString();
+                            return new Settings0(hex, false).ToString();
                         case SETTINGS_SUBSETCOMMAND1:
-                            Settings1 test1 = new Settings1(hex, false);
-                            return test1.ToString();
+                            return new Settings1(hex, false).ToString();
                         case SETTINGS_SUBSETCOMMAND2:
-                            Settings2 test2 = new Settings2(hex, false);
-                            return test2.ToString();
+                            return new Settings2(hex, false).ToString();
                     }
                     return "";
                 case 3:
-                    SafetySettings test3 = new SafetySettings(hex, false);
-                    return test3.ToString();
+                    return new SafetySettings(hex, false).ToString();
                 case 5:
-                    SwitchStatus test5 = new SwitchStatus(hex, false);
-                    return test5.ToString();
+                    return new SwitchStatus(hex, false).ToString();
                 case 6:
-                    MoneyTimeValue test6 = new MoneyTimeValue(hex, false);
-                    return test6.ToString();
+                    return new MoneyTimeValue(hex, false).ToString();
                 case 7:
-                    GameParamsA test7 = new GameParamsA(hex, false);
-                    return test7.ToString();
+                    return new GameParamsA(hex, false).ToString();
                 case 8:
-                    GameParamsB test8 = new GameParamsB(hex, false);
-                    return test8.ToString();
+                    return new GameParamsB(hex, false).ToString();
                 case 9:
-                    SubGameParams test9 = new SubGameParams(hex, false);
-                    return test9.ToString();
+                    return new SubGameParams(hex, false).ToString();
                 case 10:
-                    DotDisp test10 = new DotDisp(hex, false);
-                    return test10.ToString();
+                    return new DotDisp(hex, false).ToString();
                 case 11:
-                    DisplayText textTest11 = new DisplayText(hex, true, false, false);
-                    return textTest11.ToString();
+                    return new DisplayText(hex, true, false, false).ToString();
                 case 12:
-                    CustomSymbol test12 = new CustomSymbol(0, hex, false);
-                    return test12.ToString();
+                    return new CustomSymbol(0, hex, false).ToString();
             }
 
             return "";
