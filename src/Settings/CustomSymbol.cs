@@ -97,8 +97,8 @@ namespace privaLia.Settings
                 }
                 this._previousHexString = pixelString;
 
-                int tmpLength = HexStringConverter.HexStringToByte(pixelString.Substring(2, 2));
-                this._previousHexString = pixelString.Substring(0, Math.Min(tmpLength, _width) * 2 + 4);
+                int length = HexStringConverter.HexStringToByte(pixelString.Substring(2, 2));
+                this._previousHexString = pixelString.Substring(0, Math.Min(length, _width) * 2 + 4);
             }
             else
             {
@@ -134,10 +134,10 @@ namespace privaLia.Settings
         /// <param name="columnVal"></param>
         public void SetColumn(int columnNumber, byte columnVal)
         {
-            var arg = new BitArray(BitConverter.GetBytes((short)columnVal).ToArray());
+            var bits = new BitArray(BitConverter.GetBytes((short)columnVal).ToArray());
             for (var i = 0; i < DISP_HEIGHT; i++)
             {
-                _pixels[columnNumber, DISP_HEIGHT - i - 1] = arg.Get(i);
+                _pixels[columnNumber, DISP_HEIGHT - i - 1] = bits.Get(i);
             }
         }
 

@@ -31,9 +31,9 @@ namespace privaLia.Settings
             this._searchString = searchString;
             this._byteVal = byteVal;
         }
-        public TextReplacer(string searchStrin, string description, string hexString)
+        public TextReplacer(string searchString, string description, string hexString)
         {
-            this._searchString = searchStrin;
+            this._searchString = searchString;
             if (hexString.Length == 4)
             {
                 hexString = hexString.Substring(2, 2);

@@ -85,8 +85,8 @@ namespace privaLia.UserControls
                 String h = (duration.Days * 24 + duration.Hours).ToString();
                 String m = duration.ToString("%m");
                 
-                StringBuilder lalala = new StringBuilder(Translator.Get("duration")); lalala.Append(": ").Append(h).Append(' ').Append(Translator.Get("hours")).Append(' ').Append(m).Append(' ').Append(Translator.Get("minutes"));
-                lbTimeNote.Content = lalala.ToString();
+                StringBuilder note = new StringBuilder(Translator.Get("duration")); note.Append(": ").Append(h).Append(' ').Append(Translator.Get("hours")).Append(' ').Append(m).Append(' ').Append(Translator.Get("minutes"));
+                lbTimeNote.Content = note.ToString();
             }
         }
 
