@@ -51,7 +51,7 @@ namespace privaLia
             }
              _signActWidth = GetWidth();
             if (_signActWidth == 0) { _signActWidth = 10; } // empty sign initially contains 10 columns 
-            _signMaxWidth = 30 * customSymbols.Count;
+            _signMaxWidth = CustomSymbol.DISP_MAXWIDTH * customSymbols.Count;
             AddColumns(_signActWidth);
         }
 
@@ -207,7 +207,7 @@ namespace privaLia
             int signCol = getSignColByEditorCol(colNo);
             int listIndex = getListIndexByEditorCol(colNo);
             bool isEmptyCol = true;
-            for (int row = 0; row < 7; row++)
+            for (int row = 0; row < CustomSymbol.DISP_HEIGHT; row++)
             {
                 if (_customSymbols[listIndex].pixels[signCol, row])
                 {
@@ -246,7 +246,7 @@ namespace privaLia
                 _signActWidth--;
                 spSignColumns.Children.RemoveAt(_signActWidth);
 
-                for (int row = 0; row < 7; row++)
+                for (int row = 0; row < CustomSymbol.DISP_HEIGHT; row++)
                 {
                     _customSymbols[getListIndexByEditorCol(_signActWidth)].pixels[getSignColByEditorCol(_signActWidth), row] = false; ;
                 }
@@ -261,10 +261,10 @@ namespace privaLia
             int actWidth = _signActWidth;
             foreach (var customSymbol in _customSymbols)
             {
-                if (actWidth >= 30)
+                if (actWidth >= CustomSymbol.DISP_MAXWIDTH)
                 {
-                    customSymbol.width = 30;
-                    actWidth -= 30;
+                    customSymbol.width = CustomSymbol.DISP_MAXWIDTH;
+                    actWidth -= CustomSymbol.DISP_MAXWIDTH;
                 }
                 else
                 {
@@ -287,14 +287,14 @@ namespace privaLia
                 int leftSignCol = getSignColByEditorCol(col - 1);
                 int leftListIndex = getListIndexByEditorCol(col - 1);
 
-                for (int row = 0; row < 7; row++)
+                for (int row = 0; row < CustomSymbol.DISP_HEIGHT; row++)
                 {
                     _customSymbols[leftListIndex].pixels[leftSignCol, row] =
                     _customSymbols[atListIndex].pixels[atSignCol, row];
                 }
             }
 
-            for (int row = 0; row < 7; row++)
+            for (int row = 0; row < CustomSymbol.DISP_HEIGHT; row++)
             {
                 _customSymbols[getListIndexByEditorCol(_signActWidth - 1)].pixels[getSignColByEditorCol(_signActWidth - 1), row] = false;
             }
@@ -311,14 +311,14 @@ namespace privaLia
                 int rightSignCol = getSignColByEditorCol(col);
                 int rightListIndex = getListIndexByEditorCol(col);
 
-                for (int row = 0; row < 7; row++)
+                for (int row = 0; row < CustomSymbol.DISP_HEIGHT; row++)
                 {
                     _customSymbols[rightListIndex].pixels[rightSignCol, row] =
                     _customSymbols[atListIndex].pixels[atSignCol, row];
                 }
             }
 
-            for (int row = 0; row < 7; row++)
+            for (int row = 0; row < CustomSymbol.DISP_HEIGHT; row++)
             {
                 _customSymbols[0].pixels[0, row] = false;
             }
@@ -368,7 +368,7 @@ namespace privaLia
             {
                 atSignCol = getSignColByEditorCol(col);
                 atListIndex = getListIndexByEditorCol(col);
-                for (int row = 0; row < 7; row++)
+                for (int row = 0; row < CustomSymbol.DISP_HEIGHT; row++)
                 {
                     _customSymbols[atListIndex].pixels[atSignCol, row] = false;
                 }
@@ -384,7 +384,7 @@ namespace privaLia
             {
                 atSignCol = getSignColByEditorCol(col);
                 atListIndex = getListIndexByEditorCol(col);
-                for (int row = 0; row < 7; row++)
+                for (int row = 0; row < CustomSymbol.DISP_HEIGHT; row++)
                 {
                     _customSymbols[atListIndex].pixels[atSignCol, row] = !_customSymbols[atListIndex].pixels[atSignCol, row];
                 }
@@ -403,7 +403,7 @@ namespace privaLia
                 rightSignCol = getSignColByEditorCol(_signActWidth - 1 - col);
                 rightListIndex = getListIndexByEditorCol(_signActWidth - 1 - col);
 
-                for (int row = 0; row < 7; row++)
+                for (int row = 0; row < CustomSymbol.DISP_HEIGHT; row++)
                 {
                     pixel = _customSymbols[rightListIndex].pixels[rightSignCol, row];
                     _customSymbols[rightListIndex].pixels[rightSignCol, row] = _customSymbols[leftListIndex].pixels[leftSignCol, row];
