@@ -497,12 +497,12 @@ namespace privaLia
 
         private void miLogFolder_Click(object sender, RoutedEventArgs e)
         {
-            FolderHelper.OpeLogFolder();
+            FolderHelper.OpenLogFolder();
         }
 
         private void miRecoverFolder_Click(object sender, RoutedEventArgs e)
         {
-            FolderHelper.OpeRecoverFolder();
+            FolderHelper.OpenRecoverFolder();
         }
 
         private void miAbout_Click(object sender, RoutedEventArgs e)

@@ -184,12 +184,12 @@ namespace privaLia.Utils {
                 Process.Start(TOURNAMENT_FOLDER);
             }
         }
-        public static void OpeLogFolder() {
+        public static void OpenLogFolder() {
             if (FolderExists(LOG_FOLDER)) {
                 Process.Start(LOG_FOLDER);
             }
         }
-        public static void OpeRecoverFolder() {
+        public static void OpenRecoverFolder() {
             if (FolderExists(RECOVER_FOLDER)) {
                 Process.Start(RECOVER_FOLDER);
             }
