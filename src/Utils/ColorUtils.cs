@@ -17,14 +17,14 @@ namespace privaLia.Utils {
             for (int i = 0; i < colors.Count(); i++) {
                 accAvgs = Complex.Add(accAvgs, Complex.FromPolarCoordinates(1, colors[i].H / 256d * 2 * Math.PI));
             }
-            double hueRad = accAvgs.Phase / 2 / Math.PI * 256;
-            if (hueRad < 0) {
-                hueRad += 256;
+            double averageHue = accAvgs.Phase / 2 / Math.PI * 256;
+            if (averageHue < 0) {
+                averageHue += 256;
             }
-            byte hue = Convert.ToByte(Math.Round(hueRad) % 256);
-            byte brightness = Convert.ToByte(colors.Sum(x => x.S) / colors.Count);
-            byte contrast = Convert.ToByte(colors.Sum(x => x.V) / colors.Count);
-            return new ColorHSV(hue, brightness, contrast);
+            byte hue = Convert.ToByte(Math.Round(averageHue) % 256);
+            byte saturation = Convert.ToByte(colors.Sum(x => x.S) / colors.Count);
+            byte value = Convert.ToByte(colors.Sum(x => x.V) / colors.Count);
+            return new ColorHSV(hue, saturation, value);
         }
     }
 }
