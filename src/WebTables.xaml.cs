@@ -29,11 +29,11 @@ namespace privaLia
         private void btOnlineTableAdd_Click(object sender, RoutedEventArgs e)
         {
             if (!InternetHelper.CheckForServerConnection(true)) { return; }
-            int titleId;
-            if (int.TryParse(tbNewId.Text, out titleId))
+            int tableId;
+            if (int.TryParse(tbNewId.Text, out tableId))
             {
                 // Online Match abrufen
-                LiveMatch.LiveMatchElement onlineMatch = tblCommander.liveMatchWebservice.GetLiveMatch(titleId, tblCommander.globalSettings.logTime);
+                LiveMatch.LiveMatchElement onlineMatch = tblCommander.liveMatchWebservice.GetLiveMatch(tableId, tblCommander.globalSettings.logTime);
                 if (onlineMatch != null && onlineMatch.firmwareId > 0)
                 {
                     if (!TableCommanderUtils.TableExists(tblCommander, onlineMatch.firmwareId, true, true))
