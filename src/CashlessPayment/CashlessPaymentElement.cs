@@ -41,24 +41,24 @@ namespace privaLia.CashlessPayment
 
         public override int GetHashCode()
         {
-            var net = -1509613128;
+            var hashCode = -1509613128;
             const int multiplier = -1521134295;
 
-            net = net * multiplier + id.GetHashCode();
-            net = net * multiplier + kickerFirmwareId.GetHashCode();
-            net = net * multiplier + EqualityComparer<string>.Default.GetHashCode(bezeichnung);
-            net = net * multiplier + activated.GetHashCode();
-            net = net * multiplier + EqualityComparer<string>.Default.GetHashCode(status);
-            net = net * multiplier + transactionnumber.GetHashCode();
-            net = net * multiplier + money.GetHashCode();
-            net = net * multiplier + tableAmount.GetHashCode();
-            net = net * multiplier + EqualityComparer<string>.Default.GetHashCode(currencyCode);
-            net = net * multiplier + EqualityComparer<string>.Default.GetHashCode(lastWebsiteMoneyUpdate);
-            net = net * multiplier + EqualityComparer<string>.Default.GetHashCode(lastSoftwareMoneyUpdate);
-            net = net * multiplier + erstellt.GetHashCode();
-            net = net * multiplier + bearbeitet.GetHashCode();
+            hashCode = hashCode * multiplier + id.GetHashCode();
+            hashCode = hashCode * multiplier + kickerFirmwareId.GetHashCode();
+            hashCode = hashCode * multiplier + EqualityComparer<string>.Default.GetHashCode(bezeichnung);
+            hashCode = hashCode * multiplier + activated.GetHashCode();
+            hashCode = hashCode * multiplier + EqualityComparer<string>.Default.GetHashCode(status);
+            hashCode = hashCode * multiplier + transactionnumber.GetHashCode();
+            hashCode = hashCode * multiplier + money.GetHashCode();
+            hashCode = hashCode * multiplier + tableAmount.GetHashCode();
+            hashCode = hashCode * multiplier + EqualityComparer<string>.Default.GetHashCode(currencyCode);
+            hashCode = hashCode * multiplier + EqualityComparer<string>.Default.GetHashCode(lastWebsiteMoneyUpdate);
+            hashCode = hashCode * multiplier + EqualityComparer<string>.Default.GetHashCode(lastSoftwareMoneyUpdate);
+            hashCode = hashCode * multiplier + erstellt.GetHashCode();
+            hashCode = hashCode * multiplier + bearbeitet.GetHashCode();
 
-            return net;
+            return hashCode;
         }
 
         public override string ToString()
