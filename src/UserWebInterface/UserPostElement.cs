@@ -117,7 +117,7 @@ namespace privaLia.UserWebInterface
 
         public override String ToString()
         {
-            StringBuilder builder = new StringBuilder("LiveMatch["); ;
+            StringBuilder builder = new StringBuilder("LiveMatch[");
             builder.Append("FirmwareId:");
             builder.Append(firmwareId);
             builder.Append(", TableName:");

@@ -41,8 +41,8 @@ namespace privaLia.UserWebInterface
                 element.colorA = HexToColorConverter.convertToHexString(table.settings2.colorFieldA.RGBValue());
                 element.colorB = HexToColorConverter.convertToHexString(table.settings2.colorFieldB.RGBValue());
 
-                element.randomSymbolA = (int)table.gameValues.randomTextA;
-                element.randomSymbolB = (int)table.gameValues.randomTextB;
+                element.randomSymbolA = table.gameValues.randomTextA;
+                element.randomSymbolB = table.gameValues.randomTextB;
             }
             else
             {
@@ -56,8 +56,8 @@ namespace privaLia.UserWebInterface
                 element.colorA = HexToColorConverter.convertToHexString(table.settings2.colorFieldB.RGBValue());
                 element.colorB = HexToColorConverter.convertToHexString(table.settings2.colorFieldA.RGBValue());
 
-                element.randomSymbolA = (int)table.gameValues.randomTextB;
-                element.randomSymbolB = (int)table.gameValues.randomTextA;
+                element.randomSymbolA = table.gameValues.randomTextB;
+                element.randomSymbolB = table.gameValues.randomTextA;
             }
             return element;
 
