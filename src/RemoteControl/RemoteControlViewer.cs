@@ -8,8 +8,8 @@ namespace privaLia.RemoteControl
     {
         public void ShowRemoteControlWindow(int firmwareId, GlobalSettings globalSettings)
         {
-            RemoteControlWebUrlBuilder b = new RemoteControlWebUrlBuilder();
-            string builtUrl = b.FirmwareId(firmwareId)
+            RemoteControlWebUrlBuilder builder = new RemoteControlWebUrlBuilder();
+            string builtUrl = builder.FirmwareId(firmwareId)
                                             .Language(globalSettings.language)
                                             .ShowColorPicker(globalSettings.remoteShowColorPicker.Value)
                                             .FavouriteColors(globalSettings.GetRemoteFavColors())
