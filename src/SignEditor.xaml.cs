@@ -248,7 +248,7 @@ namespace privaLia
 
                 for (int row = 0; row < CustomSymbol.DISP_HEIGHT; row++)
                 {
-                    _customSymbols[getListIndexByEditorCol(_signActWidth)].pixels[getSignColByEditorCol(_signActWidth), row] = false; ;
+                    _customSymbols[getListIndexByEditorCol(_signActWidth)].pixels[getSignColByEditorCol(_signActWidth), row] = false;
                 }
 
                 UpdateWidth();

@@ -6,7 +6,7 @@ using System.Linq;
 namespace privaLia.Global
 {
     /// <summary>
-    ///     Utilities for the HardwareController in the config gui
+    ///     Utilities for the TableCommander in the config gui
     /// </summary>
     public class TableCommanderUtils
     {
