@@ -58,7 +58,7 @@ namespace privaLia.Monitor
             get { return _soccerTable; }
             set { _soccerTable = value; }
         }
-        private DateTime _deathTime = DateTime.Now;
+        private DateTime _drinkSymbolTime = DateTime.Now;
         private bool _firstDisplay = true;
         private byte _currentGameParamNo = 22;
 
@@ -1913,7 +1913,7 @@ namespace privaLia.Monitor
                 if (soccerTable.gameValues.isInGame || soccerTable.gameValues.scoreChanged)
                 //Sobald Score changed, damit nur bei Goalen ein anderes Bild kommt und bei pressMe nichts, ändert sich aber auch nichts
                 {
-                    if (_deathTime.AddSeconds(5) < System.DateTime.Now)
+                    if (_drinkSymbolTime.AddSeconds(5) < System.DateTime.Now)
                     {
                         //Symbolic ausbleden
                         imSymbol.Source = null;
@@ -1931,7 +1931,7 @@ namespace privaLia.Monitor
                                 monitorLog.Info(@"DrinkSymbol für Spieler A");
                             }
                             ShowSymbol("random" + soccerTable.gameValues.randomTextA.ToString() + ".png");
-                            _deathTime = System.DateTime.Now;
+                            _drinkSymbolTime = System.DateTime.Now;
                         }
                         else if (soccerTable.gameValues.randomTextB > 0)
                         {
@@ -1940,7 +1940,7 @@ namespace privaLia.Monitor
                                 monitorLog.Info(@"DrinkSymbol für Spieler B");
                             }
                             ShowSymbol("random" + soccerTable.gameValues.randomTextB.ToString() + ".png");
-                            _deathTime = System.DateTime.Now;
+                            _drinkSymbolTime = System.DateTime.Now;
                         }
                     }
                 }
