@@ -79,7 +79,7 @@ namespace privaLia.Monitor
         private Point3D _spawnPoint;
         private double _totalElapsed;
         private System.Windows.Media.Color _winColor;
-        private bool _gamestartVideoBool;
+        private bool _gamestartVideoAllowed;
         private const int SYMBOL_DISPLAY_DURATION = 22;
         private byte _currentMinigameNo;
         private bool _symbolVisible;
@@ -143,7 +143,7 @@ namespace privaLia.Monitor
             updateTimer.Start();
 
             _monitorLogging = tblCommander.globalSettings.logMonitor.GetValueOrDefault();
-            _gamestartVideoBool = true;
+            _gamestartVideoAllowed = true;
 
             if (_monitorLogging)
             {
@@ -730,7 +730,7 @@ namespace privaLia.Monitor
                 {
                     finalEffectHandling();
                 }
-                else if (gv.isInGame && gv.scoreA == 0 && gv.scoreB == 0 && gv.gameTime < 5 && _gamestartVideoBool)
+                else if (gv.isInGame && gv.scoreA == 0 && gv.scoreB == 0 && gv.gameTime < 5 && _gamestartVideoAllowed)
                 {
                     gameStartEffectHandling();
                 }
@@ -1153,7 +1153,7 @@ namespace privaLia.Monitor
 
                 try
                 {
-                    _gamestartVideoBool = false;
+                    _gamestartVideoAllowed = false;
                     gamestartVideo.LoadedBehavior = MediaState.Manual;
                     gamestartVideo.Stretch = Stretch.Fill;
                     gamestartVideo.Visibility = Visibility.Visible;
@@ -2786,7 +2786,7 @@ namespace privaLia.Monitor
         {
             gamestartVideo.Visibility = Visibility.Hidden;
             gamestartVideo.Source = null;
-            _gamestartVideoBool = true;
+            _gamestartVideoAllowed = true;
         }
 
         /// <summary>
