@@ -1327,20 +1327,20 @@ namespace privaLia.Monitor
             System.Windows.Media.Color cornerBottom = HexToColorConverter.convertToColor(package.fontColorCornerBottom);
 
             //Fontsize
-            lbTablename.FontSize = (double)package.fontSizeTablenameSingle;
-            lbGameModus.FontSize = (double)package.fontSizeSingle;
-            lbGameDescription.FontSize = (double)package.fontSizeGameDescriptionSingle;
-            lbSubGameModus.FontSize = (double)package.fontSizeSingle;
-            lbSubgameDescription.FontSize = (double)package.fontSizeGameDescriptionSingle;
-            lbPlayerA.FontSize = (double)package.fontSizePlayername;
-            lbPlayerB.FontSize = (double)package.fontSizePlayername;
+            lbTablename.FontSize = package.fontSizeTablenameSingle;
+            lbGameModus.FontSize = package.fontSizeSingle;
+            lbGameDescription.FontSize = package.fontSizeGameDescriptionSingle;
+            lbSubGameModus.FontSize = package.fontSizeSingle;
+            lbSubgameDescription.FontSize = package.fontSizeGameDescriptionSingle;
+            lbPlayerA.FontSize = package.fontSizePlayername;
+            lbPlayerB.FontSize = package.fontSizePlayername;
             double rematchFontSize = package.fontSizeRematch.HasValue ? package.fontSizeRematch.Value : package.fontSizePlayername;
             rematchA.FontSize = rematchFontSize;
             rematchB.FontSize = rematchFontSize;
-            lbScoreA.FontSize = (double)package.fontSizeScoreSingle;
-            lbDoubleDot.FontSize = (double)package.fontSizeScoreSingle;
-            lbScoreB.FontSize = (double)package.fontSizeScoreSingle;
-            lbGameHistory.FontSize = (double)package.historyFontSizeSingle;
+            lbScoreA.FontSize = package.fontSizeScoreSingle;
+            lbDoubleDot.FontSize = package.fontSizeScoreSingle;
+            lbScoreB.FontSize = package.fontSizeScoreSingle;
+            lbGameHistory.FontSize = package.historyFontSizeSingle;
 
             //Fontfamily
             System.Windows.Media.FontFamily fontFamily = new System.Windows.Media.FontFamily(package.fontFamily);
