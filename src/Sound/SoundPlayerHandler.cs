@@ -319,7 +319,7 @@ namespace privaLia.Sound
                             return;
                         }
                         if (gameParamNo == 2 &&
-                            (currentPackage.drinkSounds[(int)soccerTable.gameValues.randomTextA].playerA.ContainsSoundFiles(soccerTable.gameValues.gameParamNo))
+                            (currentPackage.drinkSounds[soccerTable.gameValues.randomTextA].playerA.ContainsSoundFiles(soccerTable.gameValues.gameParamNo))
                             && PlayDrinkSound(ref soccerTable, ref currentPackage, false))
                         {
                             PlayOverlaySound(currentPackage.goalOverlay.playerA, gameParamNo, currentPackage.folderPath, kickerSoundService.isGoalOverlayPlayable());
@@ -359,8 +359,8 @@ namespace privaLia.Sound
                             return;
                         }
 
-                        if (currentPackage.goalSeriesSounds.Length > soccerTable.gameValues.playerASeries && currentPackage.goalSeriesSounds[(int)soccerTable.gameValues.playerASeries].playerA.ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && kickerSoundService.isSeriesGoalSoundPlayable(gameParamNo, currentPackage.goalSeriesSounds, soccerTable.gameValues.playerASeries, false) &&
-                         PlayEffectSound(currentPackage.goalSeriesSounds[(int)soccerTable.gameValues.playerASeries].playerA,
+                        if (currentPackage.goalSeriesSounds.Length > soccerTable.gameValues.playerASeries && currentPackage.goalSeriesSounds[soccerTable.gameValues.playerASeries].playerA.ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && kickerSoundService.isSeriesGoalSoundPlayable(gameParamNo, currentPackage.goalSeriesSounds, soccerTable.gameValues.playerASeries, false) &&
+                         PlayEffectSound(currentPackage.goalSeriesSounds[soccerTable.gameValues.playerASeries].playerA,
                                 gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
                         {
                             PlayOverlaySound(currentPackage.goalOverlay.playerA, gameParamNo, currentPackage.folderPath, kickerSoundService.isGoalOverlayPlayable());
@@ -395,7 +395,7 @@ namespace privaLia.Sound
                             return;
                         }
                         if (gameParamNo == 2 &&
-                            (currentPackage.drinkSounds[(int)soccerTable.gameValues.randomTextB].playerB.ContainsSoundFiles(soccerTable.gameValues.gameParamNo))
+                            (currentPackage.drinkSounds[soccerTable.gameValues.randomTextB].playerB.ContainsSoundFiles(soccerTable.gameValues.gameParamNo))
                             && PlayDrinkSound(ref soccerTable, ref currentPackage, true))
                         {
                             PlayOverlaySound(currentPackage.goalOverlay.playerB, gameParamNo, currentPackage.folderPath, kickerSoundService.isGoalOverlayPlayable());
@@ -436,8 +436,8 @@ namespace privaLia.Sound
                         }
 
                         //new Series to WinSounds
-                        if(currentPackage.goalSeriesSounds.Length > soccerTable.gameValues.playerBSeries && currentPackage.goalSeriesSounds[ (int)soccerTable.gameValues.playerBSeries].playerB.ContainsSoundFiles(soccerTable.gameValues.gameParamNo ) && kickerSoundService.isSeriesGoalSoundPlayable(gameParamNo, currentPackage.goalSeriesSounds, soccerTable.gameValues.playerBSeries, true) &&
-                          PlayEffectSound(currentPackage.goalSeriesSounds[(int)soccerTable.gameValues.playerBSeries].playerB,
+                        if(currentPackage.goalSeriesSounds.Length > soccerTable.gameValues.playerBSeries && currentPackage.goalSeriesSounds[soccerTable.gameValues.playerBSeries].playerB.ContainsSoundFiles(soccerTable.gameValues.gameParamNo ) && kickerSoundService.isSeriesGoalSoundPlayable(gameParamNo, currentPackage.goalSeriesSounds, soccerTable.gameValues.playerBSeries, true) &&
+                          PlayEffectSound(currentPackage.goalSeriesSounds[soccerTable.gameValues.playerBSeries].playerB,
                                 gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
                         {
                             PlayOverlaySound(currentPackage.goalOverlay.playerB, gameParamNo, currentPackage.folderPath, kickerSoundService.isGoalOverlayPlayable());
@@ -909,8 +909,7 @@ namespace privaLia.Sound
                     {
                         if (_backgroundPlayer.Source != null && !_lastBackgroundVolume.Equals(_currentVolumeBackground))
                         {
-                            double foregroundVolume = SoundVolumeConverter.CalculateVolume(_currentVolumeBackground, bgMusic.volume, 100);
-                            this._backgroundPlayer.Volume = foregroundVolume;
+                            this._backgroundPlayer.Volume = SoundVolumeConverter.CalculateVolume(_currentVolumeBackground, bgMusic.volume, 100);
                         }
                     });
                     _lastBackgroundVolume = _currentVolumeBackground;
