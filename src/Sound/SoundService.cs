@@ -597,9 +597,9 @@ namespace privaLia.Sound
             return false;
         }
 
-        public bool isBackgroundSoundPlayable(int gameParmaNo, SoundPackage package, Global.GlobalSettings settings)
+        public bool isBackgroundSoundPlayable(int gameParamNo, SoundPackage package, Global.GlobalSettings settings)
         {
-            if (package.background.ContainsSoundFiles(gameParmaNo))
+            if (package.background.ContainsSoundFiles(gameParamNo))
             {
                 if (settings.useMp3Folder != null)
                 {
@@ -610,14 +610,14 @@ namespace privaLia.Sound
                 }
                 if (settings.soundBackground != null)
                 {
-                    if (settings.soundBackground.Value && package.backgroundIsMusic[gameParmaNo])
+                    if (settings.soundBackground.Value && package.backgroundIsMusic[gameParamNo])
                     {
                         return true;
                     }
                 }
                 if (settings.soundAtmosphere != null)
                 {
-                    if (settings.soundAtmosphere.Value && !package.backgroundIsMusic[gameParmaNo])
+                    if (settings.soundAtmosphere.Value && !package.backgroundIsMusic[gameParamNo])
                     {
                         return true;
                     }
