@@ -35,7 +35,7 @@ namespace privaLia.Sound
             playerB = sound;
         }
 
-        public SoundItem GetByBoolen(bool isPlayerB)
+        public SoundItem GetByBoolean(bool isPlayerB)
         {
             return isPlayerB ? playerB : playerA;
         }

@@ -718,20 +718,20 @@ namespace privaLia.Sound
             if (!isPlayerB && soccerTable.gameValues.randomTextA > 0)
             {
 
-                if (currentPackage.drinkEmpty.GetByBoolen(isPlayerB).ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && _soundServices[soccerTable.kickerNo].isDrinkAlreadyEmpty(soccerTable.gameValues.randomTextA))
+                if (currentPackage.drinkEmpty.GetByBoolean(isPlayerB).ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && _soundServices[soccerTable.kickerNo].isDrinkAlreadyEmpty(soccerTable.gameValues.randomTextA))
                 {
-                    return PlayEffectSound(currentPackage.drinkEmpty.GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
+                    return PlayEffectSound(currentPackage.drinkEmpty.GetByBoolean(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
                 }
-                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextA].GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
+                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextA].GetByBoolean(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
 
             }
             else if (soccerTable.gameValues.randomTextB > 0)
             {
-                if (currentPackage.drinkEmpty.GetByBoolen(isPlayerB).ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && _soundServices[soccerTable.kickerNo].isDrinkAlreadyEmpty(soccerTable.gameValues.randomTextB))
+                if (currentPackage.drinkEmpty.GetByBoolean(isPlayerB).ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && _soundServices[soccerTable.kickerNo].isDrinkAlreadyEmpty(soccerTable.gameValues.randomTextB))
                 {
-                    return PlayEffectSound(currentPackage.drinkEmpty.GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
+                    return PlayEffectSound(currentPackage.drinkEmpty.GetByBoolean(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
                 }
-                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextB].GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
+                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextB].GetByBoolean(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
             }
             return false;
         }
@@ -877,22 +877,22 @@ namespace privaLia.Sound
 
         private void PlayWinSound(int gameParamNo, SoundPackage currentPackage, bool isPlayerB)
         {
-            if (PlayEffectSound(currentPackage.win.GetByBoolen(isPlayerB), gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
+            if (PlayEffectSound(currentPackage.win.GetByBoolean(isPlayerB), gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
             {
                 if (!currentPackage.backgroundSoundWhileWin[gameParamNo])
                 {
                     StopBackgroundSound();
                 }
-                PlayOverlaySound(currentPackage.goalOverlay.GetByBoolen(isPlayerB), gameParamNo, currentPackage.folderPath, true);
+                PlayOverlaySound(currentPackage.goalOverlay.GetByBoolean(isPlayerB), gameParamNo, currentPackage.folderPath, true);
             }
 
         }
 
         private void PlayFinalSound(int gameParamNo, SoundPackage currentPackage, bool isPlayerB)
         {
-            if (PlayEffectSound(currentPackage.final.GetByBoolen(isPlayerB), gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
+            if (PlayEffectSound(currentPackage.final.GetByBoolean(isPlayerB), gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
             {
-                PlayOverlaySound(currentPackage.goalOverlay.GetByBoolen(isPlayerB), gameParamNo, currentPackage.folderPath, true);
+                PlayOverlaySound(currentPackage.goalOverlay.GetByBoolean(isPlayerB), gameParamNo, currentPackage.folderPath, true);
             }
 
         }
