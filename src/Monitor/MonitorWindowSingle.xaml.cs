@@ -568,7 +568,7 @@ namespace privaLia.Monitor
 
         private void SetBlockedVisibility()
         {
-            var blocked = _soccerTable != null && _soccerTable.gameValues.gameStatus == 1;
+            var blocked = _soccerTable != null && _soccerTable.gameValues.gameStatus == (byte)GameValues.GAME_STATUS.BLOCKED;
             blockedScreen.Visibility = blocked ? Visibility.Visible : Visibility.Collapsed;
 
             if (blocked)
@@ -773,7 +773,7 @@ namespace privaLia.Monitor
                 _lastGoalSide = 'B';
             }
 
-            if (gv.gameStatus != 4 && !gv.isInGame)
+            if (gv.gameStatus != (byte)GameValues.GAME_STATUS.GAMESTART && !gv.isInGame)
             {
                 HideGoalArrows();
                 _wasGameUnlocked = false;
@@ -1201,7 +1201,7 @@ namespace privaLia.Monitor
         void OnFrame(object sender, EventArgs e)
         {
             // Sollte der Effekt gerade gezeigt werden? 
-            if ((soccerTable == null || !monitorPackage.effectWinEnabled || (soccerTable.gameValues.gameStatus != 10 && soccerTable.gameValues.gameStatus != 11)))
+            if ((soccerTable == null || !monitorPackage.effectWinEnabled || (soccerTable.gameValues.gameStatus != (byte)GameValues.GAME_STATUS.WIN_A && soccerTable.gameValues.gameStatus != (byte)GameValues.GAME_STATUS.WIN_B)))
             {
                 //STOP
                 if (Particle.Visibility != Visibility.Collapsed)
@@ -1293,7 +1293,7 @@ namespace privaLia.Monitor
                 swapSides = false;
             }
 
-            return (!swapSides.Value && status.Equals(11) || swapSides.Value && status.Equals(10));
+            return (!swapSides.Value && status.Equals((byte)GameValues.GAME_STATUS.WIN_B) || swapSides.Value && status.Equals((byte)GameValues.GAME_STATUS.WIN_A));
         }
 
         #endregion Partikel
@@ -1886,7 +1886,7 @@ namespace privaLia.Monitor
         {
             if (monitorPackage.showMinigameSymbols && soccerTable.gameValues.gameParamNo == 3 && soccerTable.gameValues.isInGame)
             {
-                if (soccerTable.gameValues.gameStatus.Equals(6)) //Erkennt sowohl Start als auch Enhanced-Clock
+                if (soccerTable.gameValues.gameStatus.Equals((byte)GameValues.GAME_STATUS.SUBGAME)) //Erkennt sowohl Start als auch Enhanced-Clock
                 {
                     if (!(soccerTable.gameValues.subgameParamNo.Equals(_currentMinigameNo)))
                     {

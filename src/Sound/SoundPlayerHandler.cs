@@ -480,7 +480,7 @@ namespace privaLia.Sound
             }
 
             //minigame
-            if(soccerTable.gameValues.gameStatusChanged && soccerTable.gameValues.gameStatus == 6)
+            if(soccerTable.gameValues.gameStatusChanged && soccerTable.gameValues.gameStatus == (byte)GameValues.GAME_STATUS.SUBGAME)
             {
                 if (currentPackage.minigameSounds[soccerTable.gameValues.subgameParamNo] != null 
                     && currentPackage.minigameSounds[soccerTable.gameValues.subgameParamNo].ContainsSoundFiles(gameParamNo))

@@ -208,7 +208,7 @@ namespace privaLia.Sound
             _gamestatus = gameValues.gameStatus;
             _gamesCount = gameValues.gamesSum;
 
-            if ((_gamestatusOld != _gamestatus && _gamestatus == 3) || gameValues.isGameParamNoChanged)
+            if ((_gamestatusOld != _gamestatus && _gamestatus == (int)GameValues.GAME_STATUS.PAY) || gameValues.isGameParamNoChanged)
             {
                 resetHelloSound();
             }
@@ -231,7 +231,7 @@ namespace privaLia.Sound
                 }
             }
 
-            if (gameValues.gameStatus == 6) //subgame
+            if (gameValues.gameStatus == (byte)GameValues.GAME_STATUS.SUBGAME) //subgame
             {
                 _lastSubgameNo = gameValues.subgameParamNo;
             }
@@ -444,7 +444,7 @@ namespace privaLia.Sound
 
         public bool isWinSoundPlayable()
         {
-            if (_gamestatus.Equals(10) || _gamestatus.Equals(11))
+            if (_gamestatus.Equals((int)GameValues.GAME_STATUS.WIN_A) || _gamestatus.Equals((int)GameValues.GAME_STATUS.WIN_B))
             {
                 if (_winAndSoundNotPlayed)
                 {
@@ -486,7 +486,7 @@ namespace privaLia.Sound
 
         public bool isMinigameEndSoundPlayable()
         {
-            if (_isInGame && _gamestatus.Equals(5) && _gamestatusOld.Equals(6) && !_goalHappened)
+            if (_isInGame && _gamestatus.Equals((int)GameValues.GAME_STATUS.GAME) && _gamestatusOld.Equals((int)GameValues.GAME_STATUS.SUBGAME) && !_goalHappened)
             {
                 return true;
             }
