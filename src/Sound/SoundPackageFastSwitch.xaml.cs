@@ -24,12 +24,12 @@ namespace privaLia.Sound {
         private int currentSoundPackageNo;
 
         private DateTime lastUpdate;
-        public SoundPackageFastSwitch(SoccerTable currentable, ref TableCommander tableCommander) {
+        public SoundPackageFastSwitch(SoccerTable currentTable, ref TableCommander tableCommander) {
             this.InitializeComponent();
 
             this.tblCommander = tableCommander;
-            this.tableId = currentable.kickerNo;
-            this.currentPackage = currentable.soundPackage;
+            this.tableId = currentTable.kickerNo;
+            this.currentPackage = currentTable.soundPackage;
             soundPackages = FileHelper.getSoundPackages();
 
 
@@ -38,7 +38,7 @@ namespace privaLia.Sound {
             }
             if (this.currentPackage != null && soundPackages != null) {
 
-                var currentname = currentable.soundPackage.name;
+                var currentname = currentTable.soundPackage.name;
                 this.lbSoundPackageName.Content = currentname;
                 for (var i = 0; i < soundPackages.Count; i++) {
                     if (soundPackages[i].name.Equals(currentname)) {
