@@ -301,35 +301,35 @@ namespace privaLia.Monitor
                 SoccerTable table = GetTable(i);
                 if (table == null) { continue; }
 
-                bool scoredAbefore = false;
-                bool scoredBbefore = false;
+                bool scoreAColored = false;
+                bool scoreBColored = false;
 
                 if (table.gameValues.isFinalA || table.gameValues.isFinalAB)
                 {
                     Color color = HexToColorConverter.convertToColor(monitorPackage.fontColorFinalMultiple);
                     ((Label)FindName("lbT" + (i + 1) + "ScoreA")).Foreground = new SolidColorBrush(color);
-                    scoredAbefore = true;
+                    scoreAColored = true;
                 }
 
                 if (table.gameValues.isFinalB || table.gameValues.isFinalAB)
                 {
                     Color color = HexToColorConverter.convertToColor(monitorPackage.fontColorFinalMultiple);
                     ((Label)FindName("lbT" + (i + 1) + "ScoreB")).Foreground = new SolidColorBrush(color);
-                    scoredBbefore = true;
+                    scoreBColored = true;
                 }
 
                 if (table.gameValues.isWinA)
                 {
                     Color color = HexToColorConverter.convertToColor(monitorPackage.fontColorWinMultiple);
                     ((Label)FindName("lbT" + (i + 1) + "ScoreA")).Foreground = new SolidColorBrush(color);
-                    scoredAbefore = true;
+                    scoreAColored = true;
                 }
 
                 if (table.gameValues.isWinB)
                 {
                     Color color = HexToColorConverter.convertToColor(monitorPackage.fontColorWinMultiple);
                     ((Label)FindName("lbT" + (i + 1) + "ScoreB")).Foreground = new SolidColorBrush(color);
-                    scoredBbefore = true;
+                    scoreBColored = true;
                 }
 
                 if (table.gameValues.isDraw)
@@ -338,17 +338,17 @@ namespace privaLia.Monitor
                     Color color = HexToColorConverter.convertToColor(monitorPackage.fontColorDrawMultiple);
                     ((Label)FindName("lbT" + (i + 1) + "ScoreA")).Foreground = new SolidColorBrush(color);
                     ((Label)FindName("lbT" + (i + 1) + "ScoreB")).Foreground = new SolidColorBrush(color);
-                    scoredBbefore = true;
-                    scoredAbefore = true;
+                    scoreBColored = true;
+                    scoreAColored = true;
                 }
 
-                if (!scoredAbefore) 
+                if (!scoreAColored) 
                 {
                     Color color = HexToColorConverter.convertToColor(monitorPackage.fontColor);
                     ((Label)FindName("lbT" + (i + 1) + "ScoreA")).Foreground = new SolidColorBrush(color);
                 }
 
-                if (!scoredBbefore) 
+                if (!scoreBColored) 
                 {
                     Color color = HexToColorConverter.convertToColor(monitorPackage.fontColor);
                     ((Label)FindName("lbT" + (i + 1) + "ScoreB")).Foreground = new SolidColorBrush(color);
