@@ -110,7 +110,7 @@ namespace privaLia.Sound
                 if (playerAGoal ^ playerBGoal)
                 {
                     int activeTeamInNewGoal = playerAGoal ? 1 : 2;
-                    _goalAgainst = (((_lastGoalTeam == 0))) ? false : !(_lastGoalTeam == (activeTeamInNewGoal));
+                    _goalAgainst = _lastGoalTeam == 0 ? false : !(_lastGoalTeam == activeTeamInNewGoal);
                     _lastGoalTeam = activeTeamInNewGoal;
                 }
                 else if (gameStartedWithGoal)
