@@ -35,7 +35,7 @@ namespace privaLia.Sound
         private bool _isGameOver;
         private bool _backToMenu;
 
-        private DateTime _timeSinceLastHelloSound = DateTime.Now;
+        private DateTime _lastHelloSoundTime = DateTime.Now;
 
         private RandomHelper _rndBoring = new RandomHelper();
         private RandomHelper _rndRandom = new RandomHelper();
@@ -555,7 +555,7 @@ namespace privaLia.Sound
 
         private double lastHelloSoundInMinutes()
         {
-            return ((DateTime.Now - _timeSinceLastHelloSound).TotalMinutes);
+            return ((DateTime.Now - _lastHelloSoundTime).TotalMinutes);
         }
 
         public bool isHelloSoundPlayable(int? minutesInSettings)
@@ -569,7 +569,7 @@ namespace privaLia.Sound
 
         public void resetHelloSound()
         {
-            _timeSinceLastHelloSound = DateTime.Now;
+            _lastHelloSoundTime = DateTime.Now;
         }
 
         public bool hasTooManyButtonPushes()
