@@ -29,7 +29,7 @@ namespace privaLia
             savedTableSelection = tblCommander.globalSettings.monitorTableSelection;
             DataContext = tblCommander;
 
-            lbShowGameModePrompt.Content = Translator.Get("monitorsettings_showgamemodeprompt",tblCommander.globalSettings.langCulture);
+            cbShowGameModePrompt.Content = Translator.Get("monitorsettings_showgamemodeprompt",tblCommander.globalSettings.langCulture);
             lbGraphicsQuality.Content = Translator.Get("monitorsettings_graphicsquality",tblCommander.globalSettings.langCulture);
             rbGraphicsReduced.Content = Translator.Get("monitorsettings_graphics_reduced",tblCommander.globalSettings.langCulture);
             rbGraphicsStandard.Content = Translator.Get("monitorsettings_graphics_standard",tblCommander.globalSettings.langCulture);
