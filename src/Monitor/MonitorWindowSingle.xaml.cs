@@ -58,7 +58,7 @@ namespace privaLia.Monitor
             get { return _soccerTable; }
             set { _soccerTable = value; }
         }
-        private DateTime _deathTime = DateTime.Now;
+        private DateTime _drinkSymbolTime = DateTime.Now;
         private bool _firstDisplay = true;
         private byte _currentGameParamNo = 22;
 
@@ -79,7 +79,7 @@ namespace privaLia.Monitor
         private Point3D _spawnPoint;
         private double _totalElapsed;
         private System.Windows.Media.Color _winColor;
-        private bool _gamestartVideoBool;
+        private bool _gamestartVideoAllowed;
         private const int SYMBOL_DISPLAY_DURATION = 22;
         private byte _currentMinigameNo;
         private bool _symbolVisible;
@@ -143,7 +143,7 @@ namespace privaLia.Monitor
             updateTimer.Start();
 
             _monitorLogging = tblCommander.globalSettings.logMonitor.GetValueOrDefault();
-            _gamestartVideoBool = true;
+            _gamestartVideoAllowed = true;
 
             if (_monitorLogging)
             {
@@ -568,7 +568,7 @@ namespace privaLia.Monitor
 
         private void SetBlockedVisibility()
         {
-            var blocked = _soccerTable != null && _soccerTable.gameValues.gameStatus == 1;
+            var blocked = _soccerTable != null && _soccerTable.gameValues.gameStatus == (byte)GameValues.GAME_STATUS.BLOCKED;
             blockedScreen.Visibility = blocked ? Visibility.Visible : Visibility.Collapsed;
 
             if (blocked)
@@ -730,7 +730,7 @@ namespace privaLia.Monitor
                 {
                     finalEffectHandling();
                 }
-                else if (gv.isInGame && gv.scoreA == 0 && gv.scoreB == 0 && gv.gameTime < 5 && _gamestartVideoBool)
+                else if (gv.isInGame && gv.scoreA == 0 && gv.scoreB == 0 && gv.gameTime < 5 && _gamestartVideoAllowed)
                 {
                     gameStartEffectHandling();
                 }
@@ -773,7 +773,7 @@ namespace privaLia.Monitor
                 _lastGoalSide = 'B';
             }
 
-            if (gv.gameStatus != 4 && !gv.isInGame)
+            if (gv.gameStatus != (byte)GameValues.GAME_STATUS.GAMESTART && !gv.isInGame)
             {
                 HideGoalArrows();
                 _wasGameUnlocked = false;
@@ -1153,7 +1153,7 @@ namespace privaLia.Monitor
 
                 try
                 {
-                    _gamestartVideoBool = false;
+                    _gamestartVideoAllowed = false;
                     gamestartVideo.LoadedBehavior = MediaState.Manual;
                     gamestartVideo.Stretch = Stretch.Fill;
                     gamestartVideo.Visibility = Visibility.Visible;
@@ -1201,7 +1201,7 @@ namespace privaLia.Monitor
         void OnFrame(object sender, EventArgs e)
         {
             // Sollte der Effekt gerade gezeigt werden? 
-            if ((soccerTable == null || !monitorPackage.effectWinEnabled || (soccerTable.gameValues.gameStatus != 10 && soccerTable.gameValues.gameStatus != 11)))
+            if ((soccerTable == null || !monitorPackage.effectWinEnabled || (soccerTable.gameValues.gameStatus != (byte)GameValues.GAME_STATUS.WIN_A && soccerTable.gameValues.gameStatus != (byte)GameValues.GAME_STATUS.WIN_B)))
             {
                 //STOP
                 if (Particle.Visibility != Visibility.Collapsed)
@@ -1293,7 +1293,7 @@ namespace privaLia.Monitor
                 swapSides = false;
             }
 
-            return (!swapSides.Value && status.Equals(11) || swapSides.Value && status.Equals(10));
+            return (!swapSides.Value && status.Equals((byte)GameValues.GAME_STATUS.WIN_B) || swapSides.Value && status.Equals((byte)GameValues.GAME_STATUS.WIN_A));
         }
 
         #endregion Partikel
@@ -1327,20 +1327,20 @@ namespace privaLia.Monitor
             System.Windows.Media.Color cornerBottom = HexToColorConverter.convertToColor(package.fontColorCornerBottom);
 
             //Fontsize
-            lbTablename.FontSize = (double)package.fontSizeTablenameSingle;
-            lbGameModus.FontSize = (double)package.fontSizeSingle;
-            lbGameDescription.FontSize = (double)package.fontSizeGameDescriptionSingle;
-            lbSubGameModus.FontSize = (double)package.fontSizeSingle;
-            lbSubgameDescription.FontSize = (double)package.fontSizeGameDescriptionSingle;
-            lbPlayerA.FontSize = (double)package.fontSizePlayername;
-            lbPlayerB.FontSize = (double)package.fontSizePlayername;
+            lbTablename.FontSize = package.fontSizeTablenameSingle;
+            lbGameModus.FontSize = package.fontSizeSingle;
+            lbGameDescription.FontSize = package.fontSizeGameDescriptionSingle;
+            lbSubGameModus.FontSize = package.fontSizeSingle;
+            lbSubgameDescription.FontSize = package.fontSizeGameDescriptionSingle;
+            lbPlayerA.FontSize = package.fontSizePlayername;
+            lbPlayerB.FontSize = package.fontSizePlayername;
             double rematchFontSize = package.fontSizeRematch.HasValue ? package.fontSizeRematch.Value : package.fontSizePlayername;
             rematchA.FontSize = rematchFontSize;
             rematchB.FontSize = rematchFontSize;
-            lbScoreA.FontSize = (double)package.fontSizeScoreSingle;
-            lbDoubleDot.FontSize = (double)package.fontSizeScoreSingle;
-            lbScoreB.FontSize = (double)package.fontSizeScoreSingle;
-            lbGameHistory.FontSize = (double)package.historyFontSizeSingle;
+            lbScoreA.FontSize = package.fontSizeScoreSingle;
+            lbDoubleDot.FontSize = package.fontSizeScoreSingle;
+            lbScoreB.FontSize = package.fontSizeScoreSingle;
+            lbGameHistory.FontSize = package.historyFontSizeSingle;
 
             //Fontfamily
             System.Windows.Media.FontFamily fontFamily = new System.Windows.Media.FontFamily(package.fontFamily);
@@ -1886,7 +1886,7 @@ namespace privaLia.Monitor
         {
             if (monitorPackage.showMinigameSymbols && soccerTable.gameValues.gameParamNo == 3 && soccerTable.gameValues.isInGame)
             {
-                if (soccerTable.gameValues.gameStatus.Equals(6)) //Erkennt sowohl Start als auch Enhanced-Clock
+                if (soccerTable.gameValues.gameStatus.Equals((byte)GameValues.GAME_STATUS.SUBGAME)) //Erkennt sowohl Start als auch Enhanced-Clock
                 {
                     if (!(soccerTable.gameValues.subgameParamNo.Equals(_currentMinigameNo)))
                     {
@@ -1913,7 +1913,7 @@ namespace privaLia.Monitor
                 if (soccerTable.gameValues.isInGame || soccerTable.gameValues.scoreChanged)
                 //Sobald Score changed, damit nur bei Goalen ein anderes Bild kommt und bei pressMe nichts, ändert sich aber auch nichts
                 {
-                    if (_deathTime.AddSeconds(5) < System.DateTime.Now)
+                    if (_drinkSymbolTime.AddSeconds(5) < System.DateTime.Now)
                     {
                         //Symbolic ausbleden
                         imSymbol.Source = null;
@@ -1931,7 +1931,7 @@ namespace privaLia.Monitor
                                 monitorLog.Info(@"DrinkSymbol für Spieler A");
                             }
                             ShowSymbol("random" + soccerTable.gameValues.randomTextA.ToString() + ".png");
-                            _deathTime = System.DateTime.Now;
+                            _drinkSymbolTime = System.DateTime.Now;
                         }
                         else if (soccerTable.gameValues.randomTextB > 0)
                         {
@@ -1940,7 +1940,7 @@ namespace privaLia.Monitor
                                 monitorLog.Info(@"DrinkSymbol für Spieler B");
                             }
                             ShowSymbol("random" + soccerTable.gameValues.randomTextB.ToString() + ".png");
-                            _deathTime = System.DateTime.Now;
+                            _drinkSymbolTime = System.DateTime.Now;
                         }
                     }
                 }
@@ -2786,7 +2786,7 @@ namespace privaLia.Monitor
         {
             gamestartVideo.Visibility = Visibility.Hidden;
             gamestartVideo.Source = null;
-            _gamestartVideoBool = true;
+            _gamestartVideoAllowed = true;
         }
 
         /// <summary>

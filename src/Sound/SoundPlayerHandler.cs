@@ -319,7 +319,7 @@ namespace privaLia.Sound
                             return;
                         }
                         if (gameParamNo == 2 &&
-                            (currentPackage.drinkSounds[(int)soccerTable.gameValues.randomTextA].playerA.ContainsSoundFiles(soccerTable.gameValues.gameParamNo))
+                            (currentPackage.drinkSounds[soccerTable.gameValues.randomTextA].playerA.ContainsSoundFiles(soccerTable.gameValues.gameParamNo))
                             && PlayDrinkSound(ref soccerTable, ref currentPackage, false))
                         {
                             PlayOverlaySound(currentPackage.goalOverlay.playerA, gameParamNo, currentPackage.folderPath, kickerSoundService.isGoalOverlayPlayable());
@@ -359,8 +359,8 @@ namespace privaLia.Sound
                             return;
                         }
 
-                        if (currentPackage.goalSeriesSounds.Length > soccerTable.gameValues.playerASeries && currentPackage.goalSeriesSounds[(int)soccerTable.gameValues.playerASeries].playerA.ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && kickerSoundService.isSeriesGoalSoundPlayable(gameParamNo, currentPackage.goalSeriesSounds, soccerTable.gameValues.playerASeries, false) &&
-                         PlayEffectSound(currentPackage.goalSeriesSounds[(int)soccerTable.gameValues.playerASeries].playerA,
+                        if (currentPackage.goalSeriesSounds.Length > soccerTable.gameValues.playerASeries && currentPackage.goalSeriesSounds[soccerTable.gameValues.playerASeries].playerA.ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && kickerSoundService.isSeriesGoalSoundPlayable(gameParamNo, currentPackage.goalSeriesSounds, soccerTable.gameValues.playerASeries, false) &&
+                         PlayEffectSound(currentPackage.goalSeriesSounds[soccerTable.gameValues.playerASeries].playerA,
                                 gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
                         {
                             PlayOverlaySound(currentPackage.goalOverlay.playerA, gameParamNo, currentPackage.folderPath, kickerSoundService.isGoalOverlayPlayable());
@@ -395,7 +395,7 @@ namespace privaLia.Sound
                             return;
                         }
                         if (gameParamNo == 2 &&
-                            (currentPackage.drinkSounds[(int)soccerTable.gameValues.randomTextB].playerB.ContainsSoundFiles(soccerTable.gameValues.gameParamNo))
+                            (currentPackage.drinkSounds[soccerTable.gameValues.randomTextB].playerB.ContainsSoundFiles(soccerTable.gameValues.gameParamNo))
                             && PlayDrinkSound(ref soccerTable, ref currentPackage, true))
                         {
                             PlayOverlaySound(currentPackage.goalOverlay.playerB, gameParamNo, currentPackage.folderPath, kickerSoundService.isGoalOverlayPlayable());
@@ -436,8 +436,8 @@ namespace privaLia.Sound
                         }
 
                         //new Series to WinSounds
-                        if(currentPackage.goalSeriesSounds.Length > soccerTable.gameValues.playerBSeries && currentPackage.goalSeriesSounds[ (int)soccerTable.gameValues.playerBSeries].playerB.ContainsSoundFiles(soccerTable.gameValues.gameParamNo ) && kickerSoundService.isSeriesGoalSoundPlayable(gameParamNo, currentPackage.goalSeriesSounds, soccerTable.gameValues.playerBSeries, true) &&
-                          PlayEffectSound(currentPackage.goalSeriesSounds[(int)soccerTable.gameValues.playerBSeries].playerB,
+                        if(currentPackage.goalSeriesSounds.Length > soccerTable.gameValues.playerBSeries && currentPackage.goalSeriesSounds[soccerTable.gameValues.playerBSeries].playerB.ContainsSoundFiles(soccerTable.gameValues.gameParamNo ) && kickerSoundService.isSeriesGoalSoundPlayable(gameParamNo, currentPackage.goalSeriesSounds, soccerTable.gameValues.playerBSeries, true) &&
+                          PlayEffectSound(currentPackage.goalSeriesSounds[soccerTable.gameValues.playerBSeries].playerB,
                                 gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
                         {
                             PlayOverlaySound(currentPackage.goalOverlay.playerB, gameParamNo, currentPackage.folderPath, kickerSoundService.isGoalOverlayPlayable());
@@ -480,7 +480,7 @@ namespace privaLia.Sound
             }
 
             //minigame
-            if(soccerTable.gameValues.gameStatusChanged && soccerTable.gameValues.gameStatus == 6)
+            if(soccerTable.gameValues.gameStatusChanged && soccerTable.gameValues.gameStatus == (byte)GameValues.GAME_STATUS.SUBGAME)
             {
                 if (currentPackage.minigameSounds[soccerTable.gameValues.subgameParamNo] != null 
                     && currentPackage.minigameSounds[soccerTable.gameValues.subgameParamNo].ContainsSoundFiles(gameParamNo))
@@ -718,20 +718,20 @@ namespace privaLia.Sound
             if (!isPlayerB && soccerTable.gameValues.randomTextA > 0)
             {
 
-                if (currentPackage.drinkEmpty.GetByBoolen(isPlayerB).ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && _soundServices[soccerTable.kickerNo].isDrinkAlreadyEmpty(soccerTable.gameValues.randomTextA))
+                if (currentPackage.drinkEmpty.GetByBoolean(isPlayerB).ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && _soundServices[soccerTable.kickerNo].isDrinkAlreadyEmpty(soccerTable.gameValues.randomTextA))
                 {
-                    return PlayEffectSound(currentPackage.drinkEmpty.GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
+                    return PlayEffectSound(currentPackage.drinkEmpty.GetByBoolean(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
                 }
-                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextA].GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
+                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextA].GetByBoolean(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
 
             }
             else if (soccerTable.gameValues.randomTextB > 0)
             {
-                if (currentPackage.drinkEmpty.GetByBoolen(isPlayerB).ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && _soundServices[soccerTable.kickerNo].isDrinkAlreadyEmpty(soccerTable.gameValues.randomTextB))
+                if (currentPackage.drinkEmpty.GetByBoolean(isPlayerB).ContainsSoundFiles(soccerTable.gameValues.gameParamNo) && _soundServices[soccerTable.kickerNo].isDrinkAlreadyEmpty(soccerTable.gameValues.randomTextB))
                 {
-                    return PlayEffectSound(currentPackage.drinkEmpty.GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
+                    return PlayEffectSound(currentPackage.drinkEmpty.GetByBoolean(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
                 }
-                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextB].GetByBoolen(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
+                return PlayEffectSound(currentPackage.drinkSounds[soccerTable.gameValues.randomTextB].GetByBoolean(isPlayerB), soccerTable.gameValues.gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[soccerTable.gameValues.gameParamNo]);
             }
             return false;
         }
@@ -877,22 +877,22 @@ namespace privaLia.Sound
 
         private void PlayWinSound(int gameParamNo, SoundPackage currentPackage, bool isPlayerB)
         {
-            if (PlayEffectSound(currentPackage.win.GetByBoolen(isPlayerB), gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
+            if (PlayEffectSound(currentPackage.win.GetByBoolean(isPlayerB), gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
             {
                 if (!currentPackage.backgroundSoundWhileWin[gameParamNo])
                 {
                     StopBackgroundSound();
                 }
-                PlayOverlaySound(currentPackage.goalOverlay.GetByBoolen(isPlayerB), gameParamNo, currentPackage.folderPath, true);
+                PlayOverlaySound(currentPackage.goalOverlay.GetByBoolean(isPlayerB), gameParamNo, currentPackage.folderPath, true);
             }
 
         }
 
         private void PlayFinalSound(int gameParamNo, SoundPackage currentPackage, bool isPlayerB)
         {
-            if (PlayEffectSound(currentPackage.final.GetByBoolen(isPlayerB), gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
+            if (PlayEffectSound(currentPackage.final.GetByBoolean(isPlayerB), gameParamNo, currentPackage.folderPath, currentPackage.noBackgroundWhileEffectPlaying[gameParamNo]))
             {
-                PlayOverlaySound(currentPackage.goalOverlay.GetByBoolen(isPlayerB), gameParamNo, currentPackage.folderPath, true);
+                PlayOverlaySound(currentPackage.goalOverlay.GetByBoolean(isPlayerB), gameParamNo, currentPackage.folderPath, true);
             }
 
         }
@@ -909,8 +909,7 @@ namespace privaLia.Sound
                     {
                         if (_backgroundPlayer.Source != null && !_lastBackgroundVolume.Equals(_currentVolumeBackground))
                         {
-                            double foregroundVolume = SoundVolumeConverter.CalculateVolume(_currentVolumeBackground, bgMusic.volume, 100);
-                            this._backgroundPlayer.Volume = foregroundVolume;
+                            this._backgroundPlayer.Volume = SoundVolumeConverter.CalculateVolume(_currentVolumeBackground, bgMusic.volume, 100);
                         }
                     });
                     _lastBackgroundVolume = _currentVolumeBackground;

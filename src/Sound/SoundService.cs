@@ -35,7 +35,7 @@ namespace privaLia.Sound
         private bool _isGameOver;
         private bool _backToMenu;
 
-        private DateTime _timeSinceLastHelloSound = DateTime.Now;
+        private DateTime _lastHelloSoundTime = DateTime.Now;
 
         private RandomHelper _rndBoring = new RandomHelper();
         private RandomHelper _rndRandom = new RandomHelper();
@@ -110,7 +110,7 @@ namespace privaLia.Sound
                 if (playerAGoal ^ playerBGoal)
                 {
                     int activeTeamInNewGoal = playerAGoal ? 1 : 2;
-                    _goalAgainst = (((_lastGoalTeam == 0))) ? false : !(_lastGoalTeam == (activeTeamInNewGoal));
+                    _goalAgainst = _lastGoalTeam == 0 ? false : !(_lastGoalTeam == activeTeamInNewGoal);
                     _lastGoalTeam = activeTeamInNewGoal;
                 }
                 else if (gameStartedWithGoal)
@@ -208,7 +208,7 @@ namespace privaLia.Sound
             _gamestatus = gameValues.gameStatus;
             _gamesCount = gameValues.gamesSum;
 
-            if ((_gamestatusOld != _gamestatus && _gamestatus == 3) || gameValues.isGameParamNoChanged)
+            if ((_gamestatusOld != _gamestatus && _gamestatus == (int)GameValues.GAME_STATUS.PAY) || gameValues.isGameParamNoChanged)
             {
                 resetHelloSound();
             }
@@ -231,7 +231,7 @@ namespace privaLia.Sound
                 }
             }
 
-            if (gameValues.gameStatus == 6) //subgame
+            if (gameValues.gameStatus == (byte)GameValues.GAME_STATUS.SUBGAME) //subgame
             {
                 _lastSubgameNo = gameValues.subgameParamNo;
             }
@@ -444,7 +444,7 @@ namespace privaLia.Sound
 
         public bool isWinSoundPlayable()
         {
-            if (_gamestatus.Equals(10) || _gamestatus.Equals(11))
+            if (_gamestatus.Equals((int)GameValues.GAME_STATUS.WIN_A) || _gamestatus.Equals((int)GameValues.GAME_STATUS.WIN_B))
             {
                 if (_winAndSoundNotPlayed)
                 {
@@ -486,7 +486,7 @@ namespace privaLia.Sound
 
         public bool isMinigameEndSoundPlayable()
         {
-            if (_isInGame && _gamestatus.Equals(5) && _gamestatusOld.Equals(6) && !_goalHappened)
+            if (_isInGame && _gamestatus.Equals((int)GameValues.GAME_STATUS.GAME) && _gamestatusOld.Equals((int)GameValues.GAME_STATUS.SUBGAME) && !_goalHappened)
             {
                 return true;
             }
@@ -555,7 +555,7 @@ namespace privaLia.Sound
 
         private double lastHelloSoundInMinutes()
         {
-            return ((DateTime.Now - _timeSinceLastHelloSound).TotalMinutes);
+            return ((DateTime.Now - _lastHelloSoundTime).TotalMinutes);
         }
 
         public bool isHelloSoundPlayable(int? minutesInSettings)
@@ -569,7 +569,7 @@ namespace privaLia.Sound
 
         public void resetHelloSound()
         {
-            _timeSinceLastHelloSound = DateTime.Now;
+            _lastHelloSoundTime = DateTime.Now;
         }
 
         public bool hasTooManyButtonPushes()
@@ -597,9 +597,9 @@ namespace privaLia.Sound
             return false;
         }
 
-        public bool isBackgroundSoundPlayable(int gameParmaNo, SoundPackage package, Global.GlobalSettings settings)
+        public bool isBackgroundSoundPlayable(int gameParamNo, SoundPackage package, Global.GlobalSettings settings)
         {
-            if (package.background.ContainsSoundFiles(gameParmaNo))
+            if (package.background.ContainsSoundFiles(gameParamNo))
             {
                 if (settings.useMp3Folder != null)
                 {
@@ -610,14 +610,14 @@ namespace privaLia.Sound
                 }
                 if (settings.soundBackground != null)
                 {
-                    if (settings.soundBackground.Value && package.backgroundIsMusic[gameParmaNo])
+                    if (settings.soundBackground.Value && package.backgroundIsMusic[gameParamNo])
                     {
                         return true;
                     }
                 }
                 if (settings.soundAtmosphere != null)
                 {
-                    if (settings.soundAtmosphere.Value && !package.backgroundIsMusic[gameParmaNo])
+                    if (settings.soundAtmosphere.Value && !package.backgroundIsMusic[gameParamNo])
                     {
                         return true;
                     }
