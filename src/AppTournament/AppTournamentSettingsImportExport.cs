@@ -41,7 +41,7 @@ namespace privaLia.AppTournament
             profile.addProperty(new Property("monitorShowGameTime", settings.monitorShowGameTime));
             profile.addProperty(new Property("monitorShowIdlePicture", settings.monitorShowIdlePicture));
             profile.addProperty(new Property("monitorShowMoney", settings.monitorShowMoney));
-            profile.addProperty(new Property("standardGameWait", (int)settings.standardGameWait));
+            profile.addProperty(new Property("standardGameWait", settings.standardGameWait));
             profile.addProperty(new Property("moneyPrice", settings.moneyPrice));
             profile.addProperty(new Property("lockButton1", settings.lockButton1));
             profile.addProperty(new Property("lockButton2", settings.lockButton2));
